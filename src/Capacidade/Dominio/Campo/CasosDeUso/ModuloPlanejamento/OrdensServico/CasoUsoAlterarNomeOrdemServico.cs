@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloPlanejamento.OrdensServico;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloPlanejamento.OrdensServico.Eventos;
+using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloPlanejamento.AgregadoOrdemServico;
+using Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloPlanejamento;
+using Solribex.Domain.Application;
+using Solribex.Domain.Application.Messaging;
+using Solribex.Dominio.Aplicacao;
+using Solribex.Dominio.Modelo;
+
+namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPlanejamento.OrdensServico
+{
+    internal sealed class CasoUsoAlterarNomeOrdemServico : CommandHandler<AlterarNomeOrdemServico>
+    {
+        private readonly RepositorioOrdemServico repositorioOrdemServico;
+        private readonly UnitOfWorkFactory unitOfWorkFactory;
+
+        public CasoUsoAlterarNomeOrdemServico(RepositorioOrdemServico repositorioOrdemServico,
+            UnitOfWorkFactory unitOfWorkFactory)
+        {
+            this.repositorioOrdemServico = repositorioOrdemServico;
+            this.unitOfWorkFactory = unitOfWorkFactory;
+        }
+
+        public async Task<IEnumerable<EventMessage>> Handle(AlterarNomeOrdemServico request, 
+            CancellationToken cancellationToken)
+        {
+            var ordemServico = await (repositorioOrdemServico as RepositorioLeituraOrdemServico)
+                .Restaurar(new IdentidadeOrdemServico(request.Identidade), cancellationToken).NoSync();
+
+            if (ordemServico is null) return Resultado.Evento(new OrdemServicoNaoEncontrada(request.Identidade));
+
+            var nomeOrdemServico = new NomeEntidade(request.NovoNome);
+
+            var eventos = ordemServico.AlterarNome(nomeOrdemServico);
+
+            if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>()) return Resultado.NenhumEvento;
+
+            var nomeFoiEncontrado = await repositorioOrdemServico.NomeExiste(nomeOrdemServico, cancellationToken).NoSync();
+
+            if (nomeFoiEncontrado) return Resultado.Evento(new NomeOrdemServicoJaExiste(nomeOrdemServico.Valor));
+
+            using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
+            {
+                await unitOfWork.Begin().NoSync();
+
+                await repositorioOrdemServico.Salvar(ordemServico, unitOfWork.Context).NoSync();
+
+                unitOfWork.Commit();
+            }
+
+            return Resultado.Evento(new NomeOrdemServicoAlterado(request.Identidade, request.NovoNome));
+        }
+    }
+}

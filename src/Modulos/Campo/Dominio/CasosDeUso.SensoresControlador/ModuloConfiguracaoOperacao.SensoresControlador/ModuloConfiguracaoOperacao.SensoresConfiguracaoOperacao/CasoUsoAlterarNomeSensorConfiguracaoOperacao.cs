@@ -1,0 +1,61 @@
+namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperacao.SensoresConfiguracaoOperacao
+{
+    using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloConfiguracaoOperacao.SensoresConfiguracaoOperacao;
+    using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloConfiguracaoOperacao.SensoresConfiguracaoOperacao.Eventos;
+    using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloConfiguracaoOperacao.AgregadoSensorConfiguracaoOperacao;
+    using Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloConfiguracaoOperacao;
+    using Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloEvento;
+    using Solribex.Domain.Application;
+    using Solribex.Domain.Application.Messaging;
+    using Solribex.Dominio.Aplicacao;
+    using Solribex.Dominio.Modelo;
+    using System.Collections.Generic;
+    using System.Threading;
+    using System.Threading.Tasks;    
+    
+    
+    internal sealed class CasoUsoAlterarNomeSensorConfiguracaoOperacao : CommandHandler<AlterarNomeSensorConfiguracaoOperacao>
+    {
+        private readonly RepositorioSensorConfiguracaoOperacao repositorioSensorConfiguracaoOperacao;
+        private readonly UnitOfWorkFactory unitOfWorkFactory;
+
+        public CasoUsoAlterarNomeSensorConfiguracaoOperacao(RepositorioSensorConfiguracaoOperacao repositorioSensorConfiguracaoOperacao, UnitOfWorkFactory unitOfWorkFactory)
+        {
+            this.repositorioSensorConfiguracaoOperacao = repositorioSensorConfiguracaoOperacao;
+            this.unitOfWorkFactory = unitOfWorkFactory;
+        }
+
+        public async Task<IEnumerable<EventMessage>> Handle(AlterarNomeSensorConfiguracaoOperacao request, CancellationToken cancellationToken)
+        {
+            var identidadeConfiguracaoOperacao = new IdentidadeConfiguracaoOperacao(request.IdentidadeConfiguracaoOperacao);
+            var identidadeEventoSensor         = new Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloEvento.IdentidadeEventoSensor(request.IdentidadeEventoSensor);
+
+            var produtoAplicacao = await repositorioSensorConfiguracaoOperacao.Restaurar(new IdentidadeSensorConfiguracaoOperacao(identidadeConfiguracaoOperacao, 
+                                                                                                                                  identidadeEventoSensor),
+                                                                                         cancellationToken).NoSync();
+
+            if (produtoAplicacao == null)
+            {
+                return Resultado.Evento(new SensorConfiguracaoOperacaoNaoEncontrado(request.IdentidadeConfiguracaoOperacao, request.IdentidadeEventoSensor));
+            }
+
+            var novoNome = new NomeEntidade(request.NovoNome);
+
+            var eventos = produtoAplicacao.AlterarNome(novoNome);
+
+            if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>()) return Resultado.NenhumEvento;
+
+            if (await repositorioSensorConfiguracaoOperacao.NomeExiste(novoNome, cancellationToken).NoSync())
+                return Resultado.Evento(new NomeSensorConfiguracaoOperacaoJaExiste(novoNome.Valor));
+
+            using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
+            {
+                await unitOfWork.Begin().NoSync();
+                await repositorioSensorConfiguracaoOperacao.Salvar(produtoAplicacao, unitOfWork.Context).NoSync();
+                unitOfWork.Commit();
+            }
+
+            return Resultado.Evento(new NomeSensorConfiguracaoOperacaoAlterado(request.IdentidadeConfiguracaoOperacao, request.IdentidadeEventoSensor, request.NovoNome));
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloPessoa.Pessoas;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloPessoa.Pessoas.Eventos;
+using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloPessoa.AgregadoPessoa;
+using Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloPessoa;
+using Solribex.Domain.Application;
+using Solribex.Domain.Application.Messaging;
+using Solribex.Dominio.Aplicacao;
+using Solribex.Dominio.Modelo;
+
+namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPessoa.Pessoas
+{
+    internal sealed class CasoUsoAlterarNomePessoa : CommandHandler<AlterarNomePessoa>
+    {
+        private readonly RepositorioPessoa repositorioPessoa;
+        private readonly UnitOfWorkFactory unitOfWorkFactory;
+
+        public CasoUsoAlterarNomePessoa(RepositorioPessoa repositorioPessoa, UnitOfWorkFactory unitOfWorkFactory)
+        {
+            this.repositorioPessoa = repositorioPessoa;
+            this.unitOfWorkFactory = unitOfWorkFactory;
+        }
+
+        public async Task<IEnumerable<EventMessage>> Handle(AlterarNomePessoa request, CancellationToken cancellationToken)
+        {
+            var pessoa = await repositorioPessoa.Restaurar(new IdentidadePessoa(request.Identidade), cancellationToken).NoSync();
+            if (pessoa == default) return Resultado.Evento(new PessoaNaoEncontrada(request.Identidade));
+
+            var nomeEntidade = new NomeEntidade(request.NovoNome);
+
+            var eventos = pessoa.AlterarNome(nomeEntidade);
+            if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>()) return Resultado.NenhumEvento;
+
+            var nomeJaExiste = await repositorioPessoa.NomeExiste(nomeEntidade, cancellationToken).NoSync();
+            if (nomeJaExiste) return Resultado.Evento(new NomePessoaJaExiste(nomeEntidade.Valor));
+
+            using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
+            {
+                await unitOfWork.Begin().NoSync();
+
+                await repositorioPessoa.Salvar(pessoa, unitOfWork.Context).NoSync();
+
+                unitOfWork.Commit();
+            }
+
+            return Resultado.Evento(new NomePessoaAlterado(request.Identidade, pessoa.Nome.Valor));
+        }
+    }
+}

@@ -1,0 +1,54 @@
+namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloEvento.EventosAlarme
+{
+    using Solribex.Dominio.Aplicacao;
+    using System.Collections.Generic;
+    using System.Threading;
+    using System.Threading.Tasks;
+
+    using Solribex.Domain.Application;
+    using Solribex.Domain.Application.Messaging;
+    using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloEvento.AgregadoEventoAlarme;
+
+    using  Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloEvento.EventosAlarme;
+    using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloEvento.EventosAlarme.Eventos;
+
+    using  Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloEvento;
+
+    using Solribex.Dominio.Modelo;
+
+    internal sealed class CasoUsoAlterarNomeEventoAlarme : CommandHandler<AlterarNomeEventoAlarme>
+    {
+        private readonly RepositorioEventoAlarme repositorioEventoAlarme;
+        private readonly UnitOfWorkFactory unitOfWorkFactory;
+
+        public CasoUsoAlterarNomeEventoAlarme(RepositorioEventoAlarme repositorioEventoAlarme, UnitOfWorkFactory unitOfWorkFactory)
+        {
+            this.repositorioEventoAlarme = repositorioEventoAlarme;
+            this.unitOfWorkFactory = unitOfWorkFactory;
+        }
+
+        public async Task<IEnumerable<EventMessage>> Handle(AlterarNomeEventoAlarme request, CancellationToken cancellationToken = default)
+        {
+            var eventoAlarme = await repositorioEventoAlarme.Restaurar(new IdentidadeEventoAlarme(request.Identidade), cancellationToken).NoSync();
+            
+            if (eventoAlarme == null) return Resultado.Evento(new EventoAlarmeNaoEncontrado(request.Identidade));
+            
+            var nomeEntidade = new NomeEntidade(request.NovoNome);
+            var eventos = eventoAlarme.AlterarNome(nomeEntidade);
+            
+            if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>()) return Resultado.NenhumEvento;
+            
+            if (await repositorioEventoAlarme.NomeExiste(nomeEntidade, cancellationToken).NoSync())
+                return Resultado.Evento(new NomeEventoAlarmeJaExiste(nomeEntidade.Valor));
+            
+            using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
+            {
+                await unitOfWork.Begin().NoSync();
+                await repositorioEventoAlarme.Salvar(eventoAlarme, unitOfWork.Context).NoSync();
+                unitOfWork.Commit();
+            }
+            
+            return Resultado.Evento(new NomeEventoAlarmeAlterado(request.Identidade, request.NovoNome));
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloEvento.EventosAlarme;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloEvento.EventosAlarme.Eventos;
+using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloEvento.AgregadoEventoAlarme;
+using Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloEvento;
+using Solribex.Domain.Application;
+using Solribex.Domain.Application.Messaging;
+using Solribex.Dominio.Aplicacao;
+
+namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloEvento.EventosAlarme
+{
+    internal sealed class CasoUsoDescadastrarEventoAlarme : CommandHandler<DescadastrarEventoAlarme>
+    {
+        private readonly Bus bus;
+        private readonly RepositorioEventoAlarme repositorioEventoAlarme;
+        private readonly UnitOfWorkFactory unitOfWorkFactory;
+
+        public CasoUsoDescadastrarEventoAlarme(Bus bus, RepositorioEventoAlarme repositorioEventoAlarme, UnitOfWorkFactory unitOfWorkFactory)
+        {
+            this.bus = bus;
+            this.repositorioEventoAlarme = repositorioEventoAlarme;
+            this.unitOfWorkFactory = unitOfWorkFactory;
+        }
+
+        public async Task<IEnumerable<EventMessage>> Handle(DescadastrarEventoAlarme request, CancellationToken cancellationToken)
+        {
+            var identidade = new IdentidadeEventoAlarme(request.Identidade);
+
+            var eventoAlarme = await repositorioEventoAlarme.Restaurar(identidade, cancellationToken).NoSync();
+            if (eventoAlarme == null)
+                return Resultado.Evento(new EventoAlarmeNaoEncontrado(request.Identidade));
+
+            using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
+            {
+                await unitOfWork.Begin().NoSync();
+                await repositorioEventoAlarme.Remover(eventoAlarme, unitOfWork.Context).NoSync();
+                unitOfWork.Commit();
+            }
+
+            return Resultado.Evento(new EventoAlarmeDescadastrado(request.Identidade));
+        }
+    }
+}

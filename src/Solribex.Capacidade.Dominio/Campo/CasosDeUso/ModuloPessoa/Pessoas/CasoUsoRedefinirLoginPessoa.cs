@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloPessoa.Pessoas;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloPessoa.Pessoas.Eventos;
+using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloPessoa.AgregadoPessoa;
+using Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloPessoa;
+using Solribex.Domain.Application;
+using Solribex.Domain.Application.Messaging;
+using Solribex.Domain.Model;
+using Solribex.Dominio.Aplicacao;
+using Solribex.Dominio.Modelo;
+using Resultado = Solribex.Dominio.Aplicacao.Resultado;
+
+namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPessoa.Pessoas
+{
+    internal sealed class CasoUsoRedefinirLoginPessoa :
+        CommandHandler<RedefinirLoginPessoa>
+    {
+        private readonly RepositorioPessoa repositorioPessoa;
+        private readonly UnitOfWorkFactory unitOfWorkFactory;
+
+        public CasoUsoRedefinirLoginPessoa(
+            RepositorioPessoa repositorioPessoa,
+            UnitOfWorkFactory unitOfWorkFactory)
+        {
+            this.repositorioPessoa = repositorioPessoa;
+            this.unitOfWorkFactory = unitOfWorkFactory;
+        }
+
+        public async Task<IEnumerable<EventMessage>> Handle(
+            RedefinirLoginPessoa request,
+            CancellationToken cancellationToken)
+        {
+            var loginUsuario = new LoginUsuario(request.Login);
+            var pessoa = await repositorioPessoa.Restaurar(new IdentidadePessoa(request.Identidade), cancellationToken).NoSync();
+
+            if (pessoa == null)
+                return Resultado.Evento(new PessoaNaoEncontrada(request.Identidade));
+
+            var eventos = pessoa.RedefinirLogin(loginUsuario);
+
+            if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
+                return Resultado.NenhumEvento;
+
+            using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
+            {
+                await unitOfWork.Begin().NoSync();
+                await repositorioPessoa.Salvar(pessoa, unitOfWork.Context).NoSync();
+                unitOfWork.Commit();
+            }
+
+            return Resultado.Evento(new NomePessoaAlterado(request.Identidade, pessoa.Nome.Valor));
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloLocal.Blocos;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloLocal.Blocos.Eventos;
+using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloLocal.AgregadoBloco;
+using Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloLocal;
+using Solribex.Domain.Application;
+using Solribex.Domain.Application.Messaging;
+using Solribex.Dominio.Aplicacao;
+using Solribex.Dominio.Modelo;
+
+namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloLocal.Blocos
+{
+    internal sealed class CasoUsoAlterarNomeBloco
+        : CommandHandler<AlterarNomeBloco>
+    {
+        private readonly RepositorioBloco repositorioBloco;
+        private readonly UnitOfWorkFactory unitOfWorkFactory;
+
+        public CasoUsoAlterarNomeBloco(
+            RepositorioBloco repositorioBloco,
+            UnitOfWorkFactory unitOfWorkFactory)
+        {
+            this.repositorioBloco = repositorioBloco;
+            this.unitOfWorkFactory = unitOfWorkFactory;
+        }
+
+        public async Task<IEnumerable<EventMessage>> Handle(AlterarNomeBloco request, CancellationToken cancellationToken)
+        {
+            var bloco = await this.repositorioBloco.Restaurar(new IdentidadeBloco(request.Identidade), cancellationToken).NoSync();
+            if (bloco == null)
+                return Resultado.Evento(new BlocoNaoEncontrado(request.Identidade));
+
+            var nomeEntidade = new NomeEntidade(request.NovoNome);
+
+            var eventos = bloco.AlterarNome(nomeEntidade);
+
+            if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
+                return Resultado.NenhumEvento;
+
+            if (await this.repositorioBloco.NomeExiste(nomeEntidade, cancellationToken).NoSync())
+                return Resultado.Evento(new NomeBlocoJaExiste(nomeEntidade.Valor));
+
+            using (var unitOfWork = this.unitOfWorkFactory.Create(cancellationToken))
+            {
+                await unitOfWork.Begin().NoSync();
+                await this.repositorioBloco.Salvar(bloco, unitOfWork.Context).NoSync();
+                unitOfWork.Commit();
+            }
+
+            return Resultado.Evento(new NomeBlocoAlterado(request.Identidade, request.NovoNome));
+        }
+    }
+}
