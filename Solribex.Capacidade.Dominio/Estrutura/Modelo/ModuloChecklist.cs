@@ -1,0 +1,4 @@
+namespace Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloChecklist
+{
+    public sealed record IdentidadeChecklistVeiculo(int Valor);
+}

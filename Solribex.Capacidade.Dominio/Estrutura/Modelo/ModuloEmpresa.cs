@@ -1,0 +1,4 @@
+namespace Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloEmpresa
+{
+    public sealed record IdentidadeEmpresa(int Valor);
+}

@@ -1,0 +1,32 @@
+using Microsoft.Extensions.DependencyInjection;
+using Npgsql;
+using Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion;
+using Solribex.Capacidade.Infraestrutura.Consultas;
+using Solribex.Capacidade.Infraestrutura.Persistencia;
+using Solribex.Capacidade.Infraestrutura.Repositorios;
+using Solribex.Infrastructure.DependencyInversion;
+
+namespace Solribex.Capacidade.Infraestrutura
+{
+    /// <summary>The PostgreSQL database, its unit of work, the repositories and the ObterSomaReferencias* handlers.</summary>
+    public sealed class InfraestruturaContainerBuilder(string conexao) : ImmutableContainerBuilder(GetRegistrations(conexao), true)
+    {
+        /// <summary>The one composition of the program, that the server and the tests both use.</summary>
+        public static ServiceProvider Compor(string conexao) =>
+            Build(new GicCampoCapacidadeServicosContainerBuilder(), new InfraestruturaContainerBuilder(conexao));
+
+        private static IEnumerable<ContainerRegistration> GetRegistrations(string conexao)
+        {
+            yield return new ContainerRegistration(services => services.AddSingleton(_ => NpgsqlDataSource.Create(conexao)));
+            yield return CreateSingleton<BancoDados>();
+            yield return CreateSingleton<ObterSomaReferencias>();
+            yield return CreateSingleton<RepositorioVersaoPostgres>();
+            yield return CreateSingleton<RepositorioEmpresaPostgres>();
+            yield return CreateSingleton<RepositorioChecklistVeiculoPostgres>();
+            yield return CreateSingleton<RepositorioFrotaPostgres>();
+            yield return CreateSingleton<RepositorioFazendaPostgres>();
+            yield return CreateSingleton<RepositorioBlocoPostgres>();
+            yield return CreateSingleton<RepositorioTalhaoPostgres>();
+        }
+    }
+}

@@ -1,0 +1,32 @@
+// Stand-in for the maker's unit of work abstractions (Solribex.Domain.Application, Solribex.Domain.Model),
+// which can't be had; the infrastructure implements them.
+namespace Solribex.Domain.Application
+{
+    public interface UnitOfWorkFactory
+    {
+        UnitOfWork Create(CancellationToken cancellationToken);
+    }
+
+    public interface UnitOfWork : IDisposable
+    {
+        Model.WorkContext Context { get; }
+
+        Task Begin();
+
+        void Commit();
+    }
+}
+
+namespace Solribex.Domain.Model
+{
+    /// <summary>Where a repository's statements run; this base one commits each statement by itself.</summary>
+    public class WorkContext(CancellationToken cancellationToken)
+    {
+        public CancellationToken CancellationToken { get; } = cancellationToken;
+    }
+
+    public static class WorkContextExtensions
+    {
+        public static WorkContext ToWorkContext(this CancellationToken cancellationToken) => new(cancellationToken);
+    }
+}
