@@ -22,7 +22,10 @@ namespace Solribex.Capacidade.Infraestrutura
             yield return CreateSingleton<ObterSomaReferencias>();
             yield return CreateSingleton<RepositorioVersaoPostgres>();
             yield return CreateSingleton<RepositorioEmpresaPostgres>();
+            yield return CreateSingleton<RepositorioChecklistImplementoPostgres>();
+            yield return CreateSingleton<RepositorioItemChecklistImplementoPostgres>();
             yield return CreateSingleton<RepositorioChecklistVeiculoPostgres>();
+            yield return CreateSingleton<RepositorioItemChecklistVeiculoPostgres>();
             yield return CreateSingleton<RepositorioFrotaPostgres>();
             yield return CreateSingleton<RepositorioFazendaPostgres>();
             yield return CreateSingleton<RepositorioBlocoPostgres>();

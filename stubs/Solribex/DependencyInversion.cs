@@ -39,3 +39,9 @@ namespace Solribex.Infrastructure.DependencyInversion.AutoRegistration
         public Type[] Services { get; } = services;
     }
 }
+
+namespace Solribex.Infrastructure.DependencyInversion.Extensions
+{
+    /// <summary>The use cases only import this namespace: it has to exist.</summary>
+    public static class ContainerExtensions;
+}

@@ -103,14 +103,14 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
             //    yield return registration;
             //foreach (var registration in GetVeiculosRegistrations())
             //    yield return registration;
-            //foreach (var registration in GetChecklistsImplementoRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetItensChecklistImplementoRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetChecklistsVeiculoRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetItensChecklistVeiculoRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetChecklistsImplementoRegistrations())
+                yield return registration;
+            foreach (var registration in GetItensChecklistImplementoRegistrations())
+                yield return registration;
+            foreach (var registration in GetChecklistsVeiculoRegistrations())
+                yield return registration;
+            foreach (var registration in GetItensChecklistVeiculoRegistrations())
+                yield return registration;
             //foreach (var registration in GetConfiguracoesOperacaoRegistrations())
             //    yield return registration;
             //foreach (var registration in GetProdutosAplicacaoRegistrations())

@@ -1,0 +1,17 @@
+using Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloChecklist;
+using Solribex.Dominio.Modelo;
+
+namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloChecklist.AgregadoChecklistImplemento
+{
+    public sealed class ChecklistImplemento(IdentidadeChecklistImplemento identidade, NomeEntidade nome)
+        : AgregadoNomeado<IdentidadeChecklistImplemento>(identidade, nome);
+
+    public interface RepositorioChecklistImplemento : Repositorio<ChecklistImplemento, IdentidadeChecklistImplemento>
+    {
+        Task<bool> Existe(IdentidadeChecklistImplemento identidade, CancellationToken cancellationToken);
+
+        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
+
+        Task<IdentidadeChecklistImplemento> CriarNovaIdentidade(CancellationToken cancellationToken);
+    }
+}
