@@ -27,6 +27,7 @@ namespace Solribex.Capacidade.Infraestrutura
             yield return CreateSingleton<RepositorioFazendaPostgres>();
             yield return CreateSingleton<RepositorioBlocoPostgres>();
             yield return CreateSingleton<RepositorioTalhaoPostgres>();
+            yield return CreateSingleton<RepositorioPessoaPostgres>();
         }
     }
 }

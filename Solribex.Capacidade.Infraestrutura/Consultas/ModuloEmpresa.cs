@@ -7,6 +7,6 @@ namespace Solribex.Capacidade.Infraestrutura.Consultas
     internal sealed partial class ObterSomaReferencias : QueryHandler<ObterSomaReferenciasEmpresa, SomaReferenciasEmpresa>
     {
         public async Task<SomaReferenciasEmpresa> Handle(ObterSomaReferenciasEmpresa request, CancellationToken cancellationToken) =>
-            new(await Contar(request.Identidade, cancellationToken, "fazenda.empresa").NoSync());
+            new(await Contar(request.Identidade, cancellationToken, "fazenda.empresa", "pessoa.empresa").NoSync());
     }
 }

@@ -53,6 +53,10 @@ namespace Solribex.Capacidade.Infraestrutura.Persistencia
         public Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken) =>
             banco.Consultar<bool>($"select exists (select 1 from {tabela} where nome = @Valor)", nome, cancellationToken);
 
+        /// <summary>Whether a row holds, in the column, the value's <c>Valor</c>.</summary>
+        protected Task<bool> ValorExiste(string coluna, object valor, CancellationToken cancellationToken) =>
+            banco.Consultar<bool>($"select exists (select 1 from {tabela} where {coluna} = @Valor)", valor, cancellationToken);
+
         public async Task<TIdentidade> CriarNovaIdentidade(CancellationToken cancellationToken) =>
             (TIdentidade)Activator.CreateInstance(typeof(TIdentidade),
                 await banco.Consultar<int>($"select nextval('{tabela}_identidade')::int", null, cancellationToken).NoSync());

@@ -51,6 +51,11 @@ namespace Solribex.Domain.Application.Messaging
         }
     }
 
+    public static class EventMessageExtensions
+    {
+        public static T FirstOfTypeOrDefault<T>(this IEnumerable<EventMessage> eventos) => eventos.OfType<T>().FirstOrDefault();
+    }
+
     public static class TaskExtensions
     {
         public static System.Runtime.CompilerServices.ConfiguredTaskAwaitable<T> NoSync<T>(this Task<T> task) => task.ConfigureAwait(false);

@@ -17,6 +17,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
             yield return CreateSingleton<CasoUsoDescadastrarPessoa>();
 
             yield return CreateSingleton<CasoUsoReassociarEmpresaPessoa>();
+            yield return CreateSingleton<CasoUsoRedefinirLoginPessoa>();
             yield return CreateSingleton<CasoUsoRedefinirSenhaPessoa>();
         }
     }

@@ -65,8 +65,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
             //    yield return registration;
             //foreach (var registration in GetFrentesTrabalhoOrdemServicoRegistrations())
             //    yield return registration;
-            //foreach (var registration in GetPessoasRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetPessoasRegistrations())
+                yield return registration;
             //foreach (var registration in GetPlanejamentosRegistrations())
             //    yield return registration;
             //foreach (var registration in GetMotoristasRegistrations())

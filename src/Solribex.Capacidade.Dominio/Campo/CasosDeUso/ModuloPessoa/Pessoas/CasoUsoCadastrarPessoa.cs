@@ -90,7 +90,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPessoa.Pessoas
             var empresaEncontrada = await repositorioEmpresa.Existe(atributos.Empresa, cancellationToken).NoSync();
 
             if (!empresaEncontrada)
-                return Resultado.Evento(new ModuloEmpresa.Empresas.Eventos.EmpresaNaoEncontrada(atributos.Empresa.Valor));
+                return Resultado.Evento(new Aplicacao.Campo.Mensagens.ModuloEmpresa.Empresas.Eventos.EmpresaNaoEncontrada(atributos.Empresa.Valor));
 
             if(atributos.NivelAcesso == Estrutura.Modelo.ModuloPessoa.NivelAcesso.Administrador)
                 return Resultado.Evento(new NaoPermitidoCadastrarAdministrador());

@@ -41,7 +41,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPessoa.Pessoas
             var empresaExiste = await repositorioEmpresa.Existe(empresa, cancellationToken).NoSync();
 
             if (!empresaExiste)
-                return Resultado.Evento(new ModuloEmpresa.Empresas.Eventos.EmpresaNaoEncontrada(request.IdentidadeEmpresa));
+                return Resultado.Evento(new Aplicacao.Campo.Mensagens.ModuloEmpresa.Empresas.Eventos.EmpresaNaoEncontrada(request.IdentidadeEmpresa));
 
             var pessoa = await repositorioPessoa.Restaurar(new IdentidadePessoa(request.Identidade), cancellationToken).NoSync();
 

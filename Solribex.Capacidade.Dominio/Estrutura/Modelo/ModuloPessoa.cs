@@ -1,0 +1,10 @@
+namespace Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloPessoa
+{
+    public sealed record IdentidadePessoa(int Valor);
+
+    public enum NivelAcesso
+    {
+        Usuario,
+        Administrador,
+    }
+}
