@@ -22,6 +22,8 @@ namespace Solribex.Capacidade.Infraestrutura
             yield return CreateSingleton<ObterSomaReferencias>();
             yield return CreateSingleton<RepositorioVersaoPostgres>();
             yield return CreateSingleton<RepositorioEmpresaPostgres>();
+            yield return CreateSingleton<RepositorioFrenteTrabalhoPostgres>();
+            yield return CreateSingleton<RepositorioTurnoPostgres>();
             yield return CreateSingleton<RepositorioChecklistVeiculoPostgres>();
             yield return CreateSingleton<RepositorioFrotaPostgres>();
             yield return CreateSingleton<RepositorioFazendaPostgres>();

@@ -33,8 +33,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
                 yield return registration;
             foreach (var registration in GetFazendasRegistrations())
                 yield return registration;
-            //foreach (var registration in GetFrentesTrabalhoRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetFrentesTrabalhoRegistrations())
+                yield return registration;
             foreach (var registration in GetFrotasRegistrations())
                 yield return registration;
             //foreach (var registration in GetImplementosRegistrations())
@@ -99,8 +99,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
             //    yield return registration;
             //foreach (var registration in GetTiposProdutoRegistrations())
             //    yield return registration;
-            //foreach (var registration in GetTurnosRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetTurnosRegistrations())
+                yield return registration;
             //foreach (var registration in GetVeiculosRegistrations())
             //    yield return registration;
             //foreach (var registration in GetChecklistsImplementoRegistrations())

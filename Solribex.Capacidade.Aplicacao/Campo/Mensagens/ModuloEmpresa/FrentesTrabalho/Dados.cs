@@ -1,0 +1,4 @@
+namespace Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloEmpresa.FrentesTrabalho.Dados
+{
+    public sealed record SomaReferenciasFrenteTrabalho(int Total);
+}
