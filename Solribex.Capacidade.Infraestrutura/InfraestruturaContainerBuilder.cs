@@ -24,6 +24,8 @@ namespace Solribex.Capacidade.Infraestrutura
             yield return CreateSingleton<RepositorioEmpresaPostgres>();
             yield return CreateSingleton<RepositorioChecklistImplementoPostgres>();
             yield return CreateSingleton<RepositorioItemChecklistImplementoPostgres>();
+            yield return CreateSingleton<RepositorioFrenteTrabalhoPostgres>();
+            yield return CreateSingleton<RepositorioTurnoPostgres>();
             yield return CreateSingleton<RepositorioChecklistVeiculoPostgres>();
             yield return CreateSingleton<RepositorioItemChecklistVeiculoPostgres>();
             yield return CreateSingleton<RepositorioFrotaPostgres>();
