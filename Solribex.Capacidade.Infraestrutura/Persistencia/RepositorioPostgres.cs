@@ -50,8 +50,7 @@ namespace Solribex.Capacidade.Infraestrutura.Persistencia
         public Task<bool> Existe(TIdentidade identidade, CancellationToken cancellationToken) =>
             banco.Consultar<bool>($"select exists (select 1 from {tabela} where {Onde})", Parametros(identidade), cancellationToken);
 
-        public Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken) =>
-            banco.Consultar<bool>($"select exists (select 1 from {tabela} where nome = @Valor)", nome, cancellationToken);
+        public Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken) => ValorExiste("nome", nome, cancellationToken);
 
         /// <summary>Whether a row holds, in the column, the value's <c>Valor</c>.</summary>
         protected Task<bool> ValorExiste(string coluna, object valor, CancellationToken cancellationToken) =>
