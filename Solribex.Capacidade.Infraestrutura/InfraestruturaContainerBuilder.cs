@@ -31,6 +31,10 @@ namespace Solribex.Capacidade.Infraestrutura
             yield return CreateSingleton<RepositorioBlocoPostgres>();
             yield return CreateSingleton<RepositorioTalhaoPostgres>();
             yield return CreateSingleton<RepositorioPessoaPostgres>();
+            yield return CreateSingleton<RepositorioCategoriaProdutoPostgres>();
+            yield return CreateSingleton<RepositorioTipoProdutoPostgres>();
+            yield return CreateSingleton<RepositorioProdutoPostgres>();
+            yield return CreateSingleton<RepositorioReceitaPostgres>();
         }
     }
 }

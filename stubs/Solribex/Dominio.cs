@@ -31,4 +31,9 @@ namespace Solribex.Dominio.Modelo
     {
         public bool ContainsAnyOfType<T>() => this.OfType<T>().Any();
     }
+
+    public static class EnumerableExtensions
+    {
+        public static IEnumerable<T> OrEmptyIfNull<T>(this IEnumerable<T> itens) => itens ?? [];
+    }
 }

@@ -25,8 +25,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
             //    yield return registration;
             //foreach (var registration in GetTipoEventoSensorRegistrations())
             //    yield return registration;
-            //foreach (var registration in GetCategoriasProdutoRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetCategoriasProdutoRegistrations())
+                yield return registration;
             //foreach (var registration in GetDispositivosRegistrations())
             //    yield return registration;
             foreach (var registration in GetEmpresasRegistrations())
@@ -73,14 +73,14 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
             //    yield return registration;
             //foreach (var registration in GetFrentesTrabalhoPlanejamentoRegistrations())
             //    yield return registration;
-            //foreach (var registration in GetProdutosRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetProdutosRegistrations())
+                yield return registration;
             //foreach (var registration in GetReceitasContratoOperacionalRegistrations())
             //    yield return registration;
             //foreach (var registration in GetReceitasMissaoRegistrations())
             //    yield return registration;
-            //foreach (var registration in GetReceitasRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetReceitasRegistrations())
+                yield return registration;
             foreach (var registration in GetTalhoesRegistrations())
                 yield return registration;
             //foreach (var registration in GetTiposAtividadeRegistrations())
@@ -97,8 +97,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
             //    yield return registration;
             //foreach (var registration in GetTiposImplementoRegistrations())
             //    yield return registration;
-            //foreach (var registration in GetTiposProdutoRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetTiposProdutoRegistrations())
+                yield return registration;
             //foreach (var registration in GetTurnosRegistrations())
             //    yield return registration;
             //foreach (var registration in GetVeiculosRegistrations())

@@ -1,0 +1,4 @@
+namespace Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloProduto.CategoriasProduto.Dados
+{
+    public sealed record SomaReferenciasCategoriaProduto(int Total);
+}

@@ -1,0 +1,4 @@
+namespace Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloProduto.TiposProduto.Dados
+{
+    public sealed record SomaReferenciasTipoProduto(int Total);
+}

@@ -1,0 +1,20 @@
+using Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloProduto;
+using Solribex.Dominio.Modelo;
+
+namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloProduto.AgregadoTipoProduto
+{
+    public sealed class TipoProduto(IdentidadeTipoProduto identidade, IdentidadeCategoriaProduto categoriaProduto, NomeEntidade nome)
+        : AgregadoNomeado<IdentidadeTipoProduto>(identidade, nome)
+    {
+        public IdentidadeCategoriaProduto CategoriaProduto { get; } = categoriaProduto;
+    }
+
+    public interface RepositorioTipoProduto : Repositorio<TipoProduto, IdentidadeTipoProduto>
+    {
+        Task<bool> Existe(IdentidadeTipoProduto identidade, CancellationToken cancellationToken);
+
+        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
+
+        Task<IdentidadeTipoProduto> CriarNovaIdentidade(CancellationToken cancellationToken);
+    }
+}
