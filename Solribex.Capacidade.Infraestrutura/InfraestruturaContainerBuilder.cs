@@ -29,6 +29,8 @@ namespace Solribex.Capacidade.Infraestrutura
             yield return CreateSingleton<RepositorioChecklistVeiculoPostgres>();
             yield return CreateSingleton<RepositorioItemChecklistVeiculoPostgres>();
             yield return CreateSingleton<RepositorioFrotaPostgres>();
+            yield return CreateSingleton<RepositorioVeiculoPostgres>();
+            yield return CreateSingleton<RepositorioDispositivoPostgres>();
             yield return CreateSingleton<RepositorioFazendaPostgres>();
             yield return CreateSingleton<RepositorioBlocoPostgres>();
             yield return CreateSingleton<RepositorioTalhaoPostgres>();

@@ -11,9 +11,10 @@ namespace Solribex.Capacidade.Infraestrutura.Consultas
         QueryHandler<ObterSomaReferenciasFrenteTrabalho, SomaReferenciasFrenteTrabalho>
     {
         public async Task<SomaReferenciasEmpresa> Handle(ObterSomaReferenciasEmpresa request, CancellationToken cancellationToken) =>
-            new(await Contar(request.Identidade, cancellationToken, "fazenda.empresa", "pessoa.empresa", "turno.empresa").NoSync());
+            new(await Contar(request.Identidade, cancellationToken,
+                "fazenda.empresa", "pessoa.empresa", "turno.empresa", "veiculo.empresa", "dispositivo.empresa").NoSync());
 
         public async Task<SomaReferenciasFrenteTrabalho> Handle(ObterSomaReferenciasFrenteTrabalho request, CancellationToken cancellationToken) =>
-            new(await Contar(request.Identidade, cancellationToken).NoSync());
+            new(await Contar(request.Identidade, cancellationToken, "veiculo.frentetrabalho", "dispositivo.frentetrabalho").NoSync());
     }
 }

@@ -9,9 +9,26 @@ namespace Solribex.Mathematics.Model.Dimensions.Area
     }
 }
 
+namespace Solribex.Mathematics.Model.Dimensions.Length
+{
+    public readonly record struct Metre(double Value);
+}
+
+namespace Solribex.Mathematics.Model.Dimensions.Power
+{
+    public readonly record struct Horsepower(double Value);
+}
+
+namespace Solribex.Mathematics.Model.Dimensions.Speed
+{
+    public readonly record struct KilometrePerHour(double Value);
+}
+
 namespace Solribex.Mathematics.Model.Dimensions.Time
 {
     public readonly record struct Hour(double Value);
+
+    public readonly record struct Second(double Value);
 
     public readonly record struct Millisecond(double Value)
     {

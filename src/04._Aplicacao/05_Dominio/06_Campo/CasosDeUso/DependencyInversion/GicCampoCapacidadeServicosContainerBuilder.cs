@@ -27,8 +27,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
             //    yield return registration;
             //foreach (var registration in GetCategoriasProdutoRegistrations())
             //    yield return registration;
-            //foreach (var registration in GetDispositivosRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetDispositivosRegistrations())
+                yield return registration;
             foreach (var registration in GetEmpresasRegistrations())
                 yield return registration;
             foreach (var registration in GetFazendasRegistrations())
@@ -101,8 +101,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
             //    yield return registration;
             foreach (var registration in GetTurnosRegistrations())
                 yield return registration;
-            //foreach (var registration in GetVeiculosRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetVeiculosRegistrations())
+                yield return registration;
             foreach (var registration in GetChecklistsImplementoRegistrations())
                 yield return registration;
             foreach (var registration in GetItensChecklistImplementoRegistrations())
