@@ -31,6 +31,16 @@ namespace Solribex.Capacidade.Infraestrutura
             yield return CreateSingleton<RepositorioBlocoPostgres>();
             yield return CreateSingleton<RepositorioTalhaoPostgres>();
             yield return CreateSingleton<RepositorioPessoaPostgres>();
+            yield return CreateSingleton<RepositorioTipoEventoAlarmePostgres>();
+            yield return CreateSingleton<RepositorioTipoEventoGastoPostgres>();
+            yield return CreateSingleton<RepositorioTipoEventoManutencaoPostgres>();
+            yield return CreateSingleton<RepositorioTipoEventoOcupacaoPostgres>();
+            yield return CreateSingleton<RepositorioTipoEventoSensorPostgres>();
+            yield return CreateSingleton<RepositorioEventoAlarmePostgres>();
+            yield return CreateSingleton<RepositorioEventoGastoPostgres>();
+            yield return CreateSingleton<RepositorioEventoManutencaoPostgres>();
+            yield return CreateSingleton<RepositorioEventoOcupacaoPostgres>();
+            yield return CreateSingleton<RepositorioEventoSensorPostgres>();
         }
     }
 }

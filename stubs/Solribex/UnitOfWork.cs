@@ -1,12 +1,16 @@
 // Stand-in for the maker's unit of work abstractions (Solribex.Domain.Application, Solribex.Domain.Model),
-// which can't be had; the infrastructure implements them.
-namespace Solribex.Domain.Application
+// which can't be had; the infrastructure implements them. The factory stands in Solribex.Domain.Application.Messaging,
+// the one namespace that every use case calling it imports.
+namespace Solribex.Domain.Application.Messaging
 {
     public interface UnitOfWorkFactory
     {
         UnitOfWork Create(CancellationToken cancellationToken);
     }
+}
 
+namespace Solribex.Domain.Application
+{
     public interface UnitOfWork : IDisposable
     {
         Model.WorkContext Context { get; }

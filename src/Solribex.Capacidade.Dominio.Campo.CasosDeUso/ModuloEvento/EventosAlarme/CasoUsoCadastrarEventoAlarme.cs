@@ -32,33 +32,33 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloEvento.EventosAlarm
         public async Task<IEnumerable<EventMessage>> Handle(CadastrarEventoAlarme request, CancellationToken cancellationToken = default)
         {
             var atributos = new Atributos(request.Nome, request.UnidadeMedida, request.ValorPadrao);
-            var erros = await PreValidacao(atributos, cancellationToken);
+            var erros = await PreValidacao(atributos, cancellationToken).NoSync();
 
             if (erros != null) return erros;
             
-            var identidade = await repositorioEventoAlarme.CriarNovaIdentidade(cancellationToken);
-            return await Handle(identidade, request, atributos, cancellationToken);    
+            var identidade = await repositorioEventoAlarme.CriarNovaIdentidade(cancellationToken).NoSync();
+            return await Handle(identidade, request, atributos, cancellationToken).NoSync();    
         }
 
         public async Task<IEnumerable<EventMessage>> Handle(CadastrarEventoAlarmeComIdentidade request, CancellationToken cancellationToken = default)
         {
             var atributos = new Atributos(request.Nome, request.UnidadeMedida, request.ValorPadrao);
-            var erros = await PreValidacao(atributos, cancellationToken);
+            var erros = await PreValidacao(atributos, cancellationToken).NoSync();
 
             if (erros != null) return erros;
 
             var identidade = new IdentidadeEventoAlarme(request.Identidade);
-            var identidadeEncontrada = await repositorioEventoAlarme.Existe(identidade, cancellationToken);
+            var identidadeEncontrada = await repositorioEventoAlarme.Existe(identidade, cancellationToken).NoSync();
 
             if (identidadeEncontrada)
                 return Resultado.Evento(new IdentidadeEventoAlarmeJaExiste(request.Identidade));
 
-            return await Handle(identidade, request, atributos, cancellationToken);    
+            return await Handle(identidade, request, atributos, cancellationToken).NoSync();    
         }
 
         private async Task<IEnumerable<EventMessage>> PreValidacao(Atributos atributos, CancellationToken cancellationToken)
         {
-            var nomeFoiEncontrado = await repositorioEventoAlarme.NomeExiste(atributos.Nome, cancellationToken);
+            var nomeFoiEncontrado = await repositorioEventoAlarme.NomeExiste(atributos.Nome, cancellationToken).NoSync();
             if (nomeFoiEncontrado) return Resultado.Evento(new NomeEventoAlarmeJaExiste(atributos.Nome.Valor));
 
             return null;
@@ -70,17 +70,17 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloEvento.EventosAlarm
             Atributos atributos,
             CancellationToken cancellationToken)
         {
-            var eventoAlarme = new EventoAlarme(identidade, atributos.Nome, atributos.UnidadeMedida);
+            var eventoAlarme = new EventoAlarme(identidade, new IdentidadeTipoEventoAlarme(request.IdentidadeTipo), atributos.Nome, atributos.UnidadeMedida);
             if (atributos.ValorPadrao != null) eventoAlarme.AlterarValorPadrao(atributos.ValorPadrao);
             
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
-                await unitOfWork.Begin();
-                await repositorioEventoAlarme.Adicionar(eventoAlarme, unitOfWork.Context);
+                await unitOfWork.Begin().NoSync();
+                await repositorioEventoAlarme.Adicionar(eventoAlarme, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 
-            return Resultado.Evento(new EventoAlarmeCadastrado(eventoAlarme.Identidade.Valor, eventoAlarme.Nome.Valor));
+            return Resultado.Evento(new EventoAlarmeCadastrado(eventoAlarme.Identidade.Valor, eventoAlarme.TipoEventoAlarme.Valor, eventoAlarme.Nome.Valor));
         }
 
         private readonly struct Atributos

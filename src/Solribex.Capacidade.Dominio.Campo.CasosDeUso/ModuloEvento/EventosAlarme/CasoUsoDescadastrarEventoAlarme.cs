@@ -33,14 +33,14 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloEvento.EventosAlarm
         public async Task<IEnumerable<EventMessage>> Handle(DescadastrarEventoAlarme request, CancellationToken cancellationToken = default)
         {
             var identidade = new IdentidadeEventoAlarme(request.Identidade);
-            var alarme = await repositorioEventoAlarme.Restaurar(identidade, cancellationToken);
+            var alarme = await repositorioEventoAlarme.Restaurar(identidade, cancellationToken).NoSync();
             
             if (alarme == null) return Resultado.Evento(new EventoAlarmeNaoEncontrado(request.Identidade));
             
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
-                await unitOfWork.Begin();
-                await repositorioEventoAlarme.Remover(alarme, unitOfWork.Context);
+                await unitOfWork.Begin().NoSync();
+                await repositorioEventoAlarme.Remover(alarme, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
             

@@ -15,16 +15,16 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
             //    yield return registration;
             foreach (var registration in GetBlocosRegistrations())
                 yield return registration;
-            //foreach (var registration in GetTipoEventoAlarmeRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetTipoEventoGastoRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetTipoEventoManutencaoRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetTipoEventoOcupacaoRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetTipoEventoSensorRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetTipoEventoAlarmeRegistrations())
+                yield return registration;
+            foreach (var registration in GetTipoEventoGastoRegistrations())
+                yield return registration;
+            foreach (var registration in GetTipoEventoManutencaoRegistrations())
+                yield return registration;
+            foreach (var registration in GetTipoEventoOcupacaoRegistrations())
+                yield return registration;
+            foreach (var registration in GetTipoEventoSensorRegistrations())
+                yield return registration;
             //foreach (var registration in GetCategoriasProdutoRegistrations())
             //    yield return registration;
             //foreach (var registration in GetDispositivosRegistrations())
@@ -85,16 +85,16 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
                 yield return registration;
             //foreach (var registration in GetTiposAtividadeRegistrations())
             //    yield return registration;
-            //foreach (var registration in GetEventosAlarmeRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetEventosGastoRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetEventosManutencaoRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetEventosOcupacaoRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetEventosSensorRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetEventosAlarmeRegistrations())
+                yield return registration;
+            foreach (var registration in GetEventosGastoRegistrations())
+                yield return registration;
+            foreach (var registration in GetEventosManutencaoRegistrations())
+                yield return registration;
+            foreach (var registration in GetEventosOcupacaoRegistrations())
+                yield return registration;
+            foreach (var registration in GetEventosSensorRegistrations())
+                yield return registration;
             //foreach (var registration in GetTiposImplementoRegistrations())
             //    yield return registration;
             //foreach (var registration in GetTiposProdutoRegistrations())

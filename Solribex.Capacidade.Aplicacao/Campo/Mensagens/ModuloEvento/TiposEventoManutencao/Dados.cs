@@ -1,0 +1,4 @@
+namespace Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloEvento.TiposEventoManutencao.Dados
+{
+    public sealed record SomaReferenciasTipoEventoManutencao(int Total);
+}

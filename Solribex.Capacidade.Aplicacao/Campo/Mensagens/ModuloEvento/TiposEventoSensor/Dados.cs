@@ -1,0 +1,4 @@
+namespace Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloEvento.TiposEventoSensor.Dados
+{
+    public sealed record SomaReferenciasTipoEventoSensor(int Total);
+}
