@@ -1,5 +1,14 @@
 // Stand-in for the maker's unit of work abstractions (Solribex.Domain.Application, Solribex.Domain.Model),
 // which can't be had; the infrastructure implements them.
+namespace Solribex
+{
+    /// <summary>
+    /// The factory as the use cases name it without importing Solribex.Domain.Application: a type of an enclosing
+    /// namespace, found before the imported ones.
+    /// </summary>
+    public interface UnitOfWorkFactory : Domain.Application.UnitOfWorkFactory;
+}
+
 namespace Solribex.Domain.Application
 {
     public interface UnitOfWorkFactory
