@@ -39,6 +39,12 @@ namespace Solribex.Capacidade.Infraestrutura
             yield return CreateSingleton<RepositorioTipoProdutoPostgres>();
             yield return CreateSingleton<RepositorioProdutoPostgres>();
             yield return CreateSingleton<RepositorioReceitaPostgres>();
+            yield return CreateSingleton<RepositorioAplicativoPostgres>();
+            yield return CreateSingleton<RepositorioTipoAtividadePostgres>();
+            yield return CreateSingleton<RepositorioAtividadePostgres>();
+            yield return CreateSingleton<RepositorioOperacaoPostgres>();
+            yield return CreateSingleton<RepositorioReceitaOperacaoPostgres>();
+            yield return CreateSingleton<RepositorioFrotaAtividadePostgres>();
         }
     }
 }

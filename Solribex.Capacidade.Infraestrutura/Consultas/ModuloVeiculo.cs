@@ -14,7 +14,7 @@ namespace Solribex.Capacidade.Infraestrutura.Consultas
         QueryHandler<ObterSomaReferenciasDispositivo, SomaReferenciasDispositivo>
     {
         public async Task<SomaReferenciasFrota> Handle(ObterSomaReferenciasFrota request, CancellationToken cancellationToken) =>
-            new(await Contar(request.Identidade, cancellationToken, "veiculo.frota").NoSync());
+            new(await Contar(request.Identidade, cancellationToken, "veiculo.frota", "frota_atividade.frota").NoSync());
 
         public async Task<SomaReferenciasVeiculo> Handle(ObterSomaReferenciasVeiculo request, CancellationToken cancellationToken) =>
             new(await Contar(request.Identidade, cancellationToken).NoSync());

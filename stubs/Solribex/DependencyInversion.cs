@@ -7,6 +7,21 @@ namespace Solribex.Infrastructure.DependencyInversion
 {
     public sealed record ContainerRegistration(Action<IServiceCollection> Register);
 
+    public enum InstanceMode { Transient }
+
+    public enum TagDependencia { CapacidadeCampoComInversaoDependencias }
+
+    /// <summary>Only has to exist: the builder's lists register the classes that bear it.</summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class ImplementationAttribute(Type service, InstanceMode mode) : Attribute
+    {
+        public Type Service { get; } = service;
+
+        public InstanceMode Mode { get; } = mode;
+
+        public int Tags { get; set; }
+    }
+
     public abstract class ImmutableContainerBuilder(IEnumerable<ContainerRegistration> registrations, bool validateOnBuild)
     {
         private readonly ContainerRegistration[] registrations = registrations.ToArray();

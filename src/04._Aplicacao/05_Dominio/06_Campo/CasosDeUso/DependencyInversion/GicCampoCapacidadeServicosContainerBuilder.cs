@@ -9,10 +9,10 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
 
         private static IEnumerable<ContainerRegistration> GetRegistrations()
         {
-            //foreach (var registration in GetAplicativosRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetAtividadesRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetAplicativosRegistrations())
+                yield return registration;
+            foreach (var registration in GetAtividadesRegistrations())
+                yield return registration;
             foreach (var registration in GetBlocosRegistrations())
                 yield return registration;
             //foreach (var registration in GetTipoEventoAlarmeRegistrations())
@@ -51,16 +51,16 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
             //    yield return registration;
             //foreach (var registration in GetMissoesRegistrations())
             //    yield return registration;
-            //foreach (var registration in GetOperacoesRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetOperacoesRegistrations())
+                yield return registration;
             //foreach (var registration in GetImplementosOperacaoRegistrations())
             //    yield return registration;
             //foreach (var registration in GetTiposImplementoAtividadeRegistrations())
             //    yield return registration;
-            //foreach (var registration in GetFrotasAtividadeRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetReceitasOperacaoRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetFrotasAtividadeRegistrations())
+                yield return registration;
+            foreach (var registration in GetReceitasOperacaoRegistrations())
+                yield return registration;
             //foreach (var registration in GetOrdensServicoRegistrations())
             //    yield return registration;
             //foreach (var registration in GetFrentesTrabalhoOrdemServicoRegistrations())
@@ -83,8 +83,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
                 yield return registration;
             foreach (var registration in GetTalhoesRegistrations())
                 yield return registration;
-            //foreach (var registration in GetTiposAtividadeRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetTiposAtividadeRegistrations())
+                yield return registration;
             //foreach (var registration in GetEventosAlarmeRegistrations())
             //    yield return registration;
             //foreach (var registration in GetEventosGastoRegistrations())

@@ -1,0 +1,16 @@
+using Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloAtividade;
+using Solribex.Dominio.Modelo;
+
+namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloAtividade.AgregadoTipoAtividade
+{
+    public sealed class TipoAtividade(IdentidadeTipoAtividade identidade, NomeEntidade nome) : AgregadoNomeado<IdentidadeTipoAtividade>(identidade, nome);
+
+    public interface RepositorioTipoAtividade : Repositorio<TipoAtividade, IdentidadeTipoAtividade>
+    {
+        Task<bool> Existe(IdentidadeTipoAtividade identidade, CancellationToken cancellationToken);
+
+        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
+
+        Task<IdentidadeTipoAtividade> CriarNovaIdentidade(CancellationToken cancellationToken);
+    }
+}

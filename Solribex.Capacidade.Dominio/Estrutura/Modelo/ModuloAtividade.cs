@@ -1,0 +1,17 @@
+using Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloProduto;
+using Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloVeiculo;
+
+namespace Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloAtividade
+{
+    public sealed record IdentidadeAplicativo(int Valor);
+
+    public sealed record IdentidadeTipoAtividade(int Valor);
+
+    public sealed record IdentidadeAtividade(int Valor);
+
+    public sealed record IdentidadeOperacao(int Valor);
+
+    public sealed record IdentidadeReceitaOperacao(IdentidadeReceita Receita, IdentidadeOperacao Operacao);
+
+    public sealed record IdentidadeFrotaAtividade(IdentidadeFrota Frota, IdentidadeAtividade Atividade);
+}

@@ -1,0 +1,31 @@
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.Aplicativos;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.Aplicativos.Dados;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.Atividades;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.Atividades.Dados;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.Operacoes;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.Operacoes.Dados;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.TiposAtividade;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.TiposAtividade.Dados;
+using Solribex.Domain.Application.Messaging;
+
+namespace Solribex.Capacidade.Infraestrutura.Consultas
+{
+    internal sealed partial class ObterSomaReferencias :
+        QueryHandler<ObterSomaReferenciasAplicativo, SomaReferenciasAplicativo>,
+        QueryHandler<ObterSomaReferenciasTipoAtividade, SomaReferenciasTipoAtividade>,
+        QueryHandler<ObterSomaReferenciasAtividade, SomaReferenciasAtividade>,
+        QueryHandler<ObterSomaReferenciasOperacao, SomaReferenciasOperacao>
+    {
+        public async Task<SomaReferenciasAplicativo> Handle(ObterSomaReferenciasAplicativo request, CancellationToken cancellationToken) =>
+            new(await Contar(request.Identidade, cancellationToken, "atividade.aplicativo").NoSync());
+
+        public async Task<SomaReferenciasTipoAtividade> Handle(ObterSomaReferenciasTipoAtividade request, CancellationToken cancellationToken) =>
+            new(await Contar(request.Identidade, cancellationToken, "atividade.tipoatividade").NoSync());
+
+        public async Task<SomaReferenciasAtividade> Handle(ObterSomaReferenciasAtividade request, CancellationToken cancellationToken) =>
+            new(await Contar(request.Identidade, cancellationToken, "operacao.atividade", "frota_atividade.atividade").NoSync());
+
+        public async Task<SomaReferenciasOperacao> Handle(ObterSomaReferenciasOperacao request, CancellationToken cancellationToken) =>
+            new(await Contar(request.Identidade, cancellationToken, "receita_operacao.operacao").NoSync());
+    }
+}
