@@ -49,6 +49,12 @@ namespace Solribex.Capacidade.Infraestrutura
             yield return CreateSingleton<RepositorioEventoManutencaoPostgres>();
             yield return CreateSingleton<RepositorioEventoOcupacaoPostgres>();
             yield return CreateSingleton<RepositorioEventoSensorPostgres>();
+            yield return CreateSingleton<RepositorioAplicativoPostgres>();
+            yield return CreateSingleton<RepositorioTipoAtividadePostgres>();
+            yield return CreateSingleton<RepositorioAtividadePostgres>();
+            yield return CreateSingleton<RepositorioOperacaoPostgres>();
+            yield return CreateSingleton<RepositorioReceitaOperacaoPostgres>();
+            yield return CreateSingleton<RepositorioFrotaAtividadePostgres>();
         }
     }
 }
