@@ -39,6 +39,13 @@ namespace Solribex.Capacidade.Infraestrutura
             yield return CreateSingleton<RepositorioTipoProdutoPostgres>();
             yield return CreateSingleton<RepositorioProdutoPostgres>();
             yield return CreateSingleton<RepositorioReceitaPostgres>();
+            yield return CreateSingleton<RepositorioPlanejamentoPostgres>();
+            yield return CreateSingleton<RepositorioMicroPlanejamentoPostgres>();
+            yield return CreateSingleton<RepositorioOrdemServicoPostgres>();
+            yield return CreateSingleton<RepositorioMotoristaPostgres>();
+            yield return CreateSingleton<RepositorioFrenteTrabalhoPlanejamentoPostgres>();
+            yield return CreateSingleton<RepositorioFrenteTrabalhoMicroPlanejamentoPostgres>();
+            yield return CreateSingleton<RepositorioFrenteTrabalhoOrdemServicoPostgres>();
         }
     }
 }

@@ -15,6 +15,8 @@ namespace Solribex.Capacidade.Infraestrutura.Consultas
                 "fazenda.empresa", "pessoa.empresa", "turno.empresa", "veiculo.empresa", "dispositivo.empresa").NoSync());
 
         public async Task<SomaReferenciasFrenteTrabalho> Handle(ObterSomaReferenciasFrenteTrabalho request, CancellationToken cancellationToken) =>
-            new(await Contar(request.Identidade, cancellationToken, "veiculo.frentetrabalho", "dispositivo.frentetrabalho").NoSync());
+            new(await Contar(request.Identidade, cancellationToken, "veiculo.frentetrabalho", "dispositivo.frentetrabalho",
+                "frente_trabalho_planejamento.frentetrabalho", "frente_trabalho_micro_planejamento.frentetrabalho",
+                "frente_trabalho_ordem_servico.frentetrabalho").NoSync());
     }
 }

@@ -7,6 +7,6 @@ namespace Solribex.Capacidade.Infraestrutura.Consultas
     internal sealed partial class ObterSomaReferencias : QueryHandler<ObterSomaReferenciasPessoa, SomaReferenciasPessoa>
     {
         public async Task<SomaReferenciasPessoa> Handle(ObterSomaReferenciasPessoa request, CancellationToken cancellationToken) =>
-            new(await Contar(request.Identidade, cancellationToken).NoSync());
+            new(await Contar(request.Identidade, cancellationToken, "motorista.pessoa").NoSync());
     }
 }

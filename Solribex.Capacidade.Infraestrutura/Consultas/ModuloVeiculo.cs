@@ -17,7 +17,7 @@ namespace Solribex.Capacidade.Infraestrutura.Consultas
             new(await Contar(request.Identidade, cancellationToken, "veiculo.frota").NoSync());
 
         public async Task<SomaReferenciasVeiculo> Handle(ObterSomaReferenciasVeiculo request, CancellationToken cancellationToken) =>
-            new(await Contar(request.Identidade, cancellationToken).NoSync());
+            new(await Contar(request.Identidade, cancellationToken, "motorista.veiculo").NoSync());
 
         public async Task<SomaReferenciasDispositivo> Handle(ObterSomaReferenciasDispositivo request, CancellationToken cancellationToken) =>
             new(await Contar(request.Identidade, cancellationToken).NoSync());

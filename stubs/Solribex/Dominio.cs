@@ -23,6 +23,8 @@ namespace Solribex.Dominio.Modelo
 {
     public sealed record NomeEntidade(string Valor);
 
+    public sealed record NomeCurtoEntidade(string Valor);
+
     public sealed record NenhumaAlteracaoFoiRealizada : DomainEvent;
 
     public abstract record DomainEvent;

@@ -39,10 +39,10 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
                 yield return registration;
             //foreach (var registration in GetImplementosRegistrations())
             //    yield return registration;
-            //foreach (var registration in GetMicroPlanejamentosRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetFrentesTrabalhoMicroPlanejamentoRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetMicroPlanejamentosRegistrations())
+                yield return registration;
+            foreach (var registration in GetFrentesTrabalhoMicroPlanejamentoRegistrations())
+                yield return registration;
             //foreach (var registration in GetContratosEstrategicosRegistrations())
             //    yield return registration;
             //foreach (var registration in GetContratosTaticosRegistrations())
@@ -61,18 +61,18 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
             //    yield return registration;
             //foreach (var registration in GetReceitasOperacaoRegistrations())
             //    yield return registration;
-            //foreach (var registration in GetOrdensServicoRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetFrentesTrabalhoOrdemServicoRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetOrdensServicoRegistrations())
+                yield return registration;
+            foreach (var registration in GetFrentesTrabalhoOrdemServicoRegistrations())
+                yield return registration;
             foreach (var registration in GetPessoasRegistrations())
                 yield return registration;
-            //foreach (var registration in GetPlanejamentosRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetMotoristasRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetFrentesTrabalhoPlanejamentoRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetPlanejamentosRegistrations())
+                yield return registration;
+            foreach (var registration in GetMotoristasRegistrations())
+                yield return registration;
+            foreach (var registration in GetFrentesTrabalhoPlanejamentoRegistrations())
+                yield return registration;
             foreach (var registration in GetProdutosRegistrations())
                 yield return registration;
             //foreach (var registration in GetReceitasContratoOperacionalRegistrations())

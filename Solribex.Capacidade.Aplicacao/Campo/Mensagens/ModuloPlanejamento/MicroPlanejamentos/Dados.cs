@@ -1,0 +1,4 @@
+namespace Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloPlanejamento.MicroPlanejamentos.Dados
+{
+    public sealed record SomaReferenciasMicroPlanejamento(int Total);
+}
