@@ -55,6 +55,13 @@ namespace Solribex.Capacidade.Infraestrutura
             yield return CreateSingleton<RepositorioOperacaoPostgres>();
             yield return CreateSingleton<RepositorioReceitaOperacaoPostgres>();
             yield return CreateSingleton<RepositorioFrotaAtividadePostgres>();
+            yield return CreateSingleton<RepositorioPlanejamentoPostgres>();
+            yield return CreateSingleton<RepositorioMicroPlanejamentoPostgres>();
+            yield return CreateSingleton<RepositorioOrdemServicoPostgres>();
+            yield return CreateSingleton<RepositorioMotoristaPostgres>();
+            yield return CreateSingleton<RepositorioFrenteTrabalhoPlanejamentoPostgres>();
+            yield return CreateSingleton<RepositorioFrenteTrabalhoMicroPlanejamentoPostgres>();
+            yield return CreateSingleton<RepositorioFrenteTrabalhoOrdemServicoPostgres>();
         }
     }
 }

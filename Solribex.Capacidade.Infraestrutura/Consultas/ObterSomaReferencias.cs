@@ -1,3 +1,4 @@
+using Dapper;
 using Solribex.Capacidade.Infraestrutura.Persistencia;
 
 namespace Solribex.Capacidade.Infraestrutura.Consultas
@@ -7,7 +8,16 @@ namespace Solribex.Capacidade.Infraestrutura.Consultas
     {
         /// <summary>The rows, in every "tabela.coluna" named, whose column holds the identity.</summary>
         private Task<int> Contar(int identidade, CancellationToken cancellationToken, params string[] referencias) =>
-            banco.Consultar<int>("select 0" + string.Concat(referencias.Select(referencia => referencia.Split('.')).Select(partes =>
-                $" + (select count(*) from {partes[0]} where {partes[1]} = @identidade)::int")), new { identidade }, cancellationToken);
+            Contar([identidade], cancellationToken, referencias);
+
+        /// <summary>The rows, in every "tabela.coluna1.coluna2..." named, whose columns hold the parts of a composite identity, in order.</summary>
+        private Task<int> Contar(int[] partes, CancellationToken cancellationToken, params string[] referencias)
+        {
+            var parametros = new DynamicParameters();
+            for (var i = 0; i < partes.Length; i++) parametros.Add("parte" + i, partes[i]);
+            var contagens = referencias.Select(referencia => referencia.Split('.')).Select(nomes =>
+                $" + (select count(*) from {nomes[0]} where {string.Join(" and ", nomes.Skip(1).Select((coluna, i) => $"{coluna} = @parte{i}"))})::int");
+            return banco.Consultar<int>("select 0" + string.Concat(contagens), parametros, cancellationToken);
+        }
     }
 }
