@@ -55,6 +55,10 @@ namespace Solribex.Capacidade.Infraestrutura
             yield return CreateSingleton<RepositorioOperacaoPostgres>();
             yield return CreateSingleton<RepositorioReceitaOperacaoPostgres>();
             yield return CreateSingleton<RepositorioFrotaAtividadePostgres>();
+            yield return CreateSingleton<RepositorioTipoImplementoPostgres>();
+            yield return CreateSingleton<RepositorioImplementoPostgres>();
+            yield return CreateSingleton<RepositorioImplementoOperacaoPostgres>();
+            yield return CreateSingleton<RepositorioTipoImplementoAtividadePostgres>();
         }
     }
 }

@@ -2,10 +2,14 @@ using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.Aplicativos;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.Aplicativos.Dados;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.Atividades;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.Atividades.Dados;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.Implementos;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.Implementos.Dados;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.Operacoes;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.Operacoes.Dados;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.TiposAtividade;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.TiposAtividade.Dados;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.TiposImplemento;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.TiposImplemento.Dados;
 using Solribex.Domain.Application.Messaging;
 
 namespace Solribex.Capacidade.Infraestrutura.Consultas
@@ -14,7 +18,9 @@ namespace Solribex.Capacidade.Infraestrutura.Consultas
         QueryHandler<ObterSomaReferenciasAplicativo, SomaReferenciasAplicativo>,
         QueryHandler<ObterSomaReferenciasTipoAtividade, SomaReferenciasTipoAtividade>,
         QueryHandler<ObterSomaReferenciasAtividade, SomaReferenciasAtividade>,
-        QueryHandler<ObterSomaReferenciasOperacao, SomaReferenciasOperacao>
+        QueryHandler<ObterSomaReferenciasOperacao, SomaReferenciasOperacao>,
+        QueryHandler<ObterSomaReferenciasTipoImplemento, SomaReferenciasTipoImplemento>,
+        QueryHandler<ObterSomaReferenciasImplemento, SomaReferenciasImplemento>
     {
         public async Task<SomaReferenciasAplicativo> Handle(ObterSomaReferenciasAplicativo request, CancellationToken cancellationToken) =>
             new(await Contar(request.Identidade, cancellationToken, "atividade.aplicativo").NoSync());
@@ -23,9 +29,17 @@ namespace Solribex.Capacidade.Infraestrutura.Consultas
             new(await Contar(request.Identidade, cancellationToken, "atividade.tipoatividade").NoSync());
 
         public async Task<SomaReferenciasAtividade> Handle(ObterSomaReferenciasAtividade request, CancellationToken cancellationToken) =>
-            new(await Contar(request.Identidade, cancellationToken, "operacao.atividade", "frota_atividade.atividade").NoSync());
+            new(await Contar(request.Identidade, cancellationToken,
+                "operacao.atividade", "frota_atividade.atividade", "tipo_implemento_atividade.atividade").NoSync());
 
         public async Task<SomaReferenciasOperacao> Handle(ObterSomaReferenciasOperacao request, CancellationToken cancellationToken) =>
-            new(await Contar(request.Identidade, cancellationToken, "receita_operacao.operacao").NoSync());
+            new(await Contar(request.Identidade, cancellationToken, "receita_operacao.operacao", "implemento_operacao.operacao").NoSync());
+
+        public async Task<SomaReferenciasTipoImplemento> Handle(ObterSomaReferenciasTipoImplemento request, CancellationToken cancellationToken) =>
+            new(await Contar(request.Identidade, cancellationToken,
+                "implemento.tipoimplemento", "tipo_implemento_atividade.tipoimplemento").NoSync());
+
+        public async Task<SomaReferenciasImplemento> Handle(ObterSomaReferenciasImplemento request, CancellationToken cancellationToken) =>
+            new(await Contar(request.Identidade, cancellationToken, "implemento_operacao.implemento").NoSync());
     }
 }

@@ -17,7 +17,8 @@ namespace Solribex.Capacidade.Infraestrutura.Consultas
         QueryHandler<ObterSomaReferenciasItemChecklistVeiculo, SomaReferenciasItemChecklistVeiculo>
     {
         public async Task<SomaReferenciasChecklistImplemento> Handle(ObterSomaReferenciasChecklistImplemento request, CancellationToken cancellationToken) =>
-            new(await Contar(request.Identidade, cancellationToken, "item_checklist_implemento.checklistimplemento").NoSync());
+            new(await Contar(request.Identidade, cancellationToken,
+                "item_checklist_implemento.checklistimplemento", "tipo_implemento.checklistimplemento").NoSync());
 
         public async Task<SomaReferenciasItemChecklistImplemento> Handle(ObterSomaReferenciasItemChecklistImplemento request, CancellationToken cancellationToken) =>
             new(await Contar(request.Identidade, cancellationToken).NoSync());

@@ -12,7 +12,7 @@ namespace Solribex.Capacidade.Infraestrutura.Consultas
     {
         public async Task<SomaReferenciasEmpresa> Handle(ObterSomaReferenciasEmpresa request, CancellationToken cancellationToken) =>
             new(await Contar(request.Identidade, cancellationToken,
-                "fazenda.empresa", "pessoa.empresa", "turno.empresa", "veiculo.empresa", "dispositivo.empresa").NoSync());
+                "fazenda.empresa", "pessoa.empresa", "turno.empresa", "veiculo.empresa", "dispositivo.empresa", "implemento.empresa").NoSync());
 
         public async Task<SomaReferenciasFrenteTrabalho> Handle(ObterSomaReferenciasFrenteTrabalho request, CancellationToken cancellationToken) =>
             new(await Contar(request.Identidade, cancellationToken, "veiculo.frentetrabalho", "dispositivo.frentetrabalho").NoSync());

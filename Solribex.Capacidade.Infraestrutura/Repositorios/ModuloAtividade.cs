@@ -1,11 +1,19 @@
 using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloAtividade.AgregadoAplicativo;
 using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloAtividade.AgregadoAtividade;
 using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloAtividade.AgregadoFrotaAtividade;
+using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloAtividade.AgregadoImplemento;
+using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloAtividade.AgregadoImplementoOperacao;
 using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloAtividade.AgregadoOperacao;
 using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloAtividade.AgregadoReceitaOperacao;
 using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloAtividade.AgregadoTipoAtividade;
+using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloAtividade.AgregadoTipoImplemento;
+using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloAtividade.AgregadoTipoImplementoAtividade;
 using Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloAtividade;
+using Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloChecklist;
 using Solribex.Capacidade.Infraestrutura.Persistencia;
+using Solribex.Mathematics.Model.Dimensions.Length;
+using Solribex.Mathematics.Model.Dimensions.Speed;
+using Solribex.Mathematics.Model.Dimensions.Time;
 
 namespace Solribex.Capacidade.Infraestrutura.Repositorios
 {
@@ -20,6 +28,21 @@ namespace Solribex.Capacidade.Infraestrutura.Repositorios
     internal sealed record LinhaReceitaOperacao(int Receita, int Operacao);
 
     internal sealed record LinhaFrotaAtividade(int Frota, int Atividade);
+
+    internal sealed record LinhaTipoImplemento(int Identidade, string Nome, int? ChecklistImplemento);
+
+    /// <summary>An implement; its width in metres, its manoeuvre time in seconds.</summary>
+    internal sealed record LinhaImplemento(int Identidade, int TipoImplemento, string Nome, int Empresa, double? Largura, double? TempoManobra);
+
+    /// <summary>An implement's characteristics in an operation; its speeds in kilometres per hour.</summary>
+    internal sealed record LinhaImplementoOperacao(int Implemento, int Operacao, double? RpmMinimoTranslado, double? RpmMaximoTranslado,
+        double? VelocidadeMinimaTranslado, double? VelocidadeMaximaTranslado, double? RpmMinimoTrabalho, double? RpmMaximoTrabalho,
+        double? VelocidadeMinimaTrabalho, double? VelocidadeMaximaTrabalho, string RecomendacaoImplemento);
+
+    /// <summary>A type of implement's characteristics in an activity; its speeds in kilometres per hour.</summary>
+    internal sealed record LinhaTipoImplementoAtividade(int TipoImplemento, int Atividade, double? RpmMinimoTranslado, double? RpmMaximoTranslado,
+        double? VelocidadeMinimaTranslado, double? VelocidadeMaximaTranslado, double? RpmMinimoTrabalho, double? RpmMaximoTrabalho,
+        double? VelocidadeMinimaTrabalho, double? VelocidadeMaximaTrabalho, string RecomendacaoTipoImplemento);
 
     internal sealed class RepositorioAplicativoPostgres(BancoDados banco)
         : RepositorioPostgres<Aplicativo, IdentidadeAplicativo, LinhaAplicativo>(banco, "aplicativo"), RepositorioAplicativo
@@ -81,5 +104,69 @@ namespace Solribex.Capacidade.Infraestrutura.Repositorios
         protected override FrotaAtividade Agregado(LinhaFrotaAtividade linha) => new(new(new(linha.Frota), new(linha.Atividade)));
 
         protected override object[] Chave(IdentidadeFrotaAtividade identidade) => [identidade.Frota.Valor, identidade.Atividade.Valor];
+    }
+
+    internal sealed class RepositorioTipoImplementoPostgres(BancoDados banco)
+        : RepositorioPostgres<TipoImplemento, IdentidadeTipoImplemento, LinhaTipoImplemento>(banco, "tipo_implemento"), RepositorioTipoImplemento
+    {
+        protected override LinhaTipoImplemento Linha(TipoImplemento tipo) => new(tipo.Identidade.Valor, tipo.Nome.Valor, tipo.ChecklistImplemento?.Valor);
+
+        protected override TipoImplemento Agregado(LinhaTipoImplemento linha) => new(new(linha.Identidade), new(linha.Nome),
+            linha.ChecklistImplemento.HasValue ? new IdentidadeChecklistImplemento(linha.ChecklistImplemento.Value) : null);
+    }
+
+    internal sealed class RepositorioImplementoPostgres(BancoDados banco)
+        : RepositorioPostgres<Implemento, IdentidadeImplemento, LinhaImplemento>(banco, "implemento"), RepositorioImplemento
+    {
+        protected override LinhaImplemento Linha(Implemento implemento) => new(implemento.Identidade.Valor, implemento.TipoImplemento.Valor,
+            implemento.Nome.Valor, implemento.Empresa.Valor, implemento.Largura?.Value, implemento.TempoManobra?.Value);
+
+        protected override Implemento Agregado(LinhaImplemento linha)
+        {
+            var implemento = new Implemento(new(linha.Identidade), new(linha.TipoImplemento), new(linha.Nome), new(linha.Empresa));
+            implemento.AlterarLargura(linha.Largura.HasValue ? new Metre(linha.Largura.Value) : null);
+            implemento.AlterarTempoManobra(linha.TempoManobra.HasValue ? new Second(linha.TempoManobra.Value) : null);
+            return implemento;
+        }
+    }
+
+    internal sealed class RepositorioImplementoOperacaoPostgres(BancoDados banco)
+        : RepositorioPostgres<ImplementoOperacao, IdentidadeImplementoOperacao, LinhaImplementoOperacao>(banco, "implemento_operacao", 2),
+            RepositorioImplementoOperacao
+    {
+        protected override LinhaImplementoOperacao Linha(ImplementoOperacao implementoOperacao) => new(implementoOperacao.Identidade.Implemento.Valor,
+            implementoOperacao.Identidade.Operacao.Valor, implementoOperacao.RpmMinimoTranslado, implementoOperacao.RpmMaximoTranslado,
+            implementoOperacao.VelocidadeMinimaTranslado?.Value, implementoOperacao.VelocidadeMaximaTranslado?.Value, implementoOperacao.RpmMinimoTrabalho,
+            implementoOperacao.RpmMaximoTrabalho, implementoOperacao.VelocidadeMinimaTrabalho?.Value, implementoOperacao.VelocidadeMaximaTrabalho?.Value,
+            implementoOperacao.RecomendacaoImplemento);
+
+        protected override ImplementoOperacao Agregado(LinhaImplementoOperacao linha) => new(new(new(linha.Implemento), new(linha.Operacao)),
+            (float?)linha.RpmMinimoTranslado, (float?)linha.RpmMaximoTranslado, Velocidade(linha.VelocidadeMinimaTranslado),
+            Velocidade(linha.VelocidadeMaximaTranslado), (float?)linha.RpmMinimoTrabalho, (float?)linha.RpmMaximoTrabalho,
+            Velocidade(linha.VelocidadeMinimaTrabalho), Velocidade(linha.VelocidadeMaximaTrabalho), linha.RecomendacaoImplemento);
+
+        protected override object[] Chave(IdentidadeImplementoOperacao identidade) => [identidade.Implemento.Valor, identidade.Operacao.Valor];
+
+        private static KilometrePerHour? Velocidade(double? valor) => valor.HasValue ? new KilometrePerHour(valor.Value) : null;
+    }
+
+    internal sealed class RepositorioTipoImplementoAtividadePostgres(BancoDados banco)
+        : RepositorioPostgres<TipoImplementoAtividade, IdentidadeTipoImplementoAtividade, LinhaTipoImplementoAtividade>(banco, "tipo_implemento_atividade", 2),
+            RepositorioTipoImplementoAtividade
+    {
+        protected override LinhaTipoImplementoAtividade Linha(TipoImplementoAtividade tipoAtividade) => new(tipoAtividade.Identidade.TipoImplemento.Valor,
+            tipoAtividade.Identidade.Atividade.Valor, tipoAtividade.RpmMinimoTranslado, tipoAtividade.RpmMaximoTranslado,
+            tipoAtividade.VelocidadeMinimaTranslado?.Value, tipoAtividade.VelocidadeMaximaTranslado?.Value, tipoAtividade.RpmMinimoTrabalho,
+            tipoAtividade.RpmMaximoTrabalho, tipoAtividade.VelocidadeMinimaTrabalho?.Value, tipoAtividade.VelocidadeMaximaTrabalho?.Value,
+            tipoAtividade.RecomendacaoTipoImplemento);
+
+        protected override TipoImplementoAtividade Agregado(LinhaTipoImplementoAtividade linha) => new(new(new(linha.TipoImplemento), new(linha.Atividade)),
+            (float?)linha.RpmMinimoTranslado, (float?)linha.RpmMaximoTranslado, Velocidade(linha.VelocidadeMinimaTranslado),
+            Velocidade(linha.VelocidadeMaximaTranslado), (float?)linha.RpmMinimoTrabalho, (float?)linha.RpmMaximoTrabalho,
+            Velocidade(linha.VelocidadeMinimaTrabalho), Velocidade(linha.VelocidadeMaximaTrabalho), linha.RecomendacaoTipoImplemento);
+
+        protected override object[] Chave(IdentidadeTipoImplementoAtividade identidade) => [identidade.TipoImplemento.Valor, identidade.Atividade.Valor];
+
+        private static KilometrePerHour? Velocidade(double? valor) => valor.HasValue ? new KilometrePerHour(valor.Value) : null;
     }
 }

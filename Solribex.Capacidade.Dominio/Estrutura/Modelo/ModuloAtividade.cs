@@ -14,4 +14,12 @@ namespace Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloAtividade
     public sealed record IdentidadeReceitaOperacao(IdentidadeReceita Receita, IdentidadeOperacao Operacao);
 
     public sealed record IdentidadeFrotaAtividade(IdentidadeFrota Frota, IdentidadeAtividade Atividade);
+
+    public sealed record IdentidadeTipoImplemento(int Valor);
+
+    public sealed record IdentidadeImplemento(int Valor);
+
+    public sealed record IdentidadeImplementoOperacao(IdentidadeImplemento Implemento, IdentidadeOperacao Operacao);
+
+    public sealed record IdentidadeTipoImplementoAtividade(IdentidadeTipoImplemento TipoImplemento, IdentidadeAtividade Atividade);
 }

@@ -37,8 +37,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
                 yield return registration;
             foreach (var registration in GetFrotasRegistrations())
                 yield return registration;
-            //foreach (var registration in GetImplementosRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetImplementosRegistrations())
+                yield return registration;
             //foreach (var registration in GetMicroPlanejamentosRegistrations())
             //    yield return registration;
             //foreach (var registration in GetFrentesTrabalhoMicroPlanejamentoRegistrations())
@@ -53,10 +53,10 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
             //    yield return registration;
             foreach (var registration in GetOperacoesRegistrations())
                 yield return registration;
-            //foreach (var registration in GetImplementosOperacaoRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetTiposImplementoAtividadeRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetImplementosOperacaoRegistrations())
+                yield return registration;
+            foreach (var registration in GetTiposImplementoAtividadeRegistrations())
+                yield return registration;
             foreach (var registration in GetFrotasAtividadeRegistrations())
                 yield return registration;
             foreach (var registration in GetReceitasOperacaoRegistrations())
@@ -95,8 +95,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
                 yield return registration;
             foreach (var registration in GetEventosSensorRegistrations())
                 yield return registration;
-            //foreach (var registration in GetTiposImplementoRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetTiposImplementoRegistrations())
+                yield return registration;
             foreach (var registration in GetTiposProdutoRegistrations())
                 yield return registration;
             foreach (var registration in GetTurnosRegistrations())

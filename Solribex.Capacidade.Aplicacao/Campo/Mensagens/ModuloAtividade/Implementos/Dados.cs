@@ -1,0 +1,4 @@
+namespace Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.Implementos.Dados
+{
+    public sealed record SomaReferenciasImplemento(int Total);
+}
