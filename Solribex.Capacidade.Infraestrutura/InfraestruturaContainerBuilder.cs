@@ -62,6 +62,10 @@ namespace Solribex.Capacidade.Infraestrutura
             yield return CreateSingleton<RepositorioFrenteTrabalhoPlanejamentoPostgres>();
             yield return CreateSingleton<RepositorioFrenteTrabalhoMicroPlanejamentoPostgres>();
             yield return CreateSingleton<RepositorioFrenteTrabalhoOrdemServicoPostgres>();
+            yield return CreateSingleton<RepositorioTipoImplementoPostgres>();
+            yield return CreateSingleton<RepositorioImplementoPostgres>();
+            yield return CreateSingleton<RepositorioImplementoOperacaoPostgres>();
+            yield return CreateSingleton<RepositorioTipoImplementoAtividadePostgres>();
         }
     }
 }
