@@ -55,6 +55,15 @@ namespace Solribex.Capacidade.Infraestrutura
             yield return CreateSingleton<RepositorioOperacaoPostgres>();
             yield return CreateSingleton<RepositorioReceitaOperacaoPostgres>();
             yield return CreateSingleton<RepositorioFrotaAtividadePostgres>();
+            yield return CreateSingleton<RepositorioConfiguracaoOperacaoPostgres>();
+            yield return CreateSingleton<RepositorioProdutoAplicacaoPostgres>();
+            yield return CreateSingleton<RepositorioSecaoProdutoAplicacaoPostgres>();
+            yield return CreateSingleton<RepositorioControladorPostgres>();
+            yield return CreateSingleton<RepositorioSecaoControladorPostgres>();
+            yield return CreateSingleton<RepositorioSensorConfiguracaoOperacaoPostgres>();
+            yield return CreateSingleton<RepositorioSensorProdutoAplicacaoPostgres>();
+            yield return CreateSingleton<RepositorioSensorSecaoProdutoAplicacaoPostgres>();
+            yield return CreateSingleton<RepositorioSensorControladorPostgres>();
         }
     }
 }

@@ -26,6 +26,6 @@ namespace Solribex.Capacidade.Infraestrutura.Consultas
             new(await Contar(request.Identidade, cancellationToken, "operacao.atividade", "frota_atividade.atividade").NoSync());
 
         public async Task<SomaReferenciasOperacao> Handle(ObterSomaReferenciasOperacao request, CancellationToken cancellationToken) =>
-            new(await Contar(request.Identidade, cancellationToken, "receita_operacao.operacao").NoSync());
+            new(await Contar(request.Identidade, cancellationToken, "receita_operacao.operacao", "configuracao_operacao.operacao").NoSync());
     }
 }

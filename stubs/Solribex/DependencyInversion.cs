@@ -22,6 +22,13 @@ namespace Solribex.Infrastructure.DependencyInversion
         public int Tags { get; set; }
     }
 
+    /// <summary>Only has to exist: the builder's lists register the classes that bear it.</summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class InjectableAttribute(Type service) : Attribute
+    {
+        public Type Service { get; } = service;
+    }
+
     public abstract class ImmutableContainerBuilder(IEnumerable<ContainerRegistration> registrations, bool validateOnBuild)
     {
         private readonly ContainerRegistration[] registrations = registrations.ToArray();

@@ -3,6 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloConfiguracaoOperacao.ProdutosAplicacao;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloConfiguracaoOperacao.ProdutosAplicacao.Eventos;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloConfiguracaoOperacao.ConfiguracoesOperacao.Eventos;
 using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloConfiguracaoOperacao.AgregadoProdutoAplicacao;
 using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloConfiguracaoOperacao.AgregadoConfiguracaoOperacao;
 using Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloConfiguracaoOperacao;
@@ -35,7 +36,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
             var identidadeConfiguracaoOperacao = new IdentidadeConfiguracaoOperacao(request.IdentidadeConfiguracao);
             var configuracaoOperacaoFoiEncontrada = await repositorioConfiguracaoOperacao.Existe(identidadeConfiguracaoOperacao, cancellationToken).NoSync();
             if (!configuracaoOperacaoFoiEncontrada)
-                return Resultado.Evento(new ProdutoAplicacaoNaoEncontrado(request.Identidade));
+                return Resultado.Evento(new ConfiguracaoOperacaoNaoEncontrada(request.IdentidadeConfiguracao));
 
             IdentidadeProdutoAplicacao identidade = await repositorioProdutoAplicacao.CriarNovaIdentidade(cancellationToken).NoSync();
             return await Handle(identidade, request, atributos, cancellationToken).NoSync();

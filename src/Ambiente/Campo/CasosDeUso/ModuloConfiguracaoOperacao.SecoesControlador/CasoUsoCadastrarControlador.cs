@@ -40,7 +40,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
             var identidadeControlador = new IdentidadeControlador(request.IdentidadeControlador);
             var controladorConfiguracaoFoiEncontrada = await repositorioControladorConfiguracao.Existe(identidadeControlador, cancellationToken).NoSync();
             if (!controladorConfiguracaoFoiEncontrada)
-                return Resultado.Evento(new ControladorNaoEncontrado(request.Identidade));
+                return Resultado.Evento(new ControladorNaoEncontrado(request.IdentidadeControlador));
 
             IdentidadeSecaoControlador identidade = await repositorioSecaoControlador.CriarNovaIdentidade(cancellationToken).NoSync();
             return await Handle(identidade, request, atributos, cancellationToken).NoSync();

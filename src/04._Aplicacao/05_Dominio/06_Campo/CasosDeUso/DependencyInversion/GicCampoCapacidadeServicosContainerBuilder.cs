@@ -111,24 +111,24 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
                 yield return registration;
             foreach (var registration in GetItensChecklistVeiculoRegistrations())
                 yield return registration;
-            //foreach (var registration in GetConfiguracoesOperacaoRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetProdutosAplicacaoRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetSecoesProdutoAplicacaoRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetControladoresRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetSecoesControladorRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetSensoresConfiguracaoOperacaoRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetSensoresProdutoAplicacaoRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetSensoresSecaoProdutoAplicacaoRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetSensoresControladorRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetConfiguracoesOperacaoRegistrations())
+                yield return registration;
+            foreach (var registration in GetProdutosAplicacaoRegistrations())
+                yield return registration;
+            foreach (var registration in GetSecoesProdutoAplicacaoRegistrations())
+                yield return registration;
+            foreach (var registration in GetControladoresRegistrations())
+                yield return registration;
+            foreach (var registration in GetSecoesControladorRegistrations())
+                yield return registration;
+            foreach (var registration in GetSensoresConfiguracaoOperacaoRegistrations())
+                yield return registration;
+            foreach (var registration in GetSensoresProdutoAplicacaoRegistrations())
+                yield return registration;
+            foreach (var registration in GetSensoresSecaoProdutoAplicacaoRegistrations())
+                yield return registration;
+            foreach (var registration in GetSensoresControladorRegistrations())
+                yield return registration;
             foreach (var registration in GetVersionamentoRegistrations())
                 yield return registration;
         }

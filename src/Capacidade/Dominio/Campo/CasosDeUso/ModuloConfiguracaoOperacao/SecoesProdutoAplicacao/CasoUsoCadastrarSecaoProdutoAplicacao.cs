@@ -3,6 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloConfiguracaoOperacao.SecoesProdutoAplicacao;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloConfiguracaoOperacao.SecoesProdutoAplicacao.Eventos;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloConfiguracaoOperacao.ProdutosAplicacao.Eventos;
 using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloConfiguracaoOperacao.AgregadoProdutoAplicacao;
 using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloConfiguracaoOperacao.AgregadoSecaoProdutoAplicacao;
 using Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloConfiguracaoOperacao;
@@ -54,7 +55,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
                 .NoSync();
 
             if (!identidadeProdutoAplicacaoFoiEncontrada)
-                return Resultado.Evento(new SecaoProdutoAplicacaoNaoEncontrada(request.Identidade));
+                return Resultado.Evento(new ProdutoAplicacaoNaoEncontrado(request.IdentidadeProdutoAplicacao));
 
             var identidade = await repositorioSecaoProdutoAplicacao
                 .CriarNovaIdentidade(cancellationToken)
