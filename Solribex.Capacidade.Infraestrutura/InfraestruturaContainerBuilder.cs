@@ -66,6 +66,15 @@ namespace Solribex.Capacidade.Infraestrutura
             yield return CreateSingleton<RepositorioImplementoPostgres>();
             yield return CreateSingleton<RepositorioImplementoOperacaoPostgres>();
             yield return CreateSingleton<RepositorioTipoImplementoAtividadePostgres>();
+            yield return CreateSingleton<RepositorioConfiguracaoOperacaoPostgres>();
+            yield return CreateSingleton<RepositorioProdutoAplicacaoPostgres>();
+            yield return CreateSingleton<RepositorioSecaoProdutoAplicacaoPostgres>();
+            yield return CreateSingleton<RepositorioControladorPostgres>();
+            yield return CreateSingleton<RepositorioSecaoControladorPostgres>();
+            yield return CreateSingleton<RepositorioSensorConfiguracaoOperacaoPostgres>();
+            yield return CreateSingleton<RepositorioSensorProdutoAplicacaoPostgres>();
+            yield return CreateSingleton<RepositorioSensorSecaoProdutoAplicacaoPostgres>();
+            yield return CreateSingleton<RepositorioSensorControladorPostgres>();
         }
     }
 }

@@ -33,7 +33,7 @@ namespace Solribex.Capacidade.Infraestrutura.Consultas
                 "operacao.atividade", "frota_atividade.atividade", "tipo_implemento_atividade.atividade").NoSync());
 
         public async Task<SomaReferenciasOperacao> Handle(ObterSomaReferenciasOperacao request, CancellationToken cancellationToken) =>
-            new(await Contar(request.Identidade, cancellationToken, "receita_operacao.operacao", "implemento_operacao.operacao").NoSync());
+            new(await Contar(request.Identidade, cancellationToken, "receita_operacao.operacao", "implemento_operacao.operacao", "configuracao_operacao.operacao").NoSync());
 
         public async Task<SomaReferenciasTipoImplemento> Handle(ObterSomaReferenciasTipoImplemento request, CancellationToken cancellationToken) =>
             new(await Contar(request.Identidade, cancellationToken,
