@@ -62,6 +62,10 @@ namespace Solribex.Capacidade.Infraestrutura
             yield return CreateSingleton<RepositorioFrenteTrabalhoPlanejamentoPostgres>();
             yield return CreateSingleton<RepositorioFrenteTrabalhoMicroPlanejamentoPostgres>();
             yield return CreateSingleton<RepositorioFrenteTrabalhoOrdemServicoPostgres>();
+            yield return CreateSingleton<RepositorioContratoEstrategicoPostgres>();
+            yield return CreateSingleton<RepositorioContratoTaticoPostgres>();
+            yield return CreateSingleton<RepositorioContratoOperacionalPostgres>();
+            yield return CreateSingleton<RepositorioReceitaContratoOperacionalPostgres>();
         }
     }
 }

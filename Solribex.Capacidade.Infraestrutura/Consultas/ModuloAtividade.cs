@@ -20,12 +20,13 @@ namespace Solribex.Capacidade.Infraestrutura.Consultas
             new(await Contar(request.Identidade, cancellationToken, "atividade.aplicativo").NoSync());
 
         public async Task<SomaReferenciasTipoAtividade> Handle(ObterSomaReferenciasTipoAtividade request, CancellationToken cancellationToken) =>
-            new(await Contar(request.Identidade, cancellationToken, "atividade.tipoatividade").NoSync());
+            new(await Contar(request.Identidade, cancellationToken, "atividade.tipoatividade", "contrato_estrategico.tipoatividade").NoSync());
 
         public async Task<SomaReferenciasAtividade> Handle(ObterSomaReferenciasAtividade request, CancellationToken cancellationToken) =>
-            new(await Contar(request.Identidade, cancellationToken, "operacao.atividade", "frota_atividade.atividade").NoSync());
+            new(await Contar(request.Identidade, cancellationToken, "operacao.atividade", "frota_atividade.atividade", "contrato_tatico.atividade").NoSync());
 
         public async Task<SomaReferenciasOperacao> Handle(ObterSomaReferenciasOperacao request, CancellationToken cancellationToken) =>
-            new(await Contar(request.Identidade, cancellationToken, "receita_operacao.operacao").NoSync());
+            new(await Contar(request.Identidade, cancellationToken, "receita_operacao.operacao", "contrato_operacional.operacao",
+                "receita_contrato_operacional.operacao").NoSync());
     }
 }

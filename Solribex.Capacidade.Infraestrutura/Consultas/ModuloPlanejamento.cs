@@ -17,14 +17,16 @@ namespace Solribex.Capacidade.Infraestrutura.Consultas
         QueryHandler<ObterSomaReferenciasMotorista, SomaReferenciasMotorista>
     {
         public async Task<SomaReferenciasPlanejamento> Handle(ObterSomaReferenciasPlanejamento request, CancellationToken cancellationToken) =>
-            new(await Contar(request.Identidade, cancellationToken, "micro_planejamento.planejamento", "frente_trabalho_planejamento.planejamento").NoSync());
+            new(await Contar(request.Identidade, cancellationToken, "micro_planejamento.planejamento", "frente_trabalho_planejamento.planejamento",
+                "contrato_estrategico.planejamento").NoSync());
 
         public async Task<SomaReferenciasMicroPlanejamento> Handle(ObterSomaReferenciasMicroPlanejamento request, CancellationToken cancellationToken) =>
             new(await Contar(request.Identidade, cancellationToken,
-                "ordem_servico.microplanejamento", "frente_trabalho_micro_planejamento.microplanejamento").NoSync());
+                "ordem_servico.microplanejamento", "frente_trabalho_micro_planejamento.microplanejamento", "contrato_tatico.microplanejamento").NoSync());
 
         public async Task<SomaReferenciasOrdemServico> Handle(ObterSomaReferenciasOrdemServico request, CancellationToken cancellationToken) =>
-            new(await Contar(request.Identidade, cancellationToken, "frente_trabalho_ordem_servico.ordemservico").NoSync());
+            new(await Contar(request.Identidade, cancellationToken, "frente_trabalho_ordem_servico.ordemservico", "contrato_operacional.ordemservico",
+                "receita_contrato_operacional.ordemservico").NoSync());
 
         public async Task<SomaReferenciasMotorista> Handle(ObterSomaReferenciasMotorista request, CancellationToken cancellationToken) =>
             new(await Contar([request.IdentidadePessoa, request.IdentidadeVeiculo], cancellationToken).NoSync());

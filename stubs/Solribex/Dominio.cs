@@ -37,5 +37,7 @@ namespace Solribex.Dominio.Modelo
     public static class EnumerableExtensions
     {
         public static IEnumerable<T> OrEmptyIfNull<T>(this IEnumerable<T> itens) => itens ?? [];
+
+        public static bool ContainsAnyOfType<T>(this IEnumerable<DomainEvent> eventos) => eventos.OfType<T>().Any();
     }
 }

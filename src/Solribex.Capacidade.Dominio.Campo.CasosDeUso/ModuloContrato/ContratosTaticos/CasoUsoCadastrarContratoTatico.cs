@@ -3,6 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Capacidade.Dominio.Campo.CasosDeUso;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.Atividades.Eventos;
+using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloContrato.ContratosEstrategicos.Eventos;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloContrato.ContratosTaticos;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloContrato.ContratosTaticos.Eventos;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloPlanejamento.MicroPlanejamentos.Eventos;
@@ -67,7 +68,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloContrato.ContratosT
 
 				if (!contratoEstrategicoFoiEncontrado)
 				{
-					return Resultado.Evento(new ContratoTaticoNaoEncontrado(microPlanejamento.Planejamento.Valor, atividade.TipoAtividade.Valor));
+					return Resultado.Evento(new ContratoEstrategicoNaoEncontrado(microPlanejamento.Planejamento.Valor, atividade.TipoAtividade.Valor));
 				}
 			}
 

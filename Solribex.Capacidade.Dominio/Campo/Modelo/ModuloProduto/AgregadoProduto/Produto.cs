@@ -5,6 +5,8 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloProduto.AgregadoProduto
 {
     public sealed record UnidadeProduto(string Valor);
 
+    public sealed record QuantidadeProduto(float Valor);
+
     public sealed class Produto(IdentidadeProduto identidade, IdentidadeTipoProduto tipoProduto, NomeEntidade nome, UnidadeProduto unidade)
         : AgregadoNomeado<IdentidadeProduto>(identidade, nome)
     {

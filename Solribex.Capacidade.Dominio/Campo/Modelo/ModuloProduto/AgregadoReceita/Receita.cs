@@ -23,10 +23,13 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloProduto.AgregadoReceita
         }
     }
 
-    public interface RepositorioReceita : Repositorio<Receita, IdentidadeReceita>
+    public interface RepositorioLeituraReceita
     {
         Task<bool> Existe(IdentidadeReceita identidade, CancellationToken cancellationToken);
+    }
 
+    public interface RepositorioReceita : Repositorio<Receita, IdentidadeReceita>, RepositorioLeituraReceita
+    {
         Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
 
         Task<IdentidadeReceita> CriarNovaIdentidade(CancellationToken cancellationToken);

@@ -43,12 +43,12 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
                 yield return registration;
             foreach (var registration in GetFrentesTrabalhoMicroPlanejamentoRegistrations())
                 yield return registration;
-            //foreach (var registration in GetContratosEstrategicosRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetContratosTaticosRegistrations())
-            //    yield return registration;
-            //foreach (var registration in GetContratosOperacionaisRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetContratosEstrategicosRegistrations())
+                yield return registration;
+            foreach (var registration in GetContratosTaticosRegistrations())
+                yield return registration;
+            foreach (var registration in GetContratosOperacionaisRegistrations())
+                yield return registration;
             //foreach (var registration in GetMissoesRegistrations())
             //    yield return registration;
             foreach (var registration in GetOperacoesRegistrations())
@@ -75,8 +75,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
                 yield return registration;
             foreach (var registration in GetProdutosRegistrations())
                 yield return registration;
-            //foreach (var registration in GetReceitasContratoOperacionalRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetReceitasContratoOperacionalRegistrations())
+                yield return registration;
             //foreach (var registration in GetReceitasMissaoRegistrations())
             //    yield return registration;
             foreach (var registration in GetReceitasRegistrations())

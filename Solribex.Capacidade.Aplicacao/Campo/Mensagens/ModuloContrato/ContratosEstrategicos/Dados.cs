@@ -1,0 +1,4 @@
+namespace Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloContrato.ContratosEstrategicos.Dados
+{
+    public sealed record SomaReferenciasContratoEstrategico(int Total);
+}

@@ -1,0 +1,4 @@
+namespace Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloContrato.ContratosOperacionais.Dados
+{
+    public sealed record SomaReferenciasContratoOperacional(int Total);
+}

@@ -1,0 +1,4 @@
+namespace Solribex.Capacidade.Dominio.Estrutura.Modelo
+{
+    public sealed record NumeroControladorConfiguracao(short Valor);
+}
