@@ -75,6 +75,10 @@ namespace Solribex.Capacidade.Infraestrutura
             yield return CreateSingleton<RepositorioSensorProdutoAplicacaoPostgres>();
             yield return CreateSingleton<RepositorioSensorSecaoProdutoAplicacaoPostgres>();
             yield return CreateSingleton<RepositorioSensorControladorPostgres>();
+            yield return CreateSingleton<RepositorioContratoEstrategicoPostgres>();
+            yield return CreateSingleton<RepositorioContratoTaticoPostgres>();
+            yield return CreateSingleton<RepositorioContratoOperacionalPostgres>();
+            yield return CreateSingleton<RepositorioReceitaContratoOperacionalPostgres>();
         }
     }
 }
