@@ -79,6 +79,8 @@ namespace Solribex.Capacidade.Infraestrutura
             yield return CreateSingleton<RepositorioContratoTaticoPostgres>();
             yield return CreateSingleton<RepositorioContratoOperacionalPostgres>();
             yield return CreateSingleton<RepositorioReceitaContratoOperacionalPostgres>();
+            yield return CreateSingleton<RepositorioMissaoPostgres>();
+            yield return CreateSingleton<RepositorioReceitaMissaoPostgres>();
         }
     }
 }

@@ -34,7 +34,8 @@ namespace Solribex.Capacidade.Infraestrutura.Consultas
 
         public async Task<SomaReferenciasOperacao> Handle(ObterSomaReferenciasOperacao request, CancellationToken cancellationToken) =>
             new(await Contar(request.Identidade, cancellationToken, "receita_operacao.operacao", "implemento_operacao.operacao",
-                "configuracao_operacao.operacao", "contrato_operacional.operacao", "receita_contrato_operacional.operacao").NoSync());
+                "configuracao_operacao.operacao", "contrato_operacional.operacao", "receita_contrato_operacional.operacao",
+                "missao.operacao", "receita_missao.operacao").NoSync());
 
         public async Task<SomaReferenciasTipoImplemento> Handle(ObterSomaReferenciasTipoImplemento request, CancellationToken cancellationToken) =>
             new(await Contar(request.Identidade, cancellationToken,

@@ -29,6 +29,6 @@ namespace Solribex.Capacidade.Infraestrutura.Consultas
 
         public async Task<SomaReferenciasContratoOperacional> Handle(ObterSomaReferenciasContratoOperacional request, CancellationToken cancellationToken) =>
             new(await Contar([request.IdentidadeOrdemServico, request.IdentidadeOperacao], cancellationToken,
-                "receita_contrato_operacional.ordemservico.operacao").NoSync());
+                "receita_contrato_operacional.ordemservico.operacao", "missao.ordemservico.operacao", "receita_missao.ordemservico.operacao").NoSync());
     }
 }

@@ -20,6 +20,6 @@ namespace Solribex.Capacidade.Infraestrutura.Consultas
             new(await Contar(request.Identidade, cancellationToken, "talhao.bloco").NoSync());
 
         public async Task<SomaReferenciasTalhao> Handle(ObterSomaReferenciasTalhao request, CancellationToken cancellationToken) =>
-            new(await Contar(request.Identidade, cancellationToken).NoSync());
+            new(await Contar(request.Identidade, cancellationToken, "missao.talhao", "receita_missao.talhao").NoSync());
     }
 }

@@ -26,7 +26,7 @@ namespace Solribex.Capacidade.Infraestrutura.Consultas
 
         public async Task<SomaReferenciasOrdemServico> Handle(ObterSomaReferenciasOrdemServico request, CancellationToken cancellationToken) =>
             new(await Contar(request.Identidade, cancellationToken, "frente_trabalho_ordem_servico.ordemservico", "contrato_operacional.ordemservico",
-                "receita_contrato_operacional.ordemservico").NoSync());
+                "receita_contrato_operacional.ordemservico", "missao.ordemservico", "receita_missao.ordemservico").NoSync());
 
         public async Task<SomaReferenciasMotorista> Handle(ObterSomaReferenciasMotorista request, CancellationToken cancellationToken) =>
             new(await Contar([request.IdentidadePessoa, request.IdentidadeVeiculo], cancellationToken).NoSync());

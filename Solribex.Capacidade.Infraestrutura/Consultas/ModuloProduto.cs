@@ -29,6 +29,7 @@ namespace Solribex.Capacidade.Infraestrutura.Consultas
                 new { identidade = request.Identidade }, cancellationToken).NoSync());
 
         public async Task<SomaReferenciasReceita> Handle(ObterSomaReferenciasReceita request, CancellationToken cancellationToken) =>
-            new(await Contar(request.Identidade, cancellationToken, "receita_operacao.receita", "receita_contrato_operacional.receita").NoSync());
+            new(await Contar(request.Identidade, cancellationToken, "receita_operacao.receita", "receita_contrato_operacional.receita",
+                "receita_missao.receita").NoSync());
     }
 }

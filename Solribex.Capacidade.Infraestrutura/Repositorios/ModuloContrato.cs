@@ -1,3 +1,4 @@
+using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloContrato;
 using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloContrato.AgregadoContratoEstrategico;
 using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloContrato.AgregadoContratoOperacional;
 using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloContrato.AgregadoContratoTatico;
@@ -19,12 +20,20 @@ namespace Solribex.Capacidade.Infraestrutura.Repositorios
 
     internal sealed record LinhaReceitaContratoOperacional(int Receita, int OrdemServico, int Operacao, int? NumeroControlador, double? Dosagem, double? TotalProduto);
 
-    /// <summary>A contract's name and dates as stored: the dates as UTC, a date without a zone taken as the server's local time.</summary>
+    /// <summary>A contract's or a mission's name and dates as stored: the dates as UTC, a date without a zone taken as the server's local time.</summary>
     internal static class Contrato
     {
         public static NomeEntidade Nome(string nome) => nome == null ? null : new NomeEntidade(nome);
 
         public static DateTime? Data(DateTime? data) => data?.ToUniversalTime();
+
+        /// <summary>Gives a recipe its stored controller number, dosage and product total.</summary>
+        public static void RestaurarReceita<TIdentidade>(AgregadoReceitaContrato<TIdentidade> receita, int? numeroControlador, double? dosagem, double? totalProduto)
+        {
+            receita.AlterarNumeroControlador(numeroControlador.HasValue ? new NumeroControladorConfiguracao((short)numeroControlador.Value) : null);
+            receita.AlterarDosagem(dosagem.HasValue ? new Dosagem((float)dosagem.Value) : null);
+            receita.AlterarTotalProduto(totalProduto.HasValue ? new QuantidadeProduto((float)totalProduto.Value) : null);
+        }
     }
 
     internal sealed class RepositorioContratoEstrategicoPostgres(BancoDados banco)
@@ -80,9 +89,7 @@ namespace Solribex.Capacidade.Infraestrutura.Repositorios
         protected override ReceitaContratoOperacional Agregado(LinhaReceitaContratoOperacional linha)
         {
             var receita = new ReceitaContratoOperacional(new(new(linha.Receita), new(new(linha.OrdemServico), new(linha.Operacao))));
-            receita.AlterarNumeroControlador(linha.NumeroControlador.HasValue ? new NumeroControladorConfiguracao((short)linha.NumeroControlador.Value) : null);
-            receita.AlterarDosagem(linha.Dosagem.HasValue ? new Dosagem((float)linha.Dosagem.Value) : null);
-            receita.AlterarTotalProduto(linha.TotalProduto.HasValue ? new QuantidadeProduto((float)linha.TotalProduto.Value) : null);
+            Contrato.RestaurarReceita(receita, linha.NumeroControlador, linha.Dosagem, linha.TotalProduto);
             return receita;
         }
     }

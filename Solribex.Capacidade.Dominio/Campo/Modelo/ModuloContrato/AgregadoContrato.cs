@@ -2,7 +2,7 @@ using Solribex.Dominio.Modelo;
 
 namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloContrato
 {
-    /// <summary>A strategic, tactical or operational contract: a name, its dates, and whether it is open.</summary>
+    /// <summary>A strategic, tactical or operational contract, or a mission: a name, its dates, and whether it is open.</summary>
     public abstract class AgregadoContrato<TIdentidade>(TIdentidade identidade, NomeEntidade nome, DateTime? dataInicio, DateTime? dataFim, bool estaAberto)
         : AgregadoNomeado<TIdentidade>(identidade, nome)
     {

@@ -1,25 +1,9 @@
-using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloProduto.AgregadoProduto;
-using Solribex.Capacidade.Dominio.Estrutura.Modelo;
 using Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloContrato;
-using Solribex.Dominio.Modelo;
 
 namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloContrato.AgregadoReceitaContratoOperacional
 {
-    public sealed class ReceitaContratoOperacional(IdentidadeReceitaContratoOperacional identidade) : Agregado<IdentidadeReceitaContratoOperacional>(identidade)
-    {
-        public NumeroControladorConfiguracao NumeroControlador { get; private set; }
-
-        public Dosagem Dosagem { get; private set; }
-
-        public QuantidadeProduto TotalProduto { get; private set; }
-
-        public DomainEventCollection AlterarNumeroControlador(NumeroControladorConfiguracao novoNumero) =>
-            Alteracao.Aplicar(NumeroControlador, novoNumero, valor => NumeroControlador = valor);
-
-        public DomainEventCollection AlterarDosagem(Dosagem novaDosagem) => Alteracao.Aplicar(Dosagem, novaDosagem, valor => Dosagem = valor);
-
-        public DomainEventCollection AlterarTotalProduto(QuantidadeProduto novoTotal) => Alteracao.Aplicar(TotalProduto, novoTotal, valor => TotalProduto = valor);
-    }
+    public sealed class ReceitaContratoOperacional(IdentidadeReceitaContratoOperacional identidade)
+        : AgregadoReceitaContrato<IdentidadeReceitaContratoOperacional>(identidade);
 
     public interface RepositorioReceitaContratoOperacional : Repositorio<ReceitaContratoOperacional, IdentidadeReceitaContratoOperacional>;
 }

@@ -49,8 +49,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
                 yield return registration;
             foreach (var registration in GetContratosOperacionaisRegistrations())
                 yield return registration;
-            //foreach (var registration in GetMissoesRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetMissoesRegistrations())
+                yield return registration;
             foreach (var registration in GetOperacoesRegistrations())
                 yield return registration;
             foreach (var registration in GetImplementosOperacaoRegistrations())
@@ -77,8 +77,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.DependencyInversion
                 yield return registration;
             foreach (var registration in GetReceitasContratoOperacionalRegistrations())
                 yield return registration;
-            //foreach (var registration in GetReceitasMissaoRegistrations())
-            //    yield return registration;
+            foreach (var registration in GetReceitasMissaoRegistrations())
+                yield return registration;
             foreach (var registration in GetReceitasRegistrations())
                 yield return registration;
             foreach (var registration in GetTalhoesRegistrations())

@@ -67,7 +67,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloMissao.Missoes
             }
 
             var eventos = missao.AlterarDataFim(request.NovaDataFim);
-            if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
+            var eventosDataInicio = missao.AlterarDataInicio(request.NovaDataInicio);
+            if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>() && eventosDataInicio.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
                 return Resultado.NenhumEvento;
 
             using (UnitOfWork unitOfWork = unitOfWorkFactory.Create(cancellationToken))
