@@ -38,6 +38,16 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo
         Task Remover(TAgregado agregado, WorkContext context);
     }
 
+    /// <summary>The repository of an aggregate registered by name, with an identity that it is given or that it makes.</summary>
+    public interface RepositorioNomeado<TAgregado, TIdentidade> : Repositorio<TAgregado, TIdentidade>
+    {
+        Task<bool> Existe(TIdentidade identidade, CancellationToken cancellationToken);
+
+        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
+
+        Task<TIdentidade> CriarNovaIdentidade(CancellationToken cancellationToken);
+    }
+
     /// <summary>A contour: its points, each as its coordinates.</summary>
     public sealed class Geometria(double[][] valor)
     {

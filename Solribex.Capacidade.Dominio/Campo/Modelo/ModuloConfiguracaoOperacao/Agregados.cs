@@ -30,16 +30,6 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloConfiguracaoOperacao
             Alteracao.Aplicar(NumeroSensor, novoNumeroSensor, valor => NumeroSensor = valor);
     }
 
-    /// <summary>What the handlers call on the repository of a configuration, product, section or controller.</summary>
-    public interface RepositorioNomeado<TAgregado, TIdentidade> : Repositorio<TAgregado, TIdentidade>
-    {
-        Task<bool> Existe(TIdentidade identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<TIdentidade> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
-
     /// <summary>What the handlers call on the repository of a sensor.</summary>
     public interface RepositorioSensor<TAgregado, TIdentidade> : Repositorio<TAgregado, TIdentidade>
     {

@@ -21,14 +21,4 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloEvento
         public DomainEventCollection AlterarValorPadrao(ValorPadrao novoValorPadrao) =>
             Alteracao.Aplicar(ValorPadrao, novoValorPadrao, valor => ValorPadrao = valor);
     }
-
-    /// <summary>What the handlers call on the repository of every event type and event.</summary>
-    public interface RepositorioEvento<TAgregado, TIdentidade> : Repositorio<TAgregado, TIdentidade>
-    {
-        Task<bool> Existe(TIdentidade identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<TIdentidade> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
 }

@@ -5,12 +5,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloAtividade.AgregadoAplic
 {
     public sealed class Aplicativo(IdentidadeAplicativo identidade, NomeEntidade nome) : AgregadoNomeado<IdentidadeAplicativo>(identidade, nome);
 
-    public interface RepositorioAplicativo : Repositorio<Aplicativo, IdentidadeAplicativo>
-    {
-        Task<bool> Existe(IdentidadeAplicativo identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeAplicativo> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioAplicativo : RepositorioNomeado<Aplicativo, IdentidadeAplicativo>;
 }

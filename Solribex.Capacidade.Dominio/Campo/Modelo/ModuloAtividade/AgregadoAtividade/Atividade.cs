@@ -14,12 +14,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloAtividade.AgregadoAtivi
             Alteracao.Aplicar(Aplicativo, novoAplicativo, valor => Aplicativo = valor);
     }
 
-    public interface RepositorioAtividade : Repositorio<Atividade, IdentidadeAtividade>
-    {
-        Task<bool> Existe(IdentidadeAtividade identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeAtividade> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioAtividade : RepositorioNomeado<Atividade, IdentidadeAtividade>;
 }

@@ -25,12 +25,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloAtividade.AgregadoImple
         public DomainEventCollection ReassociarEmpresa(IdentidadeEmpresa novaEmpresa) => Alteracao.Aplicar(Empresa, novaEmpresa, valor => Empresa = valor);
     }
 
-    public interface RepositorioImplemento : Repositorio<Implemento, IdentidadeImplemento>
-    {
-        Task<bool> Existe(IdentidadeImplemento identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeImplemento> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioImplemento : RepositorioNomeado<Implemento, IdentidadeImplemento>;
 }

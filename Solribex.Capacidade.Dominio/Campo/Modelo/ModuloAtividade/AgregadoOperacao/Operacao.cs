@@ -24,12 +24,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloAtividade.AgregadoOpera
         public DomainEventCollection RemoverRecomendacao() => Alteracao.Aplicar(Recomendacao, null, valor => Recomendacao = valor);
     }
 
-    public interface RepositorioOperacao : Repositorio<Operacao, IdentidadeOperacao>
-    {
-        Task<bool> Existe(IdentidadeOperacao identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeOperacao> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioOperacao : RepositorioNomeado<Operacao, IdentidadeOperacao>;
 }

@@ -5,12 +5,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloAtividade.AgregadoTipoA
 {
     public sealed class TipoAtividade(IdentidadeTipoAtividade identidade, NomeEntidade nome) : AgregadoNomeado<IdentidadeTipoAtividade>(identidade, nome);
 
-    public interface RepositorioTipoAtividade : Repositorio<TipoAtividade, IdentidadeTipoAtividade>
-    {
-        Task<bool> Existe(IdentidadeTipoAtividade identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeTipoAtividade> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioTipoAtividade : RepositorioNomeado<TipoAtividade, IdentidadeTipoAtividade>;
 }

@@ -13,12 +13,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloAtividade.AgregadoTipoI
             Alteracao.Aplicar(ChecklistImplemento, novoChecklist, valor => ChecklistImplemento = valor);
     }
 
-    public interface RepositorioTipoImplemento : Repositorio<TipoImplemento, IdentidadeTipoImplemento>
-    {
-        Task<bool> Existe(IdentidadeTipoImplemento identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeTipoImplemento> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioTipoImplemento : RepositorioNomeado<TipoImplemento, IdentidadeTipoImplemento>;
 }

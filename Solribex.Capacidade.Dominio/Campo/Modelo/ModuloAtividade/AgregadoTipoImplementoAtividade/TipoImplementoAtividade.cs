@@ -4,40 +4,14 @@ using Solribex.Mathematics.Model.Dimensions.Speed;
 
 namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloAtividade.AgregadoTipoImplementoAtividade
 {
-    /// <summary>How a type of implement works in an activity: its engine speeds (rpm) and ground speeds, in transit and at work.</summary>
+    /// <summary>How a type of implement works in an activity, and what is recommended for it.</summary>
     public sealed class TipoImplementoAtividade(IdentidadeTipoImplementoAtividade identidade, float? rpmMinimoTranslado, float? rpmMaximoTranslado,
         KilometrePerHour? velocidadeMinimaTranslado, KilometrePerHour? velocidadeMaximaTranslado, float? rpmMinimoTrabalho, float? rpmMaximoTrabalho,
         KilometrePerHour? velocidadeMinimaTrabalho, KilometrePerHour? velocidadeMaximaTrabalho, string recomendacaoTipoImplemento)
-        : Agregado<IdentidadeTipoImplementoAtividade>(identidade)
+        : AgregadoCaracteristicasImplemento<IdentidadeTipoImplementoAtividade>(identidade, rpmMinimoTranslado, rpmMaximoTranslado, velocidadeMinimaTranslado,
+            velocidadeMaximaTranslado, rpmMinimoTrabalho, rpmMaximoTrabalho, velocidadeMinimaTrabalho, velocidadeMaximaTrabalho)
     {
-        public float? RpmMinimoTranslado { get; private set; } = rpmMinimoTranslado;
-
-        public float? RpmMaximoTranslado { get; private set; } = rpmMaximoTranslado;
-
-        public KilometrePerHour? VelocidadeMinimaTranslado { get; private set; } = velocidadeMinimaTranslado;
-
-        public KilometrePerHour? VelocidadeMaximaTranslado { get; private set; } = velocidadeMaximaTranslado;
-
-        public float? RpmMinimoTrabalho { get; private set; } = rpmMinimoTrabalho;
-
-        public float? RpmMaximoTrabalho { get; private set; } = rpmMaximoTrabalho;
-
-        public KilometrePerHour? VelocidadeMinimaTrabalho { get; private set; } = velocidadeMinimaTrabalho;
-
-        public KilometrePerHour? VelocidadeMaximaTrabalho { get; private set; } = velocidadeMaximaTrabalho;
-
         public string RecomendacaoTipoImplemento { get; private set; } = recomendacaoTipoImplemento;
-
-        public DomainEventCollection DefinirCaracteristicas(float? rpmMinimoTranslado, float? rpmMaximoTranslado, KilometrePerHour? velocidadeMinimaTranslado,
-            KilometrePerHour? velocidadeMaximaTranslado, float? rpmMinimoTrabalho, float? rpmMaximoTrabalho, KilometrePerHour? velocidadeMinimaTrabalho,
-            KilometrePerHour? velocidadeMaximaTrabalho) =>
-            Alteracao.Aplicar(
-                (RpmMinimoTranslado, RpmMaximoTranslado, VelocidadeMinimaTranslado, VelocidadeMaximaTranslado,
-                    RpmMinimoTrabalho, RpmMaximoTrabalho, VelocidadeMinimaTrabalho, VelocidadeMaximaTrabalho),
-                (rpmMinimoTranslado, rpmMaximoTranslado, velocidadeMinimaTranslado, velocidadeMaximaTranslado,
-                    rpmMinimoTrabalho, rpmMaximoTrabalho, velocidadeMinimaTrabalho, velocidadeMaximaTrabalho),
-                valor => (RpmMinimoTranslado, RpmMaximoTranslado, VelocidadeMinimaTranslado, VelocidadeMaximaTranslado,
-                    RpmMinimoTrabalho, RpmMaximoTrabalho, VelocidadeMinimaTrabalho, VelocidadeMaximaTrabalho) = valor);
 
         public DomainEventCollection DefinirRecomencaoTipoImplemento(string recomendacao) =>
             Alteracao.Aplicar(RecomendacaoTipoImplemento, recomendacao, valor => RecomendacaoTipoImplemento = valor);

@@ -6,12 +6,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloChecklist.AgregadoCheck
     public sealed class ChecklistImplemento(IdentidadeChecklistImplemento identidade, NomeEntidade nome)
         : AgregadoNomeado<IdentidadeChecklistImplemento>(identidade, nome);
 
-    public interface RepositorioChecklistImplemento : Repositorio<ChecklistImplemento, IdentidadeChecklistImplemento>
-    {
-        Task<bool> Existe(IdentidadeChecklistImplemento identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeChecklistImplemento> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioChecklistImplemento : RepositorioNomeado<ChecklistImplemento, IdentidadeChecklistImplemento>;
 }

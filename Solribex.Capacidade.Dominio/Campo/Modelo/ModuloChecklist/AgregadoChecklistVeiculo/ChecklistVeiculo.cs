@@ -6,12 +6,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloChecklist.AgregadoCheck
     public sealed class ChecklistVeiculo(IdentidadeChecklistVeiculo identidade, NomeEntidade nome)
         : AgregadoNomeado<IdentidadeChecklistVeiculo>(identidade, nome);
 
-    public interface RepositorioChecklistVeiculo : Repositorio<ChecklistVeiculo, IdentidadeChecklistVeiculo>
-    {
-        Task<bool> Existe(IdentidadeChecklistVeiculo identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeChecklistVeiculo> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioChecklistVeiculo : RepositorioNomeado<ChecklistVeiculo, IdentidadeChecklistVeiculo>;
 }

@@ -9,12 +9,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloChecklist.AgregadoItemC
         public IdentidadeChecklistImplemento IdentidadeChecklistImplemento { get; } = checklistImplemento;
     }
 
-    public interface RepositorioItemChecklistImplemento : Repositorio<ItemChecklistImplemento, IdentidadeItemChecklistImplemento>
-    {
-        Task<bool> Existe(IdentidadeItemChecklistImplemento identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeItemChecklistImplemento> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioItemChecklistImplemento : RepositorioNomeado<ItemChecklistImplemento, IdentidadeItemChecklistImplemento>;
 }

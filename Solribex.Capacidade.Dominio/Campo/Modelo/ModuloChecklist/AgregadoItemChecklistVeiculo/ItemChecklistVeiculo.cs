@@ -9,12 +9,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloChecklist.AgregadoItemC
         public IdentidadeChecklistVeiculo IdentidadeChecklistVeiculo { get; } = checklistVeiculo;
     }
 
-    public interface RepositorioItemChecklistVeiculo : Repositorio<ItemChecklistVeiculo, IdentidadeItemChecklistVeiculo>
-    {
-        Task<bool> Existe(IdentidadeItemChecklistVeiculo identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeItemChecklistVeiculo> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioItemChecklistVeiculo : RepositorioNomeado<ItemChecklistVeiculo, IdentidadeItemChecklistVeiculo>;
 }

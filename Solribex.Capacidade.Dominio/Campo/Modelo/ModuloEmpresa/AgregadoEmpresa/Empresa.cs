@@ -5,12 +5,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloEmpresa.AgregadoEmpresa
 {
     public sealed class Empresa(IdentidadeEmpresa identidade, NomeEntidade nome) : AgregadoNomeado<IdentidadeEmpresa>(identidade, nome);
 
-    public interface RepositorioEmpresa : Repositorio<Empresa, IdentidadeEmpresa>
-    {
-        Task<bool> Existe(IdentidadeEmpresa identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeEmpresa> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioEmpresa : RepositorioNomeado<Empresa, IdentidadeEmpresa>;
 }

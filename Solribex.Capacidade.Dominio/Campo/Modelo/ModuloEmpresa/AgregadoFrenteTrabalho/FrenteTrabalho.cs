@@ -17,12 +17,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloEmpresa.AgregadoFrenteT
             Alteracao.Aplicar(PermissaoVisualizacaoPlanejamento, novaPermissao, valor => PermissaoVisualizacaoPlanejamento = valor);
     }
 
-    public interface RepositorioFrenteTrabalho : Repositorio<FrenteTrabalho, IdentidadeFrenteTrabalho>
-    {
-        Task<bool> Existe(IdentidadeFrenteTrabalho identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeFrenteTrabalho> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioFrenteTrabalho : RepositorioNomeado<FrenteTrabalho, IdentidadeFrenteTrabalho>;
 }

@@ -19,12 +19,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloEmpresa.AgregadoTurno
         public DomainEventCollection AlterarEmpresa(IdentidadeEmpresa novaEmpresa) => Alteracao.Aplicar(Empresa, novaEmpresa, valor => Empresa = valor);
     }
 
-    public interface RepositorioTurno : Repositorio<Turno, IdentidadeTurno>
-    {
-        Task<bool> Existe(IdentidadeTurno identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeTurno> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioTurno : RepositorioNomeado<Turno, IdentidadeTurno>;
 }

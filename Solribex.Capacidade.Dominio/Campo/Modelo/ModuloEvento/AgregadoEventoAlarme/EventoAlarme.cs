@@ -10,5 +10,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloEvento.AgregadoEventoAl
         public IdentidadeTipoEventoAlarme TipoEventoAlarme { get; } = tipo;
     }
 
-    public interface RepositorioEventoAlarme : RepositorioEvento<EventoAlarme, IdentidadeEventoAlarme>;
+    public interface RepositorioEventoAlarme : RepositorioNomeado<EventoAlarme, IdentidadeEventoAlarme>;
 }

@@ -10,5 +10,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloEvento.AgregadoEventoGa
         public IdentidadeTipoEventoGasto TipoEventoGasto { get; } = tipo;
     }
 
-    public interface RepositorioEventoGasto : RepositorioEvento<EventoGasto, IdentidadeEventoGasto>;
+    public interface RepositorioEventoGasto : RepositorioNomeado<EventoGasto, IdentidadeEventoGasto>;
 }

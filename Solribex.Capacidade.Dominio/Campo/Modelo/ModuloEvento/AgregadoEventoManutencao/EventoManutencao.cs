@@ -10,7 +10,7 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloEvento.AgregadoEventoMa
         public IdentidadeTipoEventoManutencao TipoEventoManutencao { get; } = tipo;
     }
 
-    public interface RepositorioLeituraEventoManutencao : RepositorioEvento<EventoManutencao, IdentidadeEventoManutencao>;
+    public interface RepositorioLeituraEventoManutencao : RepositorioNomeado<EventoManutencao, IdentidadeEventoManutencao>;
 
     public interface RepositorioEventoManutencao : RepositorioLeituraEventoManutencao;
 }

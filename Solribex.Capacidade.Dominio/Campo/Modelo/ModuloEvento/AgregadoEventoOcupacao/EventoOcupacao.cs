@@ -10,7 +10,7 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloEvento.AgregadoEventoOc
         public IdentidadeTipoEventoOcupacao TipoEventoOcupacao { get; } = tipo;
     }
 
-    public interface RepositorioLeituraEventoOcupacao : RepositorioEvento<EventoOcupacao, IdentidadeEventoOcupacao>;
+    public interface RepositorioLeituraEventoOcupacao : RepositorioNomeado<EventoOcupacao, IdentidadeEventoOcupacao>;
 
     public interface RepositorioEventoOcupacao : RepositorioLeituraEventoOcupacao;
 }

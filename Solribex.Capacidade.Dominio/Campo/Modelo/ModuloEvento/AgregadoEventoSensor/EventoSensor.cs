@@ -10,5 +10,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloEvento.AgregadoEventoSe
         public IdentidadeTipoEventoSensor TipoEventoSensor { get; } = tipo;
     }
 
-    public interface RepositorioEventoSensor : RepositorioEvento<EventoSensor, IdentidadeEventoSensor>;
+    public interface RepositorioEventoSensor : RepositorioNomeado<EventoSensor, IdentidadeEventoSensor>;
 }

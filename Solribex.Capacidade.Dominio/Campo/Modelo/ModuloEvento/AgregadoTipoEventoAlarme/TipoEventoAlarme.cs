@@ -6,5 +6,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloEvento.AgregadoTipoEven
     public sealed class TipoEventoAlarme(IdentidadeTipoEventoAlarme identidade, NomeEntidade nome)
         : AgregadoNomeado<IdentidadeTipoEventoAlarme>(identidade, nome);
 
-    public interface RepositorioTipoEventoAlarme : RepositorioEvento<TipoEventoAlarme, IdentidadeTipoEventoAlarme>;
+    public interface RepositorioTipoEventoAlarme : RepositorioNomeado<TipoEventoAlarme, IdentidadeTipoEventoAlarme>;
 }

@@ -6,5 +6,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloEvento.AgregadoTipoEven
     public sealed class TipoEventoGasto(IdentidadeTipoEventoGasto identidade, NomeEntidade nome)
         : AgregadoNomeado<IdentidadeTipoEventoGasto>(identidade, nome);
 
-    public interface RepositorioTipoEventoGasto : RepositorioEvento<TipoEventoGasto, IdentidadeTipoEventoGasto>;
+    public interface RepositorioTipoEventoGasto : RepositorioNomeado<TipoEventoGasto, IdentidadeTipoEventoGasto>;
 }

@@ -6,5 +6,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloEvento.AgregadoTipoEven
     public sealed class TipoEventoManutencao(IdentidadeTipoEventoManutencao identidade, NomeEntidade nome)
         : AgregadoNomeado<IdentidadeTipoEventoManutencao>(identidade, nome);
 
-    public interface RepositorioTipoEventoManutencao : RepositorioEvento<TipoEventoManutencao, IdentidadeTipoEventoManutencao>;
+    public interface RepositorioTipoEventoManutencao : RepositorioNomeado<TipoEventoManutencao, IdentidadeTipoEventoManutencao>;
 }

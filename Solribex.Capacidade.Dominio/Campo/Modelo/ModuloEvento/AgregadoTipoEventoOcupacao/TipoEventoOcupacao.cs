@@ -12,5 +12,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloEvento.AgregadoTipoEven
             Alteracao.Aplicar(Classificacao, novaClassificacao, valor => Classificacao = valor);
     }
 
-    public interface RepositorioTipoEventoOcupacao : RepositorioEvento<TipoEventoOcupacao, IdentidadeTipoEventoOcupacao>;
+    public interface RepositorioTipoEventoOcupacao : RepositorioNomeado<TipoEventoOcupacao, IdentidadeTipoEventoOcupacao>;
 }

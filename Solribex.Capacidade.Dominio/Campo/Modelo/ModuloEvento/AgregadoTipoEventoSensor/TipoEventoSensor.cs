@@ -6,5 +6,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloEvento.AgregadoTipoEven
     public sealed class TipoEventoSensor(IdentidadeTipoEventoSensor identidade, NomeEntidade nome)
         : AgregadoNomeado<IdentidadeTipoEventoSensor>(identidade, nome);
 
-    public interface RepositorioTipoEventoSensor : RepositorioEvento<TipoEventoSensor, IdentidadeTipoEventoSensor>;
+    public interface RepositorioTipoEventoSensor : RepositorioNomeado<TipoEventoSensor, IdentidadeTipoEventoSensor>;
 }

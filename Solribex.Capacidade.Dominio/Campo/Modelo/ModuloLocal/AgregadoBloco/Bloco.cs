@@ -8,12 +8,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloLocal.AgregadoBloco
         public IdentidadeFazenda Fazenda { get; } = fazenda;
     }
 
-    public interface RepositorioBloco : Repositorio<Bloco, IdentidadeBloco>
-    {
-        Task<bool> Existe(IdentidadeBloco identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeBloco> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioBloco : RepositorioNomeado<Bloco, IdentidadeBloco>;
 }

@@ -12,12 +12,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloLocal.AgregadoFazenda
         public DomainEventCollection ReassociarEmpresa(IdentidadeEmpresa novaEmpresa) => Alteracao.Aplicar(Empresa, novaEmpresa, valor => Empresa = valor);
     }
 
-    public interface RepositorioFazenda : Repositorio<Fazenda, IdentidadeFazenda>
-    {
-        Task<bool> Existe(IdentidadeFazenda identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeFazenda> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioFazenda : RepositorioNomeado<Fazenda, IdentidadeFazenda>;
 }

@@ -8,12 +8,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloLocal.AgregadoTalhao
         public IdentidadeBloco Bloco { get; } = bloco;
     }
 
-    public interface RepositorioTalhao : Repositorio<Talhao, IdentidadeTalhao>
-    {
-        Task<bool> Existe(IdentidadeTalhao identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeTalhao> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioTalhao : RepositorioNomeado<Talhao, IdentidadeTalhao>;
 }

@@ -36,14 +36,8 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloPessoa.AgregadoPessoa
             Alteracao.Aplicar(Credencial.Senha, novaSenha, valor => Credencial = Credencial with { Senha = valor });
     }
 
-    public interface RepositorioPessoa : Repositorio<Pessoa, IdentidadePessoa>
+    public interface RepositorioPessoa : RepositorioNomeado<Pessoa, IdentidadePessoa>
     {
-        Task<bool> Existe(IdentidadePessoa identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
         Task<bool> LoginExiste(LoginUsuario login, CancellationToken cancellationToken);
-
-        Task<IdentidadePessoa> CriarNovaIdentidade(CancellationToken cancellationToken);
     }
 }

@@ -14,14 +14,8 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloPlanejamento.AgregadoMi
             Alteracao.Aplicar(NomeCurto, novoNomeCurto, valor => NomeCurto = valor);
     }
 
-    public interface RepositorioMicroPlanejamento : Repositorio<MicroPlanejamento, IdentidadeMicroPlanejamento>
+    public interface RepositorioMicroPlanejamento : RepositorioNomeado<MicroPlanejamento, IdentidadeMicroPlanejamento>
     {
-        Task<bool> Existe(IdentidadeMicroPlanejamento identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
         Task<bool> NomeCurtoExiste(NomeCurtoEntidade nomeCurto, CancellationToken cancellationToken);
-
-        Task<IdentidadeMicroPlanejamento> CriarNovaIdentidade(CancellationToken cancellationToken);
     }
 }

@@ -5,12 +5,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloProduto.AgregadoCategor
 {
     public sealed class CategoriaProduto(IdentidadeCategoriaProduto identidade, NomeEntidade nome) : AgregadoNomeado<IdentidadeCategoriaProduto>(identidade, nome);
 
-    public interface RepositorioCategoriaProduto : Repositorio<CategoriaProduto, IdentidadeCategoriaProduto>
-    {
-        Task<bool> Existe(IdentidadeCategoriaProduto identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeCategoriaProduto> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioCategoriaProduto : RepositorioNomeado<CategoriaProduto, IdentidadeCategoriaProduto>;
 }

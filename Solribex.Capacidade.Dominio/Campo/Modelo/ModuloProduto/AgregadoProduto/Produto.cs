@@ -17,12 +17,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloProduto.AgregadoProduto
         public DomainEventCollection AlterarUnidade(UnidadeProduto novaUnidade) => Alteracao.Aplicar(Unidade, novaUnidade, valor => Unidade = valor);
     }
 
-    public interface RepositorioProduto : Repositorio<Produto, IdentidadeProduto>
-    {
-        Task<bool> Existe(IdentidadeProduto identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeProduto> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioProduto : RepositorioNomeado<Produto, IdentidadeProduto>;
 }

@@ -9,12 +9,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloProduto.AgregadoTipoPro
         public IdentidadeCategoriaProduto CategoriaProduto { get; } = categoriaProduto;
     }
 
-    public interface RepositorioTipoProduto : Repositorio<TipoProduto, IdentidadeTipoProduto>
-    {
-        Task<bool> Existe(IdentidadeTipoProduto identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeTipoProduto> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioTipoProduto : RepositorioNomeado<TipoProduto, IdentidadeTipoProduto>;
 }

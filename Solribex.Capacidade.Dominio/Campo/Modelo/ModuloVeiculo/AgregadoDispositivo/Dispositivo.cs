@@ -17,12 +17,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloVeiculo.AgregadoDisposi
             Alteracao.Aplicar(FrenteTrabalho, novaFrenteTrabalho, valor => FrenteTrabalho = valor);
     }
 
-    public interface RepositorioDispositivo : Repositorio<Dispositivo, IdentidadeDispositivo>
-    {
-        Task<bool> Existe(IdentidadeDispositivo identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeDispositivo> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioDispositivo : RepositorioNomeado<Dispositivo, IdentidadeDispositivo>;
 }

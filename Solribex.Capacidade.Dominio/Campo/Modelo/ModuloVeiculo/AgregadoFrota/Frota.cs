@@ -13,12 +13,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloVeiculo.AgregadoFrota
             Alteracao.Aplicar(ChecklistVeiculo, novoChecklist, valor => ChecklistVeiculo = valor);
     }
 
-    public interface RepositorioFrota : Repositorio<Frota, IdentidadeFrota>
-    {
-        Task<bool> Existe(IdentidadeFrota identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeFrota> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioFrota : RepositorioNomeado<Frota, IdentidadeFrota>;
 }

@@ -52,12 +52,5 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloVeiculo.AgregadoVeiculo
                 valor => (TempoEntrarParada, TempoSairParada, VelocidadeMinimaParaEntrarParada) = valor);
     }
 
-    public interface RepositorioVeiculo : Repositorio<Veiculo, IdentidadeVeiculo>
-    {
-        Task<bool> Existe(IdentidadeVeiculo identidade, CancellationToken cancellationToken);
-
-        Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
-
-        Task<IdentidadeVeiculo> CriarNovaIdentidade(CancellationToken cancellationToken);
-    }
+    public interface RepositorioVeiculo : RepositorioNomeado<Veiculo, IdentidadeVeiculo>;
 }
