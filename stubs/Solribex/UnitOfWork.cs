@@ -43,9 +43,9 @@ namespace Solribex.Domain.Model
     /// <summary>NoSync as the use cases call it through an alias: a plain method, for an extension would clash with Messaging's.</summary>
     public static class ExtensionsToAwaitContext
     {
-        public static System.Runtime.CompilerServices.ConfiguredTaskAwaitable<T> NoSync<T>(Task<T> task) => task.ConfigureAwait(false);
+        public static System.Runtime.CompilerServices.ConfiguredTaskAwaitable<T> NoSync<T>(Task<T> task) => Application.Messaging.TaskExtensions.NoSync(task);
 
-        public static System.Runtime.CompilerServices.ConfiguredTaskAwaitable NoSync(Task task) => task.ConfigureAwait(false);
+        public static System.Runtime.CompilerServices.ConfiguredTaskAwaitable NoSync(Task task) => Application.Messaging.TaskExtensions.NoSync(task);
     }
 }
 
