@@ -130,6 +130,12 @@ namespace Solribex.Capacidade.Infraestrutura.Repositorios
         }
     }
 
+    /// <summary>A speed from its column.</summary>
+    internal static class Unidades
+    {
+        public static KilometrePerHour? Velocidade(double? valor) => valor.HasValue ? new KilometrePerHour(valor.Value) : null;
+    }
+
     internal sealed class RepositorioImplementoOperacaoPostgres(BancoDados banco)
         : RepositorioPostgres<ImplementoOperacao, IdentidadeImplementoOperacao, LinhaImplementoOperacao>(banco, "implemento_operacao", 2),
             RepositorioImplementoOperacao
@@ -141,13 +147,11 @@ namespace Solribex.Capacidade.Infraestrutura.Repositorios
             implementoOperacao.RecomendacaoImplemento);
 
         protected override ImplementoOperacao Agregado(LinhaImplementoOperacao linha) => new(new(new(linha.Implemento), new(linha.Operacao)),
-            (float?)linha.RpmMinimoTranslado, (float?)linha.RpmMaximoTranslado, Velocidade(linha.VelocidadeMinimaTranslado),
-            Velocidade(linha.VelocidadeMaximaTranslado), (float?)linha.RpmMinimoTrabalho, (float?)linha.RpmMaximoTrabalho,
-            Velocidade(linha.VelocidadeMinimaTrabalho), Velocidade(linha.VelocidadeMaximaTrabalho), linha.RecomendacaoImplemento);
+            (float?)linha.RpmMinimoTranslado, (float?)linha.RpmMaximoTranslado, Unidades.Velocidade(linha.VelocidadeMinimaTranslado),
+            Unidades.Velocidade(linha.VelocidadeMaximaTranslado), (float?)linha.RpmMinimoTrabalho, (float?)linha.RpmMaximoTrabalho,
+            Unidades.Velocidade(linha.VelocidadeMinimaTrabalho), Unidades.Velocidade(linha.VelocidadeMaximaTrabalho), linha.RecomendacaoImplemento);
 
         protected override object[] Chave(IdentidadeImplementoOperacao identidade) => [identidade.Implemento.Valor, identidade.Operacao.Valor];
-
-        private static KilometrePerHour? Velocidade(double? valor) => valor.HasValue ? new KilometrePerHour(valor.Value) : null;
     }
 
     internal sealed class RepositorioTipoImplementoAtividadePostgres(BancoDados banco)
@@ -161,12 +165,10 @@ namespace Solribex.Capacidade.Infraestrutura.Repositorios
             tipoAtividade.RecomendacaoTipoImplemento);
 
         protected override TipoImplementoAtividade Agregado(LinhaTipoImplementoAtividade linha) => new(new(new(linha.TipoImplemento), new(linha.Atividade)),
-            (float?)linha.RpmMinimoTranslado, (float?)linha.RpmMaximoTranslado, Velocidade(linha.VelocidadeMinimaTranslado),
-            Velocidade(linha.VelocidadeMaximaTranslado), (float?)linha.RpmMinimoTrabalho, (float?)linha.RpmMaximoTrabalho,
-            Velocidade(linha.VelocidadeMinimaTrabalho), Velocidade(linha.VelocidadeMaximaTrabalho), linha.RecomendacaoTipoImplemento);
+            (float?)linha.RpmMinimoTranslado, (float?)linha.RpmMaximoTranslado, Unidades.Velocidade(linha.VelocidadeMinimaTranslado),
+            Unidades.Velocidade(linha.VelocidadeMaximaTranslado), (float?)linha.RpmMinimoTrabalho, (float?)linha.RpmMaximoTrabalho,
+            Unidades.Velocidade(linha.VelocidadeMinimaTrabalho), Unidades.Velocidade(linha.VelocidadeMaximaTrabalho), linha.RecomendacaoTipoImplemento);
 
         protected override object[] Chave(IdentidadeTipoImplementoAtividade identidade) => [identidade.TipoImplemento.Valor, identidade.Atividade.Valor];
-
-        private static KilometrePerHour? Velocidade(double? valor) => valor.HasValue ? new KilometrePerHour(valor.Value) : null;
     }
 }

@@ -33,7 +33,7 @@ namespace Solribex.Capacidade.Testes
         private static readonly DateTime Junho = new(2026, 6, 1, 0, 0, 0, DateTimeKind.Utc);
 
         /// <summary>From base on: an app, an activity type, an activity, an operation, a plan, a micro-plan, a service order and a recipe.</summary>
-        private async Task Superiores(int b)
+        internal static async Task Superiores(BancoTeste banco, int b)
         {
             await banco.Enviar(new CadastrarAplicativoComIdentidade(b, $"Aplicativo {b}"));
             await banco.Enviar(new CadastrarTipoAtividadeComIdentidade(b + 1, $"Tipo {b}"));
@@ -46,9 +46,9 @@ namespace Solribex.Capacidade.Testes
         }
 
         /// <summary>The strategic, tactical and operational contracts over the superiors from base on.</summary>
-        private async Task Contratos(int b)
+        internal static async Task Contratos(BancoTeste banco, int b)
         {
-            await Superiores(b);
+            await Superiores(banco, b);
             await banco.Enviar(new CadastrarContratoEstrategico(b + 4, b + 1, $"Estratégico {b}", null, null, Aberto));
             await banco.Enviar(new CadastrarContratoTatico(b + 5, b + 2, $"Tático {b}", null, null, Aberto));
             await banco.Enviar(new CadastrarContratoOperacional(b + 6, b + 3, $"Operacional {b}", null, null, Aberto, null));
@@ -57,7 +57,7 @@ namespace Solribex.Capacidade.Testes
         [Fact]
         public async Task ContratoEstrategicoECadastradoAlteradoEDescadastrado()
         {
-            await Superiores(130000);
+            await Superiores(banco, 130000);
             Assert.Equal(new ContratoEstrategicoCadastrado(130004, 130001, "Estratégico Um", Janeiro, null, Aberto),
                 Assert.Single(await banco.Enviar(new CadastrarContratoEstrategico(130004, 130001, "Estratégico Um", Janeiro, null, Aberto))));
             Assert.Equal(new NomeContratoEstrategicoAlterado(130004, 130001, "Estratégico Dois"),
@@ -80,7 +80,7 @@ namespace Solribex.Capacidade.Testes
         [Fact]
         public async Task ContratoTaticoECadastradoAlteradoEDescadastrado()
         {
-            await Superiores(130100);
+            await Superiores(banco, 130100);
             await banco.Enviar(new CadastrarContratoEstrategico(130104, 130101, null, null, null, Aberto));
             Assert.Equal(new ContratoTaticoCadastrado(130105, 130102, "Tático Um", null, Junho, Fechado),
                 Assert.Single(await banco.Enviar(new CadastrarContratoTatico(130105, 130102, "Tático Um", null, Junho, Fechado))));
@@ -103,7 +103,7 @@ namespace Solribex.Capacidade.Testes
         [Fact]
         public async Task ContratoOperacionalECadastradoAlteradoEDescadastrado()
         {
-            await Superiores(130200);
+            await Superiores(banco, 130200);
             await banco.Enviar(new CadastrarContratoEstrategico(130204, 130201, null, null, null, Aberto));
             await banco.Enviar(new CadastrarContratoTatico(130205, 130202, null, null, null, Aberto));
             Assert.Equal(new ContratoOperacionalCadastrado(130206, 130203, "Operacional Um", Janeiro, Junho, Aberto, "mapa 1"),
@@ -130,7 +130,7 @@ namespace Solribex.Capacidade.Testes
         [Fact]
         public async Task ReceitaContratoOperacionalECadastradaAlteradaEDescadastrada()
         {
-            await Contratos(130300);
+            await Contratos(banco, 130300);
             Assert.Equal(new ReceitaContratoOperacionalCadastrada(130307, 130306, 130303, 1.5f, null, 2),
                 Assert.Single(await banco.Enviar(new CadastrarReceitaContratoOperacional(130307, 130306, 130303, 2, 1.5f, null))));
             Assert.Equal(new DosagemHectareReceitaContratoOperacionalAlterado(130307, 130306, 130303, 2.5f),
@@ -154,7 +154,7 @@ namespace Solribex.Capacidade.Testes
         [Fact]
         public async Task ContratoEstrategicoRecusaNomeSuperioresDatasEAusente()
         {
-            await Contratos(130400);
+            await Contratos(banco, 130400);
             Assert.Equal(new NomeContratoEstrategicoJaExiste("Estratégico 130400"),
                 Assert.Single(await banco.Enviar(new CadastrarContratoEstrategico(130404, 130401, "Estratégico 130400", null, null, Aberto))));
             Assert.Equal(new TipoAtividadeNaoEncontrada(139999), Assert.Single(await banco.Enviar(new CadastrarContratoEstrategico(130404, 139999, null, null, null, Aberto))));
@@ -176,7 +176,7 @@ namespace Solribex.Capacidade.Testes
         [Fact]
         public async Task ContratoTaticoRecusaNomeSuperioresDatasEAusente()
         {
-            await Contratos(130500);
+            await Contratos(banco, 130500);
             Assert.Equal(new NomeContratoTaticoJaExiste("Tático 130500"),
                 Assert.Single(await banco.Enviar(new CadastrarContratoTatico(130505, 130502, "Tático 130500", null, null, Aberto))));
             await banco.Enviar(new CadastrarTipoAtividadeComIdentidade(130508, "Tipo Outro 130500"));
@@ -198,7 +198,7 @@ namespace Solribex.Capacidade.Testes
         [Fact]
         public async Task ContratoOperacionalRecusaNomeSuperioresDatasEAusente()
         {
-            await Contratos(130600);
+            await Contratos(banco, 130600);
             Assert.Equal(new NomeContratoOperacionalJaExiste("Operacional 130600"),
                 Assert.Single(await banco.Enviar(new CadastrarContratoOperacional(130606, 130603, "Operacional 130600", null, null, Aberto, null))));
             await banco.Enviar(new CadastrarAtividadeComIdentidade(130609, 130601, "Atividade Outra 130600", 130600));
@@ -225,7 +225,7 @@ namespace Solribex.Capacidade.Testes
         [Fact]
         public async Task ReceitaContratoOperacionalRecusaSuperioresEAusente()
         {
-            await Contratos(130700);
+            await Contratos(banco, 130700);
             Assert.Equal(new ReceitaNaoEncontrada(139999), Assert.Single(await banco.Enviar(new CadastrarReceitaContratoOperacional(139999, 130706, 130703, null, null, null))));
             Assert.Equal(new ContratoOperacionalNaoEncontrado(130706, 139999),
                 Assert.Single(await banco.Enviar(new CadastrarReceitaContratoOperacional(130707, 130706, 139999, null, null, null))));

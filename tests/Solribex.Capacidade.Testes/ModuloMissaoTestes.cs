@@ -1,23 +1,13 @@
-using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.Aplicativos;
-using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.Atividades;
-using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.Operacoes;
-using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloAtividade.TiposAtividade;
-using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloContrato.ContratosEstrategicos;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloContrato.ContratosOperacionais;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloContrato.ContratosOperacionais.Eventos;
-using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloContrato.ContratosTaticos;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloLocal.Talhoes;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloLocal.Talhoes.Eventos;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloMissao.Missoes;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloMissao.Missoes.Eventos;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloMissao.ReceitasMissao;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloMissao.ReceitasMissao.Eventos;
-using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloPlanejamento.MicroPlanejamentos;
-using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloPlanejamento.OrdensServico;
-using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloPlanejamento.Planejamentos;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloProduto.Receitas;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloProduto.Receitas.Eventos;
-using static Solribex.Capacidade.Aplicacao.Estrutura.Mensagens.ModuloContrato.Contratos.Dados.StatusContrato;
 using static Solribex.Capacidade.Aplicacao.Estrutura.Mensagens.ModuloMissao.Missoes.Dados.StatusMissao;
 
 namespace Solribex.Capacidade.Testes
@@ -35,17 +25,7 @@ namespace Solribex.Capacidade.Testes
         /// </summary>
         private async Task Missao(int b)
         {
-            await banco.Enviar(new CadastrarAplicativoComIdentidade(b, $"Aplicativo {b}"));
-            await banco.Enviar(new CadastrarTipoAtividadeComIdentidade(b + 1, $"Tipo {b}"));
-            await banco.Enviar(new CadastrarAtividadeComIdentidade(b + 2, b + 1, $"Atividade {b}", b));
-            await banco.Enviar(new CadastrarOperacaoComIdentidade(b + 3, b + 2, $"Operação {b}", null, null));
-            await banco.Enviar(new CadastrarPlanejamentoComIdentidade(b + 4, $"Planejamento {b}"));
-            await banco.Enviar(new CadastrarMicroPlanejamentoComIdentidade(b + 5, b + 4, $"Micro {b}", null));
-            await banco.Enviar(new CadastrarOrdemServicoComIdentidade(b + 6, b + 5, $"Ordem {b}", null));
-            await banco.Enviar(new CadastrarContratoEstrategico(b + 4, b + 1, null, null, null, Aberto));
-            await banco.Enviar(new CadastrarContratoTatico(b + 5, b + 2, null, null, null, Aberto));
-            await banco.Enviar(new CadastrarContratoOperacional(b + 6, b + 3, null, null, null, Aberto, null));
-            await banco.Enviar(new CadastrarReceitaComIdentidade(b + 7, $"Receita {b}", []));
+            await ModuloContratoTestes.Contratos(banco, b);
             await banco.Enviar(new CadastrarTalhaoComIdentidade(b + 8, -1, $"Talhão {b}", null, null));
             await banco.Enviar(new CadastrarMissao(b + 6, b + 3, b + 8, $"Missão {b}", null, null, Aberta, null));
         }
