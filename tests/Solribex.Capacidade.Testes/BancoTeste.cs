@@ -18,6 +18,8 @@ namespace Solribex.Capacidade.Testes
 
         public string Conexao => new NpgsqlConnectionStringBuilder(conexaoServidor) { Database = nomeBanco }.ConnectionString;
 
+        private static string ConexaoManutencao => new NpgsqlConnectionStringBuilder(conexaoServidor) { Database = "postgres" }.ConnectionString;
+
         public IEnumerable<EventMessage> EventosDoInicio { get; private set; }
 
         public T Servico<T>() => servicos.GetRequiredService<T>();
@@ -35,7 +37,7 @@ namespace Solribex.Capacidade.Testes
 
         public async Task InitializeAsync()
         {
-            await Sql($"create database {nomeBanco}", conexaoServidor);
+            await Sql($"create database {nomeBanco}", ConexaoManutencao);
             servicos = InfraestruturaContainerBuilder.Compor(Conexao);
             EventosDoInicio = await Enviar(new InicializarDados(PreencherComDados: true));
         }
@@ -43,7 +45,7 @@ namespace Solribex.Capacidade.Testes
         public async Task DisposeAsync()
         {
             await servicos.DisposeAsync();
-            await Sql($"drop database {nomeBanco} with (force)", conexaoServidor);
+            await Sql($"drop database {nomeBanco} with (force)", ConexaoManutencao);
         }
     }
 
