@@ -58,7 +58,8 @@ namespace Solribex.Capacidade.Infraestrutura.Persistencia
 
         public async Task<TIdentidade> CriarNovaIdentidade(CancellationToken cancellationToken) =>
             (TIdentidade)Activator.CreateInstance(typeof(TIdentidade),
-                await banco.Consultar<int>($"select nextval('{tabela}_identidade')::int", null, cancellationToken).NoSync());
+                await banco.Consultar<int>($"select setval('{tabela}_identidade', greatest(nextval('{tabela}_identidade'),"
+                    + $" (select coalesce(max({colunas[0].Name}), 0) + 1 from {tabela})))::int", null, cancellationToken).NoSync());
 
         public Task Adicionar(TAgregado agregado, WorkContext context) =>
             banco.Executar($"insert into {tabela} ({lista}) values ({string.Join(", ", colunas.Select(c => "@" + c.Name))})", Linha(agregado), context);

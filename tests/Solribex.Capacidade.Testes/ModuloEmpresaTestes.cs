@@ -33,6 +33,14 @@ namespace Solribex.Capacidade.Testes
         }
 
         [Fact]
+        public async Task EmpresaSemIdentidadeNaoRecebeUmaIdentidadeJaDada()
+        {
+            var anterior = Assert.IsType<EmpresaCadastrada>(Assert.Single(await banco.Enviar(new CadastrarEmpresa("Empresa Anterior")))).Identidade;
+            Assert.IsType<EmpresaCadastrada>(Assert.Single(await banco.Enviar(new CadastrarEmpresaComIdentidade(anterior + 1, "Empresa Dada"))));
+            Assert.IsType<EmpresaCadastrada>(Assert.Single(await banco.Enviar(new CadastrarEmpresa("Empresa Seguinte"))));
+        }
+
+        [Fact]
         public async Task FrenteTrabalhoECadastradaRenomeadaComPermissoesAlteradasEDescadastrada()
         {
             var frente = Assert.IsType<FrenteTrabalhoCadastrada>(Assert.Single(
