@@ -93,6 +93,22 @@ namespace Solribex.Capacidade.Testes
         }
 
         [Fact]
+        public async Task SecoesGuardamSoODeslocamentoAlterado()
+        {
+            var (_, produto, secao, controlador) = await Cadeia(120400);
+            var secaoControlador = Assert.IsType<SecaoControladorCadastrada>(
+                await Um(new CadastrarSecaoControlador(controlador.Identidade, "Seção Controlador 120400", 0.5f, 0, 1)));
+            var (s, sc) = (secao.Identidade, secaoControlador.Identidade);
+            Assert.Equal(new ConfiguracaoSecaoControladorAlterada(sc, 1, -1, 2), await Um(new AlterarConfiguracaoSecaoControlador(sc, 1, -1, 2)));
+            Assert.Equal(new ConfiguracaoSecaoProdutoAplicacaoAlterado(s, 3, -3, 1), await Um(new AlterarConfiguracaoSecaoProdutoAplicacao(s, 3, -3, 1)));
+
+            Assert.Equal(new SecaoControladorDescadastrada(sc, controlador.Identidade, "Seção Controlador 120400", -1, 2, 1),
+                await Um(new DescadastrarSecaoControlador(sc)));
+            await banco.Enviar(new DescadastrarControlador(controlador.Identidade));
+            Assert.Equal(new SecaoProdutoAplicacaoDescadastrada(s, produto.Identidade, "Seção 120400", -3, 1, 3), await Um(new DescadastrarSecaoProdutoAplicacao(s)));
+        }
+
+        [Fact]
         public async Task SensoresSaoCadastradosAlteradosEDescadastrados()
         {
             var (configuracao, produto, secao, controlador) = await Cadeia(120100);

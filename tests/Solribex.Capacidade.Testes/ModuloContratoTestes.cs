@@ -128,6 +128,25 @@ namespace Solribex.Capacidade.Testes
         }
 
         [Fact]
+        public async Task ContratosGuardamSoADataFimAlterada()
+        {
+            await Contratos(banco, 130800);
+            Assert.Equal(new DatasContratoOperacionalAlterado(130806, 130803, null, Junho),
+                Assert.Single(await banco.Enviar(new AlterarDatasContratoOperacional(130806, 130803, null, Junho))));
+            Assert.Equal(new DatasContratoTaticoAlterado(130805, 130802, null, Junho),
+                Assert.Single(await banco.Enviar(new AlterarDatasContratoTatico(130805, 130802, null, Junho))));
+            Assert.Equal(new DatasContratoEstrategicoAlterado(130804, 130801, null, Junho),
+                Assert.Single(await banco.Enviar(new AlterarDatasContratoEstrategico(130804, 130801, null, Junho))));
+
+            Assert.Equal(new ContratoOperacionalDescadastrado(130806, 130803, "Operacional 130800", null, Junho, Aberto, null),
+                Assert.Single(await banco.Enviar(new DescadastrarContratoOperacional(130806, 130803))));
+            Assert.Equal(new ContratoTaticoDescadastrado(130805, 130802, "Tático 130800", null, Junho, Aberto),
+                Assert.Single(await banco.Enviar(new DescadastrarContratoTatico(130805, 130802))));
+            Assert.Equal(new ContratoEstrategicoDescadastrado(130804, 130801, "Estratégico 130800", null, Junho, Aberto),
+                Assert.Single(await banco.Enviar(new DescadastrarContratoEstrategico(130804, 130801))));
+        }
+
+        [Fact]
         public async Task ReceitaContratoOperacionalECadastradaAlteradaEDescadastrada()
         {
             await Contratos(banco, 130300);

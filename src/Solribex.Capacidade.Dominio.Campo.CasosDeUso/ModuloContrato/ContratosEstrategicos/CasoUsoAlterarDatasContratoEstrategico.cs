@@ -61,7 +61,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloContrato.ContratosE
 
             eventos.AddRange(contratoEstrategico.AlterarDataFim(request.DataFim));
 
-            if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>()) return Resultado.NenhumEvento;
+            if (eventos.FindAll(evento => evento is NenhumaAlteracaoFoiRealizada).Count == 2) return Resultado.NenhumEvento;
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {

@@ -46,7 +46,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloContrato.ContratosO
 			eventos.AddRange(contratoOperacional.AlterarDataInicio(request.DataInicio));
 			eventos.AddRange(contratoOperacional.AlterarDataFim(request.DataFim));
 
-			if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>()) return Resultado.NenhumEvento;
+			if (eventos.FindAll(evento => evento is NenhumaAlteracaoFoiRealizada).Count == 2) return Resultado.NenhumEvento;
 
 			using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
 			{

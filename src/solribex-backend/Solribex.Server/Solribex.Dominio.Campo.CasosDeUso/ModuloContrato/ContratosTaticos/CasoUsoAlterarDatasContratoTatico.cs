@@ -57,7 +57,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloContrato.ContratosT
             eventos.AddRange(contratoTatico.AlterarDataInicio(request.DataInicio));
             eventos.AddRange(contratoTatico.AlterarDataFim(request.DataFim));
 
-            if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
+            if (eventos.FindAll(evento => evento is NenhumaAlteracaoFoiRealizada).Count == 2)
                 return Resultado.NenhumEvento;
 
             using (var unitOfWork = this.unitOfWorkFactory.Create(cancellationToken))

@@ -44,9 +44,9 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
 
             var eventos = secaoControlador
                 .AlterarLargura(new Metre(request.NovaLargura));
-            secaoControlador.AlterarDeslocamentoSecao(request.NovoDeslocamentoX, request.NovoDeslocamentoY);
+            var eventosDeslocamento = secaoControlador.AlterarDeslocamentoSecao(request.NovoDeslocamentoX, request.NovoDeslocamentoY);
 
-            if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
+            if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>() && eventosDeslocamento.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
                 return Resultado.NenhumEvento;
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
