@@ -55,13 +55,11 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloContrato.ContratosE
                             request.DataFim.Value));
             }
 
-            var eventos = new List<DomainEvent>();
+            var eventosDataInicio = contratoEstrategico.AlterarDataInicio(request.DataInicio);
 
-            eventos.AddRange(contratoEstrategico.AlterarDataInicio(request.DataInicio));
+            var eventosDataFim = contratoEstrategico.AlterarDataFim(request.DataFim);
 
-            eventos.AddRange(contratoEstrategico.AlterarDataFim(request.DataFim));
-
-            if (eventos.FindAll(evento => evento is NenhumaAlteracaoFoiRealizada).Count == 2) return Resultado.NenhumEvento;
+            if (eventosDataInicio.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>() && eventosDataFim.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>()) return Resultado.NenhumEvento;
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {

@@ -42,11 +42,10 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloContrato.ContratosO
 						request.DataInicio.Value, request.DataFim.Value));
 			}
 
-			var eventos = new List<DomainEvent>();
-			eventos.AddRange(contratoOperacional.AlterarDataInicio(request.DataInicio));
-			eventos.AddRange(contratoOperacional.AlterarDataFim(request.DataFim));
+			var eventosDataInicio = contratoOperacional.AlterarDataInicio(request.DataInicio);
+			var eventosDataFim = contratoOperacional.AlterarDataFim(request.DataFim);
 
-			if (eventos.FindAll(evento => evento is NenhumaAlteracaoFoiRealizada).Count == 2) return Resultado.NenhumEvento;
+			if (eventosDataInicio.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>() && eventosDataFim.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>()) return Resultado.NenhumEvento;
 
 			using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
 			{

@@ -53,11 +53,10 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloContrato.ContratosT
                     request.DataInicio.Value,
                     request.DataFim.Value));
             }
-            var eventos = new List<DomainEvent>();
-            eventos.AddRange(contratoTatico.AlterarDataInicio(request.DataInicio));
-            eventos.AddRange(contratoTatico.AlterarDataFim(request.DataFim));
+            var eventosDataInicio = contratoTatico.AlterarDataInicio(request.DataInicio);
+            var eventosDataFim = contratoTatico.AlterarDataFim(request.DataFim);
 
-            if (eventos.FindAll(evento => evento is NenhumaAlteracaoFoiRealizada).Count == 2)
+            if (eventosDataInicio.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>() && eventosDataFim.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
                 return Resultado.NenhumEvento;
 
             using (var unitOfWork = this.unitOfWorkFactory.Create(cancellationToken))
