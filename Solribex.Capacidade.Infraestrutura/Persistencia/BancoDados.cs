@@ -47,7 +47,15 @@ namespace Solribex.Capacidade.Infraestrutura.Persistencia
             public async Task Begin()
             {
                 var conexao = await fonte.OpenConnectionAsync(cancellationToken).ConfigureAwait(false);
-                contexto = new ContextoTransacao(conexao, await conexao.BeginTransactionAsync(cancellationToken).ConfigureAwait(false), cancellationToken);
+                try
+                {
+                    contexto = new ContextoTransacao(conexao, await conexao.BeginTransactionAsync(cancellationToken).ConfigureAwait(false), cancellationToken);
+                }
+                catch
+                {
+                    await conexao.DisposeAsync().ConfigureAwait(false);
+                    throw;
+                }
             }
 
             public void Commit() => contexto.Transacao.Commit();

@@ -64,7 +64,8 @@ namespace Solribex.Capacidade.Infraestrutura.Persistencia
         public Task Adicionar(TAgregado agregado, WorkContext context) =>
             banco.Executar($"insert into {tabela} ({lista}) values ({string.Join(", ", colunas.Select(c => "@" + c.Name))})", Linha(agregado), context);
 
-        public Task Salvar(TAgregado agregado, WorkContext context) =>
+        /// <summary>Updates the row's other columns; a row that has only its identity's has nothing to update.</summary>
+        public Task Salvar(TAgregado agregado, WorkContext context) => colunas.Length == colunasIdentidade ? Task.CompletedTask :
             banco.Executar($"update {tabela} set {string.Join(", ", colunas.Skip(colunasIdentidade).Select(c => $"{c.Name} = @{c.Name}"))} where {Onde}",
                 Linha(agregado), context);
 

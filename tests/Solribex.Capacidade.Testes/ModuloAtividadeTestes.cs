@@ -26,6 +26,8 @@ using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloProduto.Receitas;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloProduto.Receitas.Eventos;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloVeiculo.Frotas;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloVeiculo.Frotas.Eventos;
+using Solribex.Capacidade.Dominio.Campo.Modelo.ModuloAtividade.AgregadoReceitaOperacao;
+using Solribex.Domain.Model;
 
 namespace Solribex.Capacidade.Testes
 {
@@ -91,6 +93,7 @@ namespace Solribex.Capacidade.Testes
             Assert.IsType<FrotaCadastrada>(Assert.Single(await banco.Enviar(new CadastrarFrotaComIdentidade(90205, "Frota da Atividade", null))));
 
             Assert.Equal(new ReceitaOperacaoCadastrado(90204, 90203), Assert.Single(await banco.Enviar(new CadastrarReceitaOperacao(90204, 90203))));
+            await banco.Servico<RepositorioReceitaOperacao>().Salvar(new ReceitaOperacao(new(new(90204), new(90203))), CancellationToken.None.ToWorkContext());
             Assert.Equal(new FrotaAtividadeCadastrado(90202, 90205), Assert.Single(await banco.Enviar(new CadastrarFrotaAtividade(90205, 90202))));
 
             Assert.Equal(new NaoPermitidoDescadastrarOperacaoComSubordinados(90203), Assert.Single(await banco.Enviar(new DescadastrarOperacao(90203))));

@@ -14,7 +14,8 @@ namespace Solribex.Capacidade.Testes
             var empresa = Assert.IsType<EmpresaCadastrada>(Assert.Single(await banco.Enviar(new CadastrarEmpresa("Empresa das Pessoas")))).Identidade;
             var eventos = await banco.Enviar(new CadastrarPessoaCompleta("Pessoa Um", -1, 0, "pessoa.um", "senha1", "pt-BR"));
             var pessoa = Assert.IsType<PessoaCadastrada>(eventos[0]).Identidade;
-            Assert.Equal([new PessoaCadastrada(pessoa, "Pessoa Um", -1, 0, "pessoa.um", "senha1"), new IdiomaPessoaAlterado(pessoa, "pt-BR")], eventos);
+            Assert.Equal([new PessoaCadastrada(pessoa, "Pessoa Um", -1, 0, "pessoa.um"), new IdiomaPessoaAlterado(pessoa, "pt-BR")], eventos);
+            Assert.DoesNotContain("senha1", eventos[0].ToString());
 
             Assert.Equal(new NomePessoaAlterado(pessoa, "Pessoa Dois"), Assert.Single(await banco.Enviar(new AlterarNomePessoa(pessoa, "Pessoa Dois"))));
             Assert.Equal(new NivelAcessoPessoaAlterado(pessoa, 1), Assert.Single(await banco.Enviar(new AlterarNivelAcessoPessoa(pessoa, 1))));
@@ -24,9 +25,9 @@ namespace Solribex.Capacidade.Testes
                 (await banco.Enviar(new AlterarPessoa(pessoa, "Pessoa Três", "en-US", 0, -1))).Select(evento => evento.GetType().Name));
             Assert.Empty(await banco.Enviar(new AlterarPessoa(pessoa, "Pessoa Três", "en-US", 0, -1)));
 
-            Assert.Equal(new NomePessoaAlterado(pessoa, "Pessoa Três"), Assert.Single(await banco.Enviar(new RedefinirLoginPessoa(pessoa, "pessoa.tres"))));
+            Assert.Equal(new LoginPessoaRedefinido(pessoa, "pessoa.tres"), Assert.Single(await banco.Enviar(new RedefinirLoginPessoa(pessoa, "pessoa.tres"))));
             Assert.Equal(new LoginUsuarioJaExiste("pessoa.tres"), Assert.Single(await banco.Enviar(new CadastrarPessoa("Pessoa Quatro", -1, 0, "pessoa.tres", "s"))));
-            Assert.Equal(new NomePessoaAlterado(pessoa, "Pessoa Três"), Assert.Single(await banco.Enviar(new RedefinirSenhaPessoa(pessoa, "senha2"))));
+            Assert.Equal(new SenhaPessoaRedefinida(pessoa), Assert.Single(await banco.Enviar(new RedefinirSenhaPessoa(pessoa, "senha2"))));
             Assert.Empty(await banco.Enviar(new RedefinirSenhaPessoa(pessoa, "senha2")));
             Assert.Equal(new PessoaDescadastrada(pessoa), Assert.Single(await banco.Enviar(new DescadastrarPessoa(pessoa))));
             Assert.Equal(new EmpresaDescadastrada(empresa), Assert.Single(await banco.Enviar(new DescadastrarEmpresa(empresa))));
@@ -35,7 +36,7 @@ namespace Solribex.Capacidade.Testes
         [Fact]
         public async Task PessoaRecusaIdentidadeNomeEmpresaAdministradorELoginQueNaoCabem()
         {
-            Assert.Equal(new PessoaCadastrada(60001, "Pessoa Seis", -1, 0, "pessoa.seis", "s"),
+            Assert.Equal(new PessoaCadastrada(60001, "Pessoa Seis", -1, 0, "pessoa.seis"),
                 Assert.Single(await banco.Enviar(new CadastrarPessoaComIdentidade(60001, "Pessoa Seis", -1, 0, "pessoa.seis", "s"))));
             Assert.IsType<PessoaCadastrada>(Assert.Single(await banco.Enviar(new CadastrarPessoaComIdentidade(60002, "Pessoa Sete", -1, 0, "pessoa.sete", "s"))));
             Assert.Equal(new IdentidadePessoaJaExiste(60001), Assert.Single(await banco.Enviar(new CadastrarPessoaComIdentidade(60001, "Pessoa Oito", -1, 0, "pessoa.oito", "s"))));

@@ -51,6 +51,7 @@ namespace Solribex.Capacidade.Testes
             Assert.Empty(await banco.Enviar(new AlterarItemsReceita(receita, [new(new(70100), 25)])));
 
             Assert.Equal(new NaoPermitidoDescadastrarProdutoComSubordinados(70100), Assert.Single(await banco.Enviar(new DescadastrarProduto(70100))));
+            Assert.Empty(Assert.IsType<ItemsReceitaAlterado>(Assert.Single(await banco.Enviar(new AlterarItemsReceita(receita, null)))).NovosItems);
             Assert.Equal(new ReceitaDescadastrada(receita), Assert.Single(await banco.Enviar(new DescadastrarReceita(receita))));
             Assert.Equal(new ProdutoDescadastrado(70100), Assert.Single(await banco.Enviar(new DescadastrarProduto(70100))));
         }

@@ -34,8 +34,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloProduto.Receitas
 
             var itemReceita = request
                 .NovosItems
-                .Select(x => new ItemReceita(new IdentidadeProduto(x.Produto.Identidade), new Porcentagem(x.Concentracao)))
                 .OrEmptyIfNull()
+                .Select(x => new ItemReceita(new IdentidadeProduto(x.Produto.Identidade), new Porcentagem(x.Concentracao)))
                 .ToArray();
 
             var eventos = receita.AlterarItems(itemReceita);
@@ -54,7 +54,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloProduto.Receitas
 
             return
                 Resultado.Evento(new ItemsReceitaAlterado(request.Identidade, request.NovosItems
-                    .Select(x => new ItemReceitaReceitaAlterado(x.Produto.Identidade, x.Concentracao)).ToArray()))
+                    .OrEmptyIfNull().Select(x => new ItemReceitaReceitaAlterado(x.Produto.Identidade, x.Concentracao)).ToArray()))
                 ;
         }
     }

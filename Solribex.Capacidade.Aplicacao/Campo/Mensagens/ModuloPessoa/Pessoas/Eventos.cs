@@ -2,7 +2,7 @@ using Solribex.Domain.Application.Messaging;
 
 namespace Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloPessoa.Pessoas.Eventos
 {
-    public sealed record PessoaCadastrada(int Identidade, string Nome, int IdentidadeEmpresa, int NivelAcesso, string Login, string Senha) : EventMessage;
+    public sealed record PessoaCadastrada(int Identidade, string Nome, int IdentidadeEmpresa, int NivelAcesso, string Login) : EventMessage;
 
     public sealed record IdentidadePessoaJaExiste(int Identidade) : EventMessage;
 
@@ -21,6 +21,10 @@ namespace Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloPessoa.Pessoas.Eve
     public sealed record NivelAcessoPessoaAlterado(int Identidade, int NovoNivelAcesso) : EventMessage;
 
     public sealed record EmpresaPessoaReassociada(int Identidade, int NovaEmpresa) : EventMessage;
+
+    public sealed record LoginPessoaRedefinido(int Identidade, string NovoLogin) : EventMessage;
+
+    public sealed record SenhaPessoaRedefinida(int Identidade) : EventMessage;
 
     public sealed record NaoPermitidoDescadastrarPessoaComSubordinados(int Identidade) : EventMessage;
 

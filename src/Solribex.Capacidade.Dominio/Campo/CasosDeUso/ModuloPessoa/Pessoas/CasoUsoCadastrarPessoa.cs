@@ -128,8 +128,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPessoa.Pessoas
                  pessoa.Nome.Valor,
                  pessoa.Empresa.Valor,
                  request.NivelAcesso,
-                 pessoa.Credencial.Login.Valor,
-                 pessoa.Credencial.Senha.Valor
+                 pessoa.Credencial.Login.Valor
             ));
         }
 

@@ -50,7 +50,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPessoa.Pessoas
                 unitOfWork.Commit();
             }
 
-            return Resultado.Evento(new NomePessoaAlterado(request.Identidade, pessoa.Nome.Valor));
+            return Resultado.Evento(new LoginPessoaRedefinido(request.Identidade, pessoa.Credencial.Login.Valor));
         }
     }
 }

@@ -82,7 +82,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPlanejamento.Ordens
                     , ordemServico.MicroPlanejamento.Valor
                     , ordemServico.Nome.Valor
                     , ordemServico.NomeCurto?.Valor
-                    , DateTime.Now
+                    , ordemServico.DataCriacao.Valor
                 )
             );
         }
