@@ -11,9 +11,6 @@ namespace Solribex.Infrastructure.DependencyInversion
 
     public enum TagDependencia { CapacidadeCampoComInversaoDependencias }
 
-    /// <summary>The mission recipe use cases import it statically and use nothing of it: it has to exist.</summary>
-    public static class Threading;
-
     /// <summary>Only has to exist: the builder's lists register the classes that bear it.</summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class ImplementationAttribute(Type service, InstanceMode mode) : Attribute

@@ -1,10 +1,5 @@
-// Stand-in for the maker's _Extensions and Solribex.Extensions namespaces, which can't be had: the use cases only import them,
-// so they just have to exist.
-namespace _Extensions
-{
-    public static class Extensions;
-}
-
+// Stand-in for the maker's Solribex.Extensions namespace, which can't be had: the use cases only import it,
+// so it just has to exist.
 namespace Solribex.Extensions
 {
     public static class ObjectExtensions;

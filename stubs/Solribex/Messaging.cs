@@ -15,8 +15,6 @@ namespace Solribex.Domain.Application.Messaging
         Task<IEnumerable<EventMessage>> Handle(TCommand request, CancellationToken cancellationToken);
     }
 
-    public interface ICommandHandler<TCommand> : CommandHandler<TCommand> where TCommand : Command { }
-
     public interface QueryHandler<TQuery, TResult> where TQuery : Query<TResult>
     {
         Task<TResult> Handle(TQuery request, CancellationToken cancellationToken);

@@ -1,6 +1,6 @@
 // Stand-in for the maker's unit of work abstractions (Solribex.Domain.Application, Solribex.Domain.Model),
-// which can't be had; the infrastructure implements them. Also Solribex.Domain.Model's awaiting helper,
-// and Solribex.Domain.Application.Extensions, a namespace that the use cases only import.
+// which can't be had; the infrastructure implements them. Also Solribex.Domain.Application.Extensions, a namespace
+// that the use cases only import.
 namespace Solribex
 {
     /// <summary>
@@ -38,14 +38,6 @@ namespace Solribex.Domain.Model
     public static class WorkContextExtensions
     {
         public static WorkContext ToWorkContext(this CancellationToken cancellationToken) => new(cancellationToken);
-    }
-
-    /// <summary>NoSync as the use cases call it through an alias: a plain method, for an extension would clash with Messaging's.</summary>
-    public static class ExtensionsToAwaitContext
-    {
-        public static System.Runtime.CompilerServices.ConfiguredTaskAwaitable<T> NoSync<T>(Task<T> task) => Application.Messaging.TaskExtensions.NoSync(task);
-
-        public static System.Runtime.CompilerServices.ConfiguredTaskAwaitable NoSync(Task task) => Application.Messaging.TaskExtensions.NoSync(task);
     }
 }
 

@@ -11,9 +11,6 @@ using Solribex.Domain.Application.Messaging;
 using Solribex.Dominio.Aplicacao;
 using Solribex.Dominio.Modelo;
 
-using _ThreadingExtensions = Solribex.Domain.Model.ExtensionsToAwaitContext;
-using _EnumerableExtensions = Solribex.Dominio.Modelo.EnumerableExtensions;
-
 
 namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImplemento
 {
@@ -30,9 +27,9 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImpl
 
         public async Task<IEnumerable<EventMessage>> Handle(AlterarNomeTipoImplemento request, CancellationToken cancellationToken)
         {
-            TipoImplemento tipoImplemento = await _ThreadingExtensions.NoSync(repositorioTipoImplemento.Restaurar(new
+            TipoImplemento tipoImplemento = await repositorioTipoImplemento.Restaurar(new
                                                                                       IdentidadeTipoImplemento(request.Identidade),
-                                                                                      cancellationToken));
+                                                                                      cancellationToken).NoSync();
 
             if (tipoImplemento == null)
                 return Resultado.Evento(new TipoImplementoNaoEncontrado(request.Identidade));
@@ -44,14 +41,14 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImpl
             if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
                 return Resultado.NenhumEvento;
 
-            if (await _ThreadingExtensions.NoSync(repositorioTipoImplemento.NomeExiste(nomeEntidade, cancellationToken)))
+            if (await repositorioTipoImplemento.NomeExiste(nomeEntidade, cancellationToken).NoSync())
                 return Resultado.Evento(new NomeTipoImplementoJaExiste(nomeEntidade.Valor));
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
-                await _ThreadingExtensions.NoSync(unitOfWork.Begin());
+                await unitOfWork.Begin().NoSync();
 
-                await _ThreadingExtensions.NoSync(repositorioTipoImplemento.Salvar(tipoImplemento, unitOfWork.Context));
+                await repositorioTipoImplemento.Salvar(tipoImplemento, unitOfWork.Context).NoSync();
 
                 unitOfWork.Commit();
             }

@@ -14,8 +14,6 @@ using Solribex.Domain.Application.Messaging;
 using Solribex.Dominio.Aplicacao;
 using Solribex.Dominio.Modelo;
 
-using _ThreadingExtensions = Solribex.Domain.Model.ExtensionsToAwaitContext;
-
 namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImplemento
 {
     internal sealed class CasoUsoCadastrarTipoImplemento : CommandHandler<CadastrarTipoImplemento>, CommandHandler<CadastrarTipoImplementoComIdentidade>
@@ -39,45 +37,45 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImpl
         {
             var atributos = new Atributos(request.Nome, request.ChecklistImplemento);
 
-            var erros = await _ThreadingExtensions.NoSync(PreValidacao(atributos, cancellationToken));
+            var erros = await PreValidacao(atributos, cancellationToken).NoSync();
 
             if (erros != null)
                 return erros;
 
-            var identidade = await _ThreadingExtensions.NoSync(repositorioTipoImplemento.CriarNovaIdentidade(cancellationToken));
+            var identidade = await repositorioTipoImplemento.CriarNovaIdentidade(cancellationToken).NoSync();
 
-            return await _ThreadingExtensions.NoSync(Handle(identidade, atributos, cancellationToken));
+            return await Handle(identidade, atributos, cancellationToken).NoSync();
         }
 
         public async Task<IEnumerable<EventMessage>> Handle(CadastrarTipoImplementoComIdentidade request, CancellationToken cancellationToken)
         {
             var atributos = new Atributos(request.Nome, request.ChecklistImplemento);
 
-            var erros = await _ThreadingExtensions.NoSync(PreValidacao(atributos, cancellationToken));
+            var erros = await PreValidacao(atributos, cancellationToken).NoSync();
 
             if (erros != null)
                 return erros;
 
             var identidade = new IdentidadeTipoImplemento(request.Identidade);
 
-            var identidadeEncontrada = await _ThreadingExtensions.NoSync(repositorioTipoImplemento.Existe(identidade, cancellationToken));
+            var identidadeEncontrada = await repositorioTipoImplemento.Existe(identidade, cancellationToken).NoSync();
 
             if (identidadeEncontrada)
                 return Resultado.Evento(new IdentidadeTipoImplementoJaExiste(request.Identidade));
 
-            return await _ThreadingExtensions.NoSync(Handle(identidade, atributos, cancellationToken));
+            return await Handle(identidade, atributos, cancellationToken).NoSync();
         }
 
         private async Task<IEnumerable<EventMessage>> PreValidacao(Atributos atributos, CancellationToken cancellationToken)
         {
-            bool nomeFoiEncontrado = await _ThreadingExtensions.NoSync(repositorioTipoImplemento.NomeExiste(atributos.Nome, cancellationToken));
+            bool nomeFoiEncontrado = await repositorioTipoImplemento.NomeExiste(atributos.Nome, cancellationToken).NoSync();
 
             if (nomeFoiEncontrado)
                 return Resultado.Evento(new NomeTipoImplementoJaExiste(atributos.Nome.Valor));
 
             if (atributos.ChecklistImplemento != null)
             {
-                bool tipoAtividadeFoiEncontrada = await _ThreadingExtensions.NoSync(repositorioChecklistImplemento.Existe(atributos.ChecklistImplemento, cancellationToken));
+                bool tipoAtividadeFoiEncontrada = await repositorioChecklistImplemento.Existe(atributos.ChecklistImplemento, cancellationToken).NoSync();
 
                 if (!tipoAtividadeFoiEncontrada)
                     return Resultado.Evento(new ChecklistImplementoNaoEncontrado(atributos.ChecklistImplemento.Valor));
@@ -92,9 +90,9 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImpl
 
             using (UnitOfWork unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
-                await _ThreadingExtensions.NoSync(unitOfWork.Begin());
+                await unitOfWork.Begin().NoSync();
 
-                await _ThreadingExtensions.NoSync(repositorioTipoImplemento.Adicionar(tipoImplemento, unitOfWork.Context));
+                await repositorioTipoImplemento.Adicionar(tipoImplemento, unitOfWork.Context).NoSync();
 
                 unitOfWork.Commit();
             }

@@ -11,8 +11,6 @@ using Solribex.Domain.Application;
 using Solribex.Domain.Application.Messaging;
 using Solribex.Dominio.Aplicacao;
 
-using _ThreadingExtensions = Solribex.Domain.Model.ExtensionsToAwaitContext;
-
 namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImplemento
 {
     internal sealed class CasoUsoDescadastrarTipoImplemento : CommandHandler<DescadastrarTipoImplemento>
@@ -32,12 +30,12 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImpl
         public async Task<IEnumerable<EventMessage>> Handle(DescadastrarTipoImplemento request, CancellationToken cancellationToken)
         {
             var identidade = new IdentidadeTipoImplemento(request.Identidade);
-            TipoImplemento tipoImplemento = await _ThreadingExtensions.NoSync(repositorioTipoImplemento.Restaurar(identidade, cancellationToken));
+            TipoImplemento tipoImplemento = await repositorioTipoImplemento.Restaurar(identidade, cancellationToken).NoSync();
 
             if (tipoImplemento == null)
                 return Resultado.Evento(new TipoImplementoNaoEncontrado(request.Identidade));
 
-            SomaReferenciasTipoImplemento referenciasTipoImplemento = await _ThreadingExtensions.NoSync(CalcularReferenciasTipoImplemento(identidade, cancellationToken));
+            SomaReferenciasTipoImplemento referenciasTipoImplemento = await CalcularReferenciasTipoImplemento(identidade, cancellationToken).NoSync();
 
             if (referenciasTipoImplemento.Total > 0)
             {
@@ -46,9 +44,9 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImpl
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
-                await _ThreadingExtensions.NoSync(unitOfWork.Begin());
+                await unitOfWork.Begin().NoSync();
 
-                await _ThreadingExtensions.NoSync(repositorioTipoImplemento.Remover(tipoImplemento, unitOfWork.Context));
+                await repositorioTipoImplemento.Remover(tipoImplemento, unitOfWork.Context).NoSync();
 
                 unitOfWork.Commit();
             }

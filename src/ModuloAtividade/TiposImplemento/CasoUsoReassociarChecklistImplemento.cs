@@ -14,9 +14,6 @@ using Solribex.Domain.Application.Messaging;
 using Solribex.Dominio.Aplicacao;
 using Solribex.Dominio.Modelo;
 
-using _ThreadingExtensions = Solribex.Domain.Model.ExtensionsToAwaitContext;
-using _EnumerableExtensions = Solribex.Dominio.Modelo.EnumerableExtensions;
-
 namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImplemento
 {
     internal sealed class CasoUsoReassociarChecklistImplemento : CommandHandler<ReassociarChecklistImplemento>
@@ -36,8 +33,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImpl
 
         public async Task<IEnumerable<EventMessage>> Handle(ReassociarChecklistImplemento request, CancellationToken cancellationToken)
         {
-            TipoImplemento tipoImplemento = await _ThreadingExtensions.NoSync(repositorioTipoImplemento.Restaurar(new IdentidadeTipoImplemento(request.Identidade),
-                                                                                      cancellationToken));
+            TipoImplemento tipoImplemento = await repositorioTipoImplemento.Restaurar(new IdentidadeTipoImplemento(request.Identidade),
+                                                                                      cancellationToken).NoSync();
 
             if (tipoImplemento == null)
                 return Resultado.Evento(new TipoImplementoNaoEncontrado(request.Identidade));
@@ -48,8 +45,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImpl
             {
                 identidadeChecklistImplemento = new IdentidadeChecklistImplemento(request.NovoChecklistImplemento.Value);
 
-                bool tipoChecklistImplementoFoiEncontrado = await _ThreadingExtensions.NoSync(repositorioChecklistImplemento.Existe(identidadeChecklistImplemento,
-                                                                                                        cancellationToken));
+                bool tipoChecklistImplementoFoiEncontrado = await repositorioChecklistImplemento.Existe(identidadeChecklistImplemento,
+                                                                                                        cancellationToken).NoSync();
 
                 if (!tipoChecklistImplementoFoiEncontrado)
                     return Resultado.Evento(new ChecklistImplementoNaoEncontrado(request.NovoChecklistImplemento.Value));
@@ -62,9 +59,9 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImpl
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
-                await _ThreadingExtensions.NoSync(unitOfWork.Begin());
+                await unitOfWork.Begin().NoSync();
 
-                await _ThreadingExtensions.NoSync(repositorioTipoImplemento.Salvar(tipoImplemento, unitOfWork.Context));
+                await repositorioTipoImplemento.Salvar(tipoImplemento, unitOfWork.Context).NoSync();
 
                 unitOfWork.Commit();
             }

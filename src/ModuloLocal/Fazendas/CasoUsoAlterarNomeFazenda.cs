@@ -11,7 +11,7 @@ using Solribex.Dominio.Modelo;
 using Solribex.Domain.Model;
 
 namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloLocal.Fazendas {
-    [ServiceRegistration(typeof(ICommandHandler<AlterarNomeFazenda>))]
+    [ServiceRegistration(typeof(CommandHandler<AlterarNomeFazenda>))]
     internal sealed class CasoUsoAlterarNomeFazenda : CommandHandler<AlterarNomeFazenda> {
         private readonly RepositorioFazenda repositorioFazenda;
         private readonly UnitOfWorkFactory unitOfWorkFactory;

@@ -18,7 +18,7 @@ using Solribex.Dominio.Aplicacao;
 using Solribex.Dominio.Modelo;
 
 namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloLocal.Fazendas {
-    [ServiceRegistration(typeof(ICommandHandler<CadastrarFazenda>), typeof(ICommandHandler<CadastrarFazendaComIdentidade>))]
+    [ServiceRegistration(typeof(CommandHandler<CadastrarFazenda>), typeof(CommandHandler<CadastrarFazendaComIdentidade>))]
     internal sealed class CasoUsoCadastrarFazenda : CommandHandler<CadastrarFazenda>, CommandHandler<CadastrarFazendaComIdentidade> {
 		private readonly RepositorioFazenda repositorioFazenda;
 		private readonly RepositorioEmpresa repositorioEmpresa;

@@ -10,7 +10,7 @@ using Solribex.Domain.Application.Messaging;
 using Solribex.Dominio.Aplicacao;
 
 namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloLocal.Fazendas {
-    [ServiceRegistration(typeof(ICommandHandler<DescadastrarFazenda>))]
+    [ServiceRegistration(typeof(CommandHandler<DescadastrarFazenda>))]
     internal sealed class CasoUsoDescadastrarFazenda : CommandHandler<DescadastrarFazenda> {
         private readonly Bus bus;
         private readonly RepositorioFazenda repositorioFazenda;

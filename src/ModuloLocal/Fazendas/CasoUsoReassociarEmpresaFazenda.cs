@@ -13,7 +13,7 @@ using Solribex.Dominio.Modelo;
 using Solribex.Domain.Model;
 
 namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloLocal.Fazendas {
-    [ServiceRegistration(typeof(ICommandHandler<ReassociarEmpresaFazenda>))]
+    [ServiceRegistration(typeof(CommandHandler<ReassociarEmpresaFazenda>))]
     internal sealed class CasoUsoReassociarEmpresaFazenda : CommandHandler<ReassociarEmpresaFazenda> {
         private readonly RepositorioEmpresa repositorioEmpresa;
         private readonly RepositorioFazenda repositorioFazenda;

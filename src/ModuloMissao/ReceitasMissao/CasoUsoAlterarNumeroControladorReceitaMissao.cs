@@ -16,7 +16,6 @@ using Solribex.Domain.Application.Messaging;
 using Solribex.Domain.Model;
 using Solribex.Dominio.Aplicacao;
 using Solribex.Dominio.Modelo;
-using static Solribex.Infrastructure.DependencyInversion.Threading;
 
 namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloMissao.ReceitasMissao
 {

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloMissao.ReceitasMissao;
 using Solribex.Domain.Application.Messaging;
-using static Solribex.Infrastructure.DependencyInversion.Threading;
 
 namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloMissao.ReceitasMissao
 {

@@ -19,7 +19,6 @@ using Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloProduto;
 using Solribex.Domain.Application;
 using Solribex.Domain.Application.Messaging;
 using Solribex.Dominio.Aplicacao;
-using static Solribex.Infrastructure.DependencyInversion.Threading;
 
 namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloMissao.ReceitasMissao
 {
