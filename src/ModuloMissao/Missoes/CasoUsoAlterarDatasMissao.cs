@@ -1,4 +1,4 @@
-#region` 'Usings'
+#region Usings
 using System.Threading;
 using System.Threading.Tasks;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloMissao.Missoes;
@@ -23,7 +23,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloMissao.Missoes
     internal sealed class CasoUsoAlterarDatasMissao
         : CommandHandler<AlterarDatasMissao>
     {
-        #region` 'Construtores'
+        #region Construtores
 
         public CasoUsoAlterarDatasMissao(RepositorioMissao repositorioMissao, UnitOfWorkFactory unitOfWorkFactory)
         {
@@ -33,7 +33,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloMissao.Missoes
 
         #endregion
 
-        #region` 'RepositorioMissao' 'UnitOfWorkFactory' 'Handle'
+        #region RepositorioMissao, UnitOfWorkFactory, Handle
 
         private readonly RepositorioMissao repositorioMissao;
         private readonly UnitOfWorkFactory unitOfWorkFactory;

@@ -1,4 +1,4 @@
-#region` 'Usings'
+#region Usings
 
 using System.Threading;
 using System.Threading.Tasks;
@@ -16,13 +16,13 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloMissao.Missoes
     internal sealed class CasoUsoAlterarMissao
         : CommandHandler<AlterarMissao>
     {
-        #region` 'Construtores'
+        #region Construtores
 
         public CasoUsoAlterarMissao(Bus bus) => this.bus = bus;
 
         #endregion
 
-        #region` 'Bus' 'Handle'
+        #region Bus, Handle
 
         private readonly Bus bus;
 

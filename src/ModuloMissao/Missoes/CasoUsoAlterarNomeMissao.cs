@@ -1,4 +1,4 @@
-#region` 'Usings'
+#region Usings
 
 using System.Threading;
 using System.Threading.Tasks;
@@ -25,7 +25,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloMissao.Missoes
     internal sealed class CasoUsoAlterarNomeMissao
         : CommandHandler<AlterarNomeMissao>
     {
-        #region` 'Construtores'
+        #region Construtores
 
         public CasoUsoAlterarNomeMissao(RepositorioMissao repositorioMissao, UnitOfWorkFactory unitOfWorkFactory)
         {
@@ -35,7 +35,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloMissao.Missoes
 
         #endregion
 
-        #region` 'RepositorioMissao' 'UnitOfWorkFactory' 'Handle'
+        #region RepositorioMissao, UnitOfWorkFactory, Handle
 
         private readonly RepositorioMissao repositorioMissao;
         private readonly UnitOfWorkFactory unitOfWorkFactory;

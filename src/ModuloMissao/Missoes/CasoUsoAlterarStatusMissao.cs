@@ -1,4 +1,4 @@
-#region` 'Usings'
+#region Usings
 
 using System;
 using System.ComponentModel;
@@ -28,7 +28,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloMissao.Missoes
     internal sealed class CasoUsoAlterarStatusMissao
         : CommandHandler<AlterarStatusMissao>
     {
-        #region` 'Construtores'
+        #region Construtores
 
         public CasoUsoAlterarStatusMissao(RepositorioMissao repositorioMissao, UnitOfWorkFactory unitOfWorkFactory)
         {
@@ -38,7 +38,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloMissao.Missoes
 
         #endregion
 
-        #region` 'RepositorioMissao' 'UnitOfWorkFactory' 'Handle'
+        #region RepositorioMissao, UnitOfWorkFactory, Handle
 
         private readonly RepositorioMissao repositorioMissao;
         private readonly UnitOfWorkFactory unitOfWorkFactory;

@@ -1,4 +1,4 @@
-#region` 'Usings'
+#region Usings
 using System.Threading;
 using System.Threading.Tasks;
 using Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloMissao.ReceitasMissao;
@@ -23,7 +23,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloMissao.ReceitasMiss
     internal sealed class CasoUsoDescadastrarReceitaMissao
         : CommandHandler<DescadastrarReceitaMissao>
     {
-        #region` 'Construtores'
+        #region Construtores
 
         public CasoUsoDescadastrarReceitaMissao(Bus bus, RepositorioReceitaMissao repositorioReceitaMissao, UnitOfWorkFactory unitOfWorkFactory)
         {
@@ -34,7 +34,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloMissao.ReceitasMiss
 
         #endregion
 
-        #region` 'Bus' 'RepositorioReceitaMissao' 'UnitOfWorkFactory' 'Handle'
+        #region Bus, RepositorioReceitaMissao, UnitOfWorkFactory, Handle
 
         private readonly Bus bus;
         private readonly RepositorioReceitaMissao repositorioReceitaMissao;
