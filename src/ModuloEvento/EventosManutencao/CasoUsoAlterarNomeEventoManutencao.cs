@@ -26,7 +26,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloEvento.EventosManut
 
         public async Task<IEnumerable<EventMessage>> Handle(AlterarNomeEventoManutencao request, CancellationToken cancellationToken)
         {
-            EventoManutencao eventoManutencao = await ((RepositorioLeituraEventoManutencao)_repositorioEventoManutencao).Restaurar(new IdentidadeEventoManutencao(request.Identidade), cancellationToken).NoSync();
+            EventoManutencao eventoManutencao = await _repositorioEventoManutencao.Restaurar(new IdentidadeEventoManutencao(request.Identidade), cancellationToken).NoSync();
             if (eventoManutencao == null) return Resultado.Evento(new EventoManutencaoNaoEncontrado(request.Identidade));
 
             var nomeEntidade = new NomeEntidade(request.NovoNome);
@@ -34,7 +34,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloEvento.EventosManut
             DomainEventCollection eventos = eventoManutencao.AlterarNome(nomeEntidade);
             if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>()) return Resultado.NenhumEvento;
 
-            if (await ((RepositorioLeituraEventoManutencao)_repositorioEventoManutencao).NomeExiste(nomeEntidade, cancellationToken).NoSync())
+            if (await _repositorioEventoManutencao.NomeExiste(nomeEntidade, cancellationToken).NoSync())
                 return Resultado.Evento(new NomeEventoManutencaoJaExiste(nomeEntidade.Valor));
 
             using (UnitOfWork unitOfWork = _unitOfWorkFactory.Create(cancellationToken))

@@ -28,7 +28,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloEvento.EventosManut
 
         public async Task<IEnumerable<EventMessage>> Handle(AlterarUnidadeMedidaEventoManutencao request, CancellationToken cancellationToken)
         {
-            EventoManutencao eventoManutencao = await ((RepositorioLeituraEventoManutencao)_repositorioEventoManutencao).Restaurar(new IdentidadeEventoManutencao(request.Identidade), cancellationToken).NoSync();
+            EventoManutencao eventoManutencao = await _repositorioEventoManutencao.Restaurar(new IdentidadeEventoManutencao(request.Identidade), cancellationToken).NoSync();
             if (eventoManutencao == null) return Resultado.Evento(new EventoManutencaoNaoEncontrado(request.Identidade));
 
             DomainEventCollection eventos = eventoManutencao.AlterarUnidadeMedida((UnidadeMedida)Enum.Parse(typeof(UnidadeMedida), request.NovoUnidadeMedida.ToString()));

@@ -47,7 +47,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloEvento.EventosOcupa
 
             var identidade = new IdentidadeEventoOcupacao(request.Identidade);
 
-            if (await ((RepositorioLeituraEventoOcupacao)_repositorioEventoOcupacao).Existe(identidade, cancellationToken).NoSync())
+            if (await _repositorioEventoOcupacao.Existe(identidade, cancellationToken).NoSync())
                 return Resultado.Evento(new IdentidadeEventoOcupacaoJaExiste(request.Identidade));
 
             return await Handle(identidade, request, atributos, cancellationToken).NoSync();
@@ -55,7 +55,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloEvento.EventosOcupa
 
         private async Task<IEnumerable<EventMessage>> PreValidacao(Atributos atributos, CancellationToken cancellationToken)
         {
-            if (await ((RepositorioLeituraEventoOcupacao)_repositorioEventoOcupacao).NomeExiste(atributos.Nome, cancellationToken).NoSync())
+            if (await _repositorioEventoOcupacao.NomeExiste(atributos.Nome, cancellationToken).NoSync())
                 return Resultado.Evento(new NomeEventoOcupacaoJaExiste(atributos.Nome.Valor));
 
             return null;

@@ -28,7 +28,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloEvento.EventosOcupa
         {
             var identidade = new IdentidadeEventoOcupacao(request.Identidade);
 
-            EventoOcupacao eventoOcupacao = await ((RepositorioLeituraEventoOcupacao)_repositorioEventoOcupacao).Restaurar(identidade, cancellationToken).NoSync();
+            EventoOcupacao eventoOcupacao = await _repositorioEventoOcupacao.Restaurar(identidade, cancellationToken).NoSync();
             if (eventoOcupacao == null) return Resultado.Evento(new EventoOcupacaoNaoEncontrado(request.Identidade));
 
             using (UnitOfWork unitOfWork = _unitOfWorkFactory.Create(cancellationToken))

@@ -28,7 +28,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPlanejamento.Ordens
         public async Task<IEnumerable<EventMessage>> Handle(AlterarNomeCurtoOrdemServico request, 
             CancellationToken cancellationToken)
         {
-            var ordemServico = await (repositorioOrdemServico as RepositorioLeituraOrdemServico)
+            var ordemServico = await repositorioOrdemServico
                 .Restaurar(new IdentidadeOrdemServico(request.Identidade), cancellationToken).NoSync();
 
             if (ordemServico is null) return Resultado.Evento(new OrdemServicoNaoEncontrada(request.Identidade));

@@ -25,7 +25,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPlanejamento.Planej
 
         public async Task<IEnumerable<EventMessage>> Handle(AlterarNomePlanejamento request, CancellationToken cancellationToken)
         {
-            var planejamento = await (repositorioPlanejamento as RepositorioLeituraPlanejamento).Restaurar(new IdentidadePlanejamento(request.Identidade), cancellationToken).NoSync();
+            var planejamento = await repositorioPlanejamento.Restaurar(new IdentidadePlanejamento(request.Identidade), cancellationToken).NoSync();
 
             if (planejamento is null) return Resultado.Evento(new PlanejamentoNaoEncontrado(request.Identidade));
 

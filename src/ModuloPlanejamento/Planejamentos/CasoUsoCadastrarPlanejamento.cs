@@ -51,7 +51,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPlanejamento.Planej
             var identidade = new IdentidadePlanejamento(request.Identidade);
 
             var identidadeEncontrada =
-                await (repositorioPlanejamento as RepositorioLeituraPlanejamento).Existe(identidade, cancellationToken).NoSync();
+                await repositorioPlanejamento.Existe(identidade, cancellationToken).NoSync();
 
             if (identidadeEncontrada) 
                 return Resultado.Evento(new IdentidadePlanejamentoJaExiste(request.Identidade));

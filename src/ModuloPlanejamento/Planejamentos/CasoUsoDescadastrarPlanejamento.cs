@@ -33,7 +33,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPlanejamento.Planej
         {
             var identidade = new IdentidadePlanejamento(request.Identidade);
 
-            var planejamento = await (repositorioPlanejamento as RepositorioLeituraPlanejamento)
+            var planejamento = await repositorioPlanejamento
                 .Restaurar(identidade, cancellationToken).NoSync();
 
             if (planejamento is null) 

@@ -14,6 +14,9 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloPlanejamento.AgregadoPl
 
     public interface RepositorioPlanejamento : Repositorio<Planejamento, IdentidadePlanejamento>, RepositorioLeituraPlanejamento
     {
+        /// <summary>Both bases declare it: one member, so that the handlers can call it on either.</summary>
+        new Task<Planejamento> Restaurar(IdentidadePlanejamento identidade, CancellationToken cancellationToken);
+
         Task<bool> NomeExiste(NomeEntidade nome, CancellationToken cancellationToken);
 
         Task<IdentidadePlanejamento> CriarNovaIdentidade(CancellationToken cancellationToken);
