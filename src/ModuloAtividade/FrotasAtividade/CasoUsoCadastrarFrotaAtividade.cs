@@ -40,27 +40,27 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.FrotasAti
 
         private async Task<IEnumerable<EventMessage>> PreValidacao(Atributos atributos, CancellationToken cancellationToken)
         {
-            var operacaoFoiEncontrada = await repositorioAtividade.Existe(atributos.Atividade, cancellationToken);
-            if (!operacaoFoiEncontrada) return Resultado.Evento(new AtividadeNaoEncontrada(atributos.Atividade.Valor));
+            var atividadeFoiEncontrada = await repositorioAtividade.Existe(atributos.Atividade, cancellationToken);
+            if (!atividadeFoiEncontrada) return Resultado.Evento(new AtividadeNaoEncontrada(atributos.Atividade.Valor));
 
-            var implementoFoiEncontrada = await repositorioFrota.Existe(atributos.Frota, cancellationToken);
-            if (!implementoFoiEncontrada) return Resultado.Evento(new FrotaNaoEncontrada(atributos.Frota.Valor));
+            var frotaFoiEncontrada = await repositorioFrota.Existe(atributos.Frota, cancellationToken);
+            if (!frotaFoiEncontrada) return Resultado.Evento(new FrotaNaoEncontrada(atributos.Frota.Valor));
 
             return null;
         }
 
         private async Task<IEnumerable<EventMessage>> Handle(IdentidadeFrotaAtividade identidade, CancellationToken cancellationToken)
         {
-            var operacaoFrota = new FrotaAtividade(identidade);
+            var frotaAtividade = new FrotaAtividade(identidade);
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin();
 
-                await repositorioFrotaAtividade.Adicionar(operacaoFrota, unitOfWork.Context);
+                await repositorioFrotaAtividade.Adicionar(frotaAtividade, unitOfWork.Context);
 
                 unitOfWork.Commit();
             }
-            return Resultado.Evento(new FrotaAtividadeCadastrado(operacaoFrota.Identidade.Atividade.Valor, operacaoFrota.Identidade.Frota.Valor));
+            return Resultado.Evento(new FrotaAtividadeCadastrado(frotaAtividade.Identidade.Atividade.Valor, frotaAtividade.Identidade.Frota.Valor));
         }
 
         private readonly struct Atributos
@@ -68,10 +68,10 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.FrotasAti
             public readonly IdentidadeAtividade Atividade;
             public readonly IdentidadeFrota Frota;
 
-            public Atributos(int tipoImplemento, int atividade)
+            public Atributos(int frota, int atividade)
             {
                 Atividade = new IdentidadeAtividade(atividade);
-                Frota = new IdentidadeFrota(tipoImplemento);
+                Frota = new IdentidadeFrota(frota);
             }
         }
     }

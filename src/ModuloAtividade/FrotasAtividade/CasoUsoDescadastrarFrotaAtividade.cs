@@ -29,14 +29,14 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.FrotasAti
         public async Task<IEnumerable<EventMessage>> Handle(DescadastrarFrotaAtividade request, CancellationToken cancellationToken)
         {
             var identidade = new IdentidadeFrotaAtividade(new IdentidadeFrota(request.Frota), new IdentidadeAtividade(request.Atividade));
-            var operacaoFrota = await repositorioFrotaAtividade.Restaurar(identidade, cancellationToken);
-            if (operacaoFrota == null) return Resultado.Evento(new FrotaAtividadeNaoEncontrado(request.Frota, request.Atividade));
+            var frotaAtividade = await repositorioFrotaAtividade.Restaurar(identidade, cancellationToken);
+            if (frotaAtividade == null) return Resultado.Evento(new FrotaAtividadeNaoEncontrado(request.Frota, request.Atividade));
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin();
 
-                await repositorioFrotaAtividade.Remover(operacaoFrota, unitOfWork.Context);
+                await repositorioFrotaAtividade.Remover(frotaAtividade, unitOfWork.Context);
 
                 unitOfWork.Commit();
             }

@@ -28,12 +28,11 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.Implement
     {
       IdentidadeOperacao identidadeOperacao = new IdentidadeOperacao(request.Operacao);
       IdentidadeImplemento identidadeImplemento = new IdentidadeImplemento(request.Implemento);
-      ImplementoOperacao operacaoImplemento = await repositorioImplementoOperacao.Restaurar(new IdentidadeImplementoOperacao(identidadeImplemento, identidadeOperacao), cancellationToken).NoSync();
-      if (operacaoImplemento == null)
+      ImplementoOperacao implementoOperacao = await repositorioImplementoOperacao.Restaurar(new IdentidadeImplementoOperacao(identidadeImplemento, identidadeOperacao), cancellationToken).NoSync();
+      if (implementoOperacao == null)
       {
         return Resultado.Evento(new ImplementoOperacaoNaoEncontrado(request.Implemento, request.Operacao));
       }
-      ImplementoOperacao implementoOperacao = operacaoImplemento;
       float? rpmMinimoTranslado = request.RpmMinimoTranslado;
       float? rpmMaximoTranslado = request.RpmMaximoTranslado;
       KilometrePerHour? velocidadeNula, velocidadeMinimaTranslado;
@@ -52,7 +51,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.Implement
       using (UnitOfWork unitOfWork = unitOfWorkFactory.Create(cancellationToken))
       {
         await unitOfWork.Begin().NoSync();
-        await repositorioImplementoOperacao.Salvar(operacaoImplemento, unitOfWork.Context).NoSync();
+        await repositorioImplementoOperacao.Salvar(implementoOperacao, unitOfWork.Context).NoSync();
         unitOfWork.Commit();
       }
       return Resultado.Evento(new CaracteristicasImplementoOperacaoAlteradas(request.Implemento, request.Operacao, request.RpmMinimoTranslado, request.RpmMaximoTranslado, request.VelocidadeMinimaTranslado, request.VelocidadeMaximaTranslado, request.RpmMinimoTrabalho, request.RpmMaximoTrabalho, request.VelocidadeMinimaTrabalho, request.VelocidadeMaximaTrabalho));

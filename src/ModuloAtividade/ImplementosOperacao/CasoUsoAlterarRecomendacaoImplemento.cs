@@ -27,18 +27,18 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.Implement
     {
       IdentidadeOperacao identidadeOperacao = new IdentidadeOperacao(request.Operacao);
       IdentidadeImplemento identidadeImplemento = new IdentidadeImplemento(request.Implemento);
-      ImplementoOperacao operacaoImplemento = await repositorioImplementoOperacao.Restaurar(new IdentidadeImplementoOperacao(identidadeImplemento, identidadeOperacao), cancellationToken).NoSync();
-      if (operacaoImplemento == null)
+      ImplementoOperacao implementoOperacao = await repositorioImplementoOperacao.Restaurar(new IdentidadeImplementoOperacao(identidadeImplemento, identidadeOperacao), cancellationToken).NoSync();
+      if (implementoOperacao == null)
       {
         return Resultado.Evento(new ImplementoOperacaoNaoEncontrado(request.Implemento, request.Operacao));
       }
-      DomainEventCollection eventos = operacaoImplemento.DefinirRecomendacaoImplemento(request.RecomendacaoImplemento);
+      DomainEventCollection eventos = implementoOperacao.DefinirRecomendacaoImplemento(request.RecomendacaoImplemento);
       if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
         return Resultado.NenhumEvento;
       using (UnitOfWork unitOfWork = unitOfWorkFactory.Create(cancellationToken))
       {
         await unitOfWork.Begin().NoSync();
-        await repositorioImplementoOperacao.Salvar(operacaoImplemento, unitOfWork.Context).NoSync();
+        await repositorioImplementoOperacao.Salvar(implementoOperacao, unitOfWork.Context).NoSync();
         unitOfWork.Commit();
       }
       return Resultado.Evento(new RecomendacaoImplementoAlterada(request.Implemento, request.Operacao, request.RecomendacaoImplemento));

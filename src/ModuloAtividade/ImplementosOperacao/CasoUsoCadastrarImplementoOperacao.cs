@@ -52,16 +52,16 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.Implement
 
         private async Task<IEnumerable<EventMessage>> Handle(IdentidadeImplementoOperacao identidade, Atributos atributos, CancellationToken cancellationToken)
         {
-            var operacaoImplemento = new ImplementoOperacao(identidade, atributos.RpmMinimoTranslado, atributos.RpmMaximoTranslado, atributos.VelocidadeMinimaTranslado, atributos.VelocidadeMaximaTranslado, atributos.RpmMinimoTrabalho, atributos.RpmMaximoTrabalho, atributos.VelocidadeMinimaTrabalho, atributos.VelocidadeMaximaTrabalho, atributos.RecomendacaoImplemento);
+            var implementoOperacao = new ImplementoOperacao(identidade, atributos.RpmMinimoTranslado, atributos.RpmMaximoTranslado, atributos.VelocidadeMinimaTranslado, atributos.VelocidadeMaximaTranslado, atributos.RpmMinimoTrabalho, atributos.RpmMaximoTrabalho, atributos.VelocidadeMinimaTrabalho, atributos.VelocidadeMaximaTrabalho, atributos.RecomendacaoImplemento);
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin();
 
-                await repositorioImplementoOperacao.Adicionar(operacaoImplemento, unitOfWork.Context);
+                await repositorioImplementoOperacao.Adicionar(implementoOperacao, unitOfWork.Context);
 
                 unitOfWork.Commit();
             }
-            return Resultado.Evento(new ImplementoOperacaoCadastrado(operacaoImplemento.Identidade.Operacao.Valor, operacaoImplemento.Identidade.Implemento.Valor, operacaoImplemento.RpmMinimoTranslado, operacaoImplemento.RpmMaximoTranslado, operacaoImplemento.VelocidadeMinimaTranslado?.Value, operacaoImplemento.VelocidadeMaximaTranslado?.Value, operacaoImplemento.RpmMinimoTrabalho, operacaoImplemento.RpmMaximoTrabalho, operacaoImplemento.VelocidadeMinimaTrabalho?.Value, operacaoImplemento.VelocidadeMaximaTrabalho?.Value));
+            return Resultado.Evento(new ImplementoOperacaoCadastrado(implementoOperacao.Identidade.Operacao.Valor, implementoOperacao.Identidade.Implemento.Valor, implementoOperacao.RpmMinimoTranslado, implementoOperacao.RpmMaximoTranslado, implementoOperacao.VelocidadeMinimaTranslado?.Value, implementoOperacao.VelocidadeMaximaTranslado?.Value, implementoOperacao.RpmMinimoTrabalho, implementoOperacao.RpmMaximoTrabalho, implementoOperacao.VelocidadeMinimaTrabalho?.Value, implementoOperacao.VelocidadeMaximaTrabalho?.Value));
         }
 
         private readonly struct Atributos

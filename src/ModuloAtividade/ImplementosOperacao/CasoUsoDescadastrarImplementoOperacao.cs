@@ -27,28 +27,28 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.Implement
         public async Task<IEnumerable<EventMessage>> Handle(DescadastrarImplementoOperacao request, CancellationToken cancellationToken)
         {
             var identidade = new IdentidadeImplementoOperacao(new IdentidadeImplemento(request.Implemento), new IdentidadeOperacao(request.Operacao));
-            var operacaoImplemento = await repositorioImplementoOperacao.Restaurar(identidade, cancellationToken);
-            if (operacaoImplemento == null) return Resultado.Evento(new ImplementoOperacaoNaoEncontrado(request.Implemento, request.Operacao));
+            var implementoOperacao = await repositorioImplementoOperacao.Restaurar(identidade, cancellationToken);
+            if (implementoOperacao == null) return Resultado.Evento(new ImplementoOperacaoNaoEncontrado(request.Implemento, request.Operacao));
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin();
 
-                await repositorioImplementoOperacao.Remover(operacaoImplemento, unitOfWork.Context);
+                await repositorioImplementoOperacao.Remover(implementoOperacao, unitOfWork.Context);
 
                 unitOfWork.Commit();
             }
             var implemento = request.Implemento;
             var operacao = request.Operacao;
-            var rpmMinimoTranslado = operacaoImplemento.RpmMinimoTranslado;
-            var rpmMaximoTranslado = operacaoImplemento.RpmMaximoTranslado;
-            var velocidadeMinimaTranslado = operacaoImplemento.VelocidadeMinimaTranslado?.Value;
-            var velocidadeMaximaTranslado = operacaoImplemento.VelocidadeMaximaTranslado?.Value;
-            var rpmMinimoTrabalho = operacaoImplemento.RpmMinimoTrabalho;
-            var rpmMaximoTrabalho = operacaoImplemento.RpmMaximoTrabalho;
-            var velocidadeMinimaTrabalho = operacaoImplemento.VelocidadeMinimaTrabalho?.Value;
-            var velocidadeMaximaTrabalho = operacaoImplemento.VelocidadeMaximaTrabalho?.Value;
-            return Resultado.Evento(new ImplementoOperacaoDescadastrado(implemento, operacao,rpmMinimoTranslado,rpmMaximoTranslado,velocidadeMinimaTranslado, velocidadeMaximaTranslado, rpmMinimoTrabalho, rpmMaximoTrabalho, velocidadeMinimaTrabalho, velocidadeMaximaTrabalho, operacaoImplemento.RecomendacaoImplemento));
+            var rpmMinimoTranslado = implementoOperacao.RpmMinimoTranslado;
+            var rpmMaximoTranslado = implementoOperacao.RpmMaximoTranslado;
+            var velocidadeMinimaTranslado = implementoOperacao.VelocidadeMinimaTranslado?.Value;
+            var velocidadeMaximaTranslado = implementoOperacao.VelocidadeMaximaTranslado?.Value;
+            var rpmMinimoTrabalho = implementoOperacao.RpmMinimoTrabalho;
+            var rpmMaximoTrabalho = implementoOperacao.RpmMaximoTrabalho;
+            var velocidadeMinimaTrabalho = implementoOperacao.VelocidadeMinimaTrabalho?.Value;
+            var velocidadeMaximaTrabalho = implementoOperacao.VelocidadeMaximaTrabalho?.Value;
+            return Resultado.Evento(new ImplementoOperacaoDescadastrado(implemento, operacao,rpmMinimoTranslado,rpmMaximoTranslado,velocidadeMinimaTranslado, velocidadeMaximaTranslado, rpmMinimoTrabalho, rpmMaximoTrabalho, velocidadeMinimaTrabalho, velocidadeMaximaTrabalho, implementoOperacao.RecomendacaoImplemento));
         }
     }
 }

@@ -75,9 +75,9 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImpl
 
             if (atributos.ChecklistImplemento != null)
             {
-                bool tipoAtividadeFoiEncontrada = await repositorioChecklistImplemento.Existe(atributos.ChecklistImplemento, cancellationToken).NoSync();
+                bool checklistImplementoFoiEncontrado = await repositorioChecklistImplemento.Existe(atributos.ChecklistImplemento, cancellationToken).NoSync();
 
-                if (!tipoAtividadeFoiEncontrada)
+                if (!checklistImplementoFoiEncontrado)
                     return Resultado.Evento(new ChecklistImplementoNaoEncontrado(atributos.ChecklistImplemento.Valor));
             }
 
@@ -109,11 +109,11 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImpl
             public readonly IdentidadeChecklistImplemento ChecklistImplemento;
 
 
-            public Atributos(string nome, int? tipoChecklistImplemento)
+            public Atributos(string nome, int? checklistImplemento)
             {
                 Nome = new NomeEntidade(nome);
-                ChecklistImplemento = tipoChecklistImplemento.HasValue
-                                          ? new IdentidadeChecklistImplemento(tipoChecklistImplemento.Value)
+                ChecklistImplemento = checklistImplemento.HasValue
+                                          ? new IdentidadeChecklistImplemento(checklistImplemento.Value)
                                           : null;
 
             }

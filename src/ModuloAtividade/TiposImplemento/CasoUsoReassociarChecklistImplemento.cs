@@ -45,10 +45,10 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImpl
             {
                 identidadeChecklistImplemento = new IdentidadeChecklistImplemento(request.NovoChecklistImplemento.Value);
 
-                bool tipoChecklistImplementoFoiEncontrado = await repositorioChecklistImplemento.Existe(identidadeChecklistImplemento,
+                bool checklistImplementoFoiEncontrado = await repositorioChecklistImplemento.Existe(identidadeChecklistImplemento,
                                                                                                         cancellationToken).NoSync();
 
-                if (!tipoChecklistImplementoFoiEncontrado)
+                if (!checklistImplementoFoiEncontrado)
                     return Resultado.Evento(new ChecklistImplementoNaoEncontrado(request.NovoChecklistImplemento.Value));
             }
 

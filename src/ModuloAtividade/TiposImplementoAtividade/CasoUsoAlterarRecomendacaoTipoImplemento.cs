@@ -28,21 +28,21 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImpl
             var identidadeAtividade = new IdentidadeAtividade(request.Atividade);
             var identidadeTipoImplemento = new IdentidadeTipoImplemento(request.TipoImplemento);
 
-            var operacaoTipoImplemento = await repositorioTipoImplementoAtividade.Restaurar(new IdentidadeTipoImplementoAtividade(identidadeTipoImplemento, identidadeAtividade), cancellationToken).NoSync();
+            var tipoImplementoAtividade = await repositorioTipoImplementoAtividade.Restaurar(new IdentidadeTipoImplementoAtividade(identidadeTipoImplemento, identidadeAtividade), cancellationToken).NoSync();
 
-            if (operacaoTipoImplemento == null)
+            if (tipoImplementoAtividade == null)
             {
                 return Resultado.Evento(new TipoImplementoAtividadeNaoEncontrado(request.TipoImplemento, request.Atividade));
             }
 
-            var eventos = operacaoTipoImplemento.DefinirRecomencaoTipoImplemento(request.RecomendacaoTipoImplemento);
+            var eventos = tipoImplementoAtividade.DefinirRecomendacaoTipoImplemento(request.RecomendacaoTipoImplemento);
 
             if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>()) return Resultado.NenhumEvento;
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await repositorioTipoImplementoAtividade.Salvar(operacaoTipoImplemento, unitOfWork.Context).NoSync();
+                await repositorioTipoImplementoAtividade.Salvar(tipoImplementoAtividade, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 

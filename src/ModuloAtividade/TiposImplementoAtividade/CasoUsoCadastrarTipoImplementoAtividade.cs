@@ -45,18 +45,18 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImpl
 
         private async Task<IEnumerable<EventMessage>> PreValidacao(Atributos atributos, CancellationToken cancellationToken)
         {
-            var operacaoFoiEncontrada = await repositorioAtividade.Existe(atributos.Atividade, cancellationToken).NoSync();
-            if (!operacaoFoiEncontrada) return Resultado.Evento(new AtividadeNaoEncontrada(atributos.Atividade.Valor));
+            var atividadeFoiEncontrada = await repositorioAtividade.Existe(atributos.Atividade, cancellationToken).NoSync();
+            if (!atividadeFoiEncontrada) return Resultado.Evento(new AtividadeNaoEncontrada(atributos.Atividade.Valor));
 
-            var implementoFoiEncontrada = await repositorioTipoImplemento.Existe(atributos.TipoImplemento, cancellationToken).NoSync();
-            if (!implementoFoiEncontrada) return Resultado.Evento(new TipoImplementoNaoEncontrado(atributos.TipoImplemento.Valor));
+            var tipoImplementoFoiEncontrado = await repositorioTipoImplemento.Existe(atributos.TipoImplemento, cancellationToken).NoSync();
+            if (!tipoImplementoFoiEncontrado) return Resultado.Evento(new TipoImplementoNaoEncontrado(atributos.TipoImplemento.Valor));
 
             return null;//Sucesso
         }
 
         private async Task<IEnumerable<EventMessage>> Handle(IdentidadeTipoImplementoAtividade identidade, Atributos atributos, CancellationToken cancellationToken)
         {
-            var operacaoTipoImplemento = new Modelo.ModuloAtividade.AgregadoTipoImplementoAtividade.TipoImplementoAtividade(identidade, atributos.RpmMinimoTranslado,
+            var tipoImplementoAtividade = new Modelo.ModuloAtividade.AgregadoTipoImplementoAtividade.TipoImplementoAtividade(identidade, atributos.RpmMinimoTranslado,
                                                                                 atributos.RpmMaximoTranslado,
                                                                                 atributos.VelocidadeMinimaTranslado,
                                                                                 atributos.VelocidadeMaximaTranslado,
@@ -69,11 +69,11 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImpl
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await repositorioTipoImplementoAtividade.Adicionar(operacaoTipoImplemento, unitOfWork.Context).NoSync();
+                await repositorioTipoImplementoAtividade.Adicionar(tipoImplementoAtividade, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 
-            return Resultado.Evento(new TipoImplementoAtividadeCadastrado(operacaoTipoImplemento.Identidade.Atividade.Valor, operacaoTipoImplemento.Identidade.TipoImplemento.Valor, operacaoTipoImplemento.RpmMinimoTranslado, operacaoTipoImplemento.RpmMaximoTranslado, operacaoTipoImplemento.VelocidadeMinimaTranslado?.Value, operacaoTipoImplemento.VelocidadeMaximaTranslado?.Value, operacaoTipoImplemento.RpmMinimoTrabalho, operacaoTipoImplemento.RpmMaximoTrabalho, operacaoTipoImplemento.VelocidadeMinimaTrabalho?.Value, operacaoTipoImplemento.VelocidadeMaximaTrabalho?.Value));
+            return Resultado.Evento(new TipoImplementoAtividadeCadastrado(tipoImplementoAtividade.Identidade.Atividade.Valor, tipoImplementoAtividade.Identidade.TipoImplemento.Valor, tipoImplementoAtividade.RpmMinimoTranslado, tipoImplementoAtividade.RpmMaximoTranslado, tipoImplementoAtividade.VelocidadeMinimaTranslado?.Value, tipoImplementoAtividade.VelocidadeMaximaTranslado?.Value, tipoImplementoAtividade.RpmMinimoTrabalho, tipoImplementoAtividade.RpmMaximoTrabalho, tipoImplementoAtividade.VelocidadeMinimaTrabalho?.Value, tipoImplementoAtividade.VelocidadeMaximaTrabalho?.Value));
         }
 
         private readonly struct Atributos

@@ -36,13 +36,13 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImpl
                 new IdentidadeAtividade(request.Atividade)
             );
 
-            TipoImplementoAtividade operacaoTipoImplemento = await repositorioTipoImplementoAtividade
+            TipoImplementoAtividade tipoImplementoAtividade = await repositorioTipoImplementoAtividade
                .Restaurar(
                     identidade,
                     cancellationToken
                 ).NoSync();
 
-            if (operacaoTipoImplemento == null)
+            if (tipoImplementoAtividade == null)
                 return Resultado.Evento(new TipoImplementoAtividadeNaoEncontrado(request.TipoImplemento,
                                                                                  request.Atividade));
 
@@ -51,7 +51,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImpl
                 await unitOfWork.Begin().NoSync();
 
                 await repositorioTipoImplementoAtividade.Remover(
-                    operacaoTipoImplemento,
+                    tipoImplementoAtividade,
                     unitOfWork.Context
                 ).NoSync();
                 
@@ -63,14 +63,14 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.TiposImpl
                 new TipoImplementoAtividadeDescadastrado(
                     request.TipoImplemento,
                     request.Atividade,
-                    operacaoTipoImplemento.RpmMinimoTranslado,
-                    operacaoTipoImplemento.RpmMaximoTranslado,
-                    operacaoTipoImplemento.VelocidadeMinimaTranslado?.Value,
-                    operacaoTipoImplemento.VelocidadeMaximaTranslado?.Value,
-                    operacaoTipoImplemento.RpmMinimoTrabalho,
-                    operacaoTipoImplemento.RpmMaximoTrabalho,
-                    operacaoTipoImplemento.VelocidadeMinimaTrabalho?.Value,
-                    operacaoTipoImplemento.VelocidadeMaximaTrabalho?.Value
+                    tipoImplementoAtividade.RpmMinimoTranslado,
+                    tipoImplementoAtividade.RpmMaximoTranslado,
+                    tipoImplementoAtividade.VelocidadeMinimaTranslado?.Value,
+                    tipoImplementoAtividade.VelocidadeMaximaTranslado?.Value,
+                    tipoImplementoAtividade.RpmMinimoTrabalho,
+                    tipoImplementoAtividade.RpmMaximoTrabalho,
+                    tipoImplementoAtividade.VelocidadeMinimaTrabalho?.Value,
+                    tipoImplementoAtividade.VelocidadeMaximaTrabalho?.Value
                 )
             );
         }

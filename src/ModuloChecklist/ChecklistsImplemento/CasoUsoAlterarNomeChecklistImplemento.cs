@@ -28,13 +28,13 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.Checklist
 
         public async Task<IEnumerable<EventMessage>> Handle(AlterarNomeChecklistImplemento request, CancellationToken cancellationToken)
         {
-            ChecklistImplemento tipoChecklistImplemento = await this.repositorioChecklistImplemento.Restaurar(new IdentidadeChecklistImplemento(request.Identidade), cancellationToken).NoSync();
-            if (tipoChecklistImplemento == null)
+            ChecklistImplemento checklistImplemento = await this.repositorioChecklistImplemento.Restaurar(new IdentidadeChecklistImplemento(request.Identidade), cancellationToken).NoSync();
+            if (checklistImplemento == null)
                 return Resultado.Evento(new ChecklistImplementoNaoEncontrado(request.Identidade));
 
             var nomeEntidade = new NomeEntidade(request.NovoNome);
 
-            DomainEventCollection eventos = tipoChecklistImplemento.AlterarNome(nomeEntidade);
+            DomainEventCollection eventos = checklistImplemento.AlterarNome(nomeEntidade);
             if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
                 return Resultado.NenhumEvento;
 
@@ -45,7 +45,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.Checklist
             using (UnitOfWork unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await repositorioChecklistImplemento.Salvar(tipoChecklistImplemento, unitOfWork.Context).NoSync();
+                await repositorioChecklistImplemento.Salvar(checklistImplemento, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 

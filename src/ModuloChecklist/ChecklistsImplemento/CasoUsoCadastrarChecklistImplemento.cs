@@ -69,7 +69,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.Checklist
 
         private async Task<IEnumerable<EventMessage>> Handle(IdentidadeChecklistImplemento identidade, Atributos atributos, CancellationToken cancellationToken)
         {
-            var tipoChecklistImplemento = new ChecklistImplemento
+            var checklistImplemento = new ChecklistImplemento
             (
                 identidade: identidade,
                 nome: atributos.Nome
@@ -78,11 +78,11 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.Checklist
             using (UnitOfWork unitOfWork = this.unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await this.repositorioChecklistImplemento.Adicionar(tipoChecklistImplemento, unitOfWork.Context).NoSync();
+                await this.repositorioChecklistImplemento.Adicionar(checklistImplemento, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 
-            return Resultado.Evento(new ChecklistImplementoCadastrado(tipoChecklistImplemento.Identidade.Valor, tipoChecklistImplemento.Nome.Valor));
+            return Resultado.Evento(new ChecklistImplementoCadastrado(checklistImplemento.Identidade.Valor, checklistImplemento.Nome.Valor));
         }
 
         private readonly struct Atributos

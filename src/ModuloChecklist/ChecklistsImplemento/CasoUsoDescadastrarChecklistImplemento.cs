@@ -31,8 +31,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.Checklist
         {
             var identidade = new IdentidadeChecklistImplemento(request.Identidade);
 
-            ChecklistImplemento tipoChecklistImplemento = await this.repositorioChecklistImplemento.Restaurar(identidade, cancellationToken).NoSync();
-            if (tipoChecklistImplemento == null)
+            ChecklistImplemento checklistImplemento = await this.repositorioChecklistImplemento.Restaurar(identidade, cancellationToken).NoSync();
+            if (checklistImplemento == null)
                 return Resultado.Evento(new ChecklistImplementoNaoEncontrado(request.Identidade));
 
             SomaReferenciasChecklistImplemento referenciasChecklistImplemento = await CalcularReferenciasChecklistImplemento(identidade, cancellationToken).NoSync();
@@ -44,7 +44,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.Checklist
             using (UnitOfWork unitOfWork = this.unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await this.repositorioChecklistImplemento.Remover(tipoChecklistImplemento, unitOfWork.Context).NoSync();
+                await this.repositorioChecklistImplemento.Remover(checklistImplemento, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 

@@ -27,14 +27,14 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.Checklist
 
         public async Task<IEnumerable<EventMessage>> Handle(AlterarNomeChecklistVeiculo request, CancellationToken cancellationToken)
         {
-            ChecklistVeiculo tipoChecklistVeiculo = await repositorioChecklistVeiculo.Restaurar(new IdentidadeChecklistVeiculo(request.Identidade), cancellationToken).NoSync();
+            ChecklistVeiculo checklistVeiculo = await repositorioChecklistVeiculo.Restaurar(new IdentidadeChecklistVeiculo(request.Identidade), cancellationToken).NoSync();
 
-            if (tipoChecklistVeiculo == null)
+            if (checklistVeiculo == null)
                 return Resultado.Evento(new ChecklistVeiculoNaoEncontrado(request.Identidade));
 
             var nomeEntidade = new NomeEntidade(request.NovoNome);
 
-            DomainEventCollection eventos = tipoChecklistVeiculo.AlterarNome(nomeEntidade);
+            DomainEventCollection eventos = checklistVeiculo.AlterarNome(nomeEntidade);
 
             if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
                 return Resultado.NenhumEvento;
@@ -45,7 +45,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.Checklist
             using (UnitOfWork unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await repositorioChecklistVeiculo.Salvar(tipoChecklistVeiculo, unitOfWork.Context).NoSync();
+                await repositorioChecklistVeiculo.Salvar(checklistVeiculo, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 

@@ -69,7 +69,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.Checklist
 
         private async Task<IEnumerable<EventMessage>> Handle(IdentidadeChecklistVeiculo identidade, Atributos atributos, CancellationToken cancellationToken)
         {
-            var tipoChecklistVeiculo = new ChecklistVeiculo
+            var checklistVeiculo = new ChecklistVeiculo
             (
                 identidade: identidade,
                 nome: atributos.Nome
@@ -78,11 +78,11 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.Checklist
             using (UnitOfWork unitOfWork = this.unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await this.repositorioChecklistVeiculo.Adicionar(tipoChecklistVeiculo, unitOfWork.Context).NoSync();
+                await this.repositorioChecklistVeiculo.Adicionar(checklistVeiculo, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 
-            return Resultado.Evento(new ChecklistVeiculoCadastrado(tipoChecklistVeiculo.Identidade.Valor, tipoChecklistVeiculo.Nome.Valor));
+            return Resultado.Evento(new ChecklistVeiculoCadastrado(checklistVeiculo.Identidade.Valor, checklistVeiculo.Nome.Valor));
         }
 
         private readonly struct Atributos

@@ -31,8 +31,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.Checklist
         {
             var identidade = new IdentidadeChecklistVeiculo(request.Identidade);
 
-            ChecklistVeiculo tipoChecklistVeiculo = await this.repositorioChecklistVeiculo.Restaurar(identidade, cancellationToken).NoSync();
-            if (tipoChecklistVeiculo == null)
+            ChecklistVeiculo checklistVeiculo = await this.repositorioChecklistVeiculo.Restaurar(identidade, cancellationToken).NoSync();
+            if (checklistVeiculo == null)
                 return Resultado.Evento(new ChecklistVeiculoNaoEncontrado(request.Identidade));
 
             SomaReferenciasChecklistVeiculo referenciasChecklistVeiculo = await CalcularReferenciasChecklistVeiculo(identidade, cancellationToken).NoSync();
@@ -44,7 +44,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.Checklist
             using (UnitOfWork unitOfWork = this.unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await this.repositorioChecklistVeiculo.Remover(tipoChecklistVeiculo, unitOfWork.Context).NoSync();
+                await this.repositorioChecklistVeiculo.Remover(checklistVeiculo, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 

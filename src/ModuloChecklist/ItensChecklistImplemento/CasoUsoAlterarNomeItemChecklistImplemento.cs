@@ -27,14 +27,14 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.ItensChec
 
         public async Task<IEnumerable<EventMessage>> Handle(AlterarNomeItemChecklistImplemento request, CancellationToken cancellationToken)
         {
-            ItemChecklistImplemento implemento = await repositorioItemChecklistImplemento.Restaurar(new IdentidadeItemChecklistImplemento(request.Identidade), cancellationToken).NoSync();
+            ItemChecklistImplemento itemChecklistImplemento = await repositorioItemChecklistImplemento.Restaurar(new IdentidadeItemChecklistImplemento(request.Identidade), cancellationToken).NoSync();
 
-            if (implemento == null)
+            if (itemChecklistImplemento == null)
                 return Resultado.Evento(new ItemChecklistImplementoNaoEncontrado(request.Identidade));
 
             var nomeEntidade = new NomeEntidade(request.NovoNome);
 
-            DomainEventCollection eventos = implemento.AlterarNome(nomeEntidade);
+            DomainEventCollection eventos = itemChecklistImplemento.AlterarNome(nomeEntidade);
 
             if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
                 return Resultado.NenhumEvento;
@@ -45,7 +45,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.ItensChec
             using (UnitOfWork unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await repositorioItemChecklistImplemento.Salvar(implemento, unitOfWork.Context).NoSync();
+                await repositorioItemChecklistImplemento.Salvar(itemChecklistImplemento, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 

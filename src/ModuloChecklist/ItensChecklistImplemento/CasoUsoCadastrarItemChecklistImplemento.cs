@@ -72,9 +72,9 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.ItensChec
             if (nomeFoiEncontrado)
                 return Resultado.Evento(new NomeItemChecklistImplementoJaExiste(atributos.Nome.Valor));
 
-            bool tipoItemChecklistImplementoFoiEncontrado = await repositorioChecklistImplemento.Existe(atributos.ChecklistImplemento, cancellationToken).NoSync();
+            bool checklistImplementoFoiEncontrado = await repositorioChecklistImplemento.Existe(atributos.ChecklistImplemento, cancellationToken).NoSync();
 
-            if (!tipoItemChecklistImplementoFoiEncontrado)
+            if (!checklistImplementoFoiEncontrado)
                 return Resultado.Evento(new ChecklistImplementoNaoEncontrado(atributos.ChecklistImplemento.Valor));
 
             return null;
@@ -82,16 +82,16 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.ItensChec
 
         async Task<IEnumerable<EventMessage>> Handle(IdentidadeItemChecklistImplemento identidade, Atributos atributos, CancellationToken cancellationToken)
         {
-            var implemento = new ItemChecklistImplemento(identidade, atributos.ChecklistImplemento, atributos.Nome);
+            var itemChecklistImplemento = new ItemChecklistImplemento(identidade, atributos.ChecklistImplemento, atributos.Nome);
 
             using (UnitOfWork unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await repositorioItemChecklistImplemento.Adicionar(implemento, unitOfWork.Context).NoSync();
+                await repositorioItemChecklistImplemento.Adicionar(itemChecklistImplemento, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 
-            return Resultado.Evento(new ItemChecklistImplementoCadastrado(implemento.Identidade.Valor, implemento.IdentidadeChecklistImplemento.Valor, implemento.Nome.Valor));
+            return Resultado.Evento(new ItemChecklistImplementoCadastrado(itemChecklistImplemento.Identidade.Valor, itemChecklistImplemento.IdentidadeChecklistImplemento.Valor, itemChecklistImplemento.Nome.Valor));
         }
 
         readonly struct Atributos
@@ -99,9 +99,9 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.ItensChec
             public readonly IdentidadeChecklistImplemento ChecklistImplemento;
             public readonly NomeEntidade                  Nome;
 
-            public Atributos(int tipoItemChecklistImplemento, string nome)
+            public Atributos(int checklistImplemento, string nome)
             {
-                ChecklistImplemento = new IdentidadeChecklistImplemento(tipoItemChecklistImplemento);
+                ChecklistImplemento = new IdentidadeChecklistImplemento(checklistImplemento);
                 Nome                         = new NomeEntidade(nome);
             }
         }

@@ -32,9 +32,9 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.ItensChec
         {
             var identidade = new IdentidadeItemChecklistImplemento(request.Identidade);
 
-            ItemChecklistImplemento implemento = await repositorioItemChecklistImplemento.Restaurar(identidade, cancellationToken).NoSync();
+            ItemChecklistImplemento itemChecklistImplemento = await repositorioItemChecklistImplemento.Restaurar(identidade, cancellationToken).NoSync();
 
-            if (implemento == null)
+            if (itemChecklistImplemento == null)
                 return Resultado.Evento(new ItemChecklistImplementoNaoEncontrado(request.Identidade));
 
             SomaReferenciasItemChecklistImplemento referenciasItemChecklistImplemento = await CalcularReferenciasItemChecklistImplemento(identidade, cancellationToken).NoSync();
@@ -45,7 +45,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.ItensChec
             using (UnitOfWork unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await repositorioItemChecklistImplemento.Remover(implemento, unitOfWork.Context).NoSync();
+                await repositorioItemChecklistImplemento.Remover(itemChecklistImplemento, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 

@@ -34,16 +34,16 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.ItensChec
 
         public async Task<IEnumerable<EventMessage>> Handle(AlterarNomeItemChecklistVeiculo request, CancellationToken cancellationToken)
         {
-            var implemento =
+            var itemChecklistVeiculo =
                 await repositorioItemChecklistVeiculo.Restaurar(new IdentidadeItemChecklistVeiculo(request.Identidade), cancellationToken).NoSync();
 
-            if (implemento == null)
+            if (itemChecklistVeiculo == null)
                 return Resultado.Evento(
                     new ItemChecklistVeiculoNaoEncontrado(request.Identidade));
 
             var nomeEntidade = new NomeEntidade(request.NovoNome);
 
-            var eventos = implemento.AlterarNome(nomeEntidade);
+            var eventos = itemChecklistVeiculo.AlterarNome(nomeEntidade);
 
             if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
                 return Resultado.NenhumEvento;
@@ -58,7 +58,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.ItensChec
             {
                 await unitOfWork.Begin().NoSync();
 
-                await repositorioItemChecklistVeiculo.Salvar(implemento, unitOfWork.Context).NoSync();
+                await repositorioItemChecklistVeiculo.Salvar(itemChecklistVeiculo, unitOfWork.Context).NoSync();
 
                 unitOfWork.Commit();
             }

@@ -73,10 +73,10 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.ItensChec
             if (nomeFoiEncontrado)
                 return Resultado.Evento(new NomeItemChecklistVeiculoJaExiste(atributos.Nome.Valor));
 
-            var tipoItemChecklistVeiculoFoiEncontrado =
+            var checklistVeiculoFoiEncontrado =
                 await repositorioChecklistVeiculo.Existe(atributos.ChecklistVeiculo, cancellationToken).NoSync();
 
-            if (!tipoItemChecklistVeiculoFoiEncontrado)
+            if (!checklistVeiculoFoiEncontrado)
                 return Resultado.Evento(new ChecklistVeiculoNaoEncontrado(atributos.ChecklistVeiculo.Valor));
 
             return null;
@@ -84,21 +84,21 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.ItensChec
 
         private async Task<IEnumerable<EventMessage>> Handle(IdentidadeItemChecklistVeiculo identidade, Atributos atributos, CancellationToken cancellationToken)
         {
-            var implemento = new ItemChecklistVeiculo(identidade, atributos.ChecklistVeiculo, atributos.Nome);
+            var itemChecklistVeiculo = new ItemChecklistVeiculo(identidade, atributos.ChecklistVeiculo, atributos.Nome);
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
 
-                await repositorioItemChecklistVeiculo.Adicionar(implemento, unitOfWork.Context).NoSync();
+                await repositorioItemChecklistVeiculo.Adicionar(itemChecklistVeiculo, unitOfWork.Context).NoSync();
 
                 unitOfWork.Commit();
             }
 
             return Resultado.Evento(
-                new ItemChecklistVeiculoCadastrado(implemento.Identidade.Valor,
-                                              implemento.IdentidadeChecklistVeiculo.Valor,
-                                              implemento.Nome.Valor));
+                new ItemChecklistVeiculoCadastrado(itemChecklistVeiculo.Identidade.Valor,
+                                              itemChecklistVeiculo.IdentidadeChecklistVeiculo.Valor,
+                                              itemChecklistVeiculo.Nome.Valor));
         }
 
         private readonly struct Atributos
@@ -107,9 +107,9 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.ItensChec
 
             public readonly NomeEntidade Nome;
 
-            public Atributos(int tipoItemChecklistVeiculo, string nome)
+            public Atributos(int checklistVeiculo, string nome)
             {
-                ChecklistVeiculo = new IdentidadeChecklistVeiculo(tipoItemChecklistVeiculo);
+                ChecklistVeiculo = new IdentidadeChecklistVeiculo(checklistVeiculo);
                 Nome = new NomeEntidade(nome);
             }
         }

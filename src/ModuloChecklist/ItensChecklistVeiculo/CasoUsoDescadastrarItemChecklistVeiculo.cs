@@ -37,9 +37,9 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.ItensChec
         {
             var identidade = new IdentidadeItemChecklistVeiculo(request.Identidade);
 
-            var implemento = await repositorioItemChecklistVeiculo.Restaurar(identidade, cancellationToken).NoSync();
+            var itemChecklistVeiculo = await repositorioItemChecklistVeiculo.Restaurar(identidade, cancellationToken).NoSync();
 
-            if (implemento == null)
+            if (itemChecklistVeiculo == null)
                 return Resultado.Evento(
                     new ItemChecklistVeiculoNaoEncontrado(request.Identidade));
 
@@ -52,7 +52,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloChecklist.ItensChec
             {
                 await unitOfWork.Begin().NoSync();
 
-                await repositorioItemChecklistVeiculo.Remover(implemento, unitOfWork.Context).NoSync();
+                await repositorioItemChecklistVeiculo.Remover(itemChecklistVeiculo, unitOfWork.Context).NoSync();
 
                 unitOfWork.Commit();
             }

@@ -56,14 +56,14 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
 
         private async Task<IEnumerable<EventMessage>> Handle(IdentidadeControlador identidade, CadastrarControlador request, Atributos atributos, CancellationToken cancellationToken)
         {
-            var sensorConfiguracaoOperacao = new Controlador(identidade, new IdentidadeSecaoProdutoAplicacao(request.IdentidadeSecaoProdutoAplicacao), atributos.Nome, atributos.NumeroControlador);
+            var controlador = new Controlador(identidade, new IdentidadeSecaoProdutoAplicacao(request.IdentidadeSecaoProdutoAplicacao), atributos.Nome, atributos.NumeroControlador);
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await repositorioControlador.Adicionar(sensorConfiguracaoOperacao, unitOfWork.Context).NoSync();
+                await repositorioControlador.Adicionar(controlador, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
-            return Resultado.Evento(new ControladorCadastrado(sensorConfiguracaoOperacao.Identidade.Valor, sensorConfiguracaoOperacao.SecaoProdutoAplicacao.Valor, sensorConfiguracaoOperacao.Nome.Valor, sensorConfiguracaoOperacao.NumeroControlador.Valor));
+            return Resultado.Evento(new ControladorCadastrado(controlador.Identidade.Valor, controlador.SecaoProdutoAplicacao.Valor, controlador.Nome.Valor, controlador.NumeroControlador.Valor));
         }
 
         private readonly struct Atributos

@@ -52,19 +52,19 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
 
         private async Task<IEnumerable<EventMessage>> Handle(IdentidadeProdutoAplicacao identidade, CadastrarProdutoAplicacao request, Atributos atributos, CancellationToken cancellationToken)
         {
-            var configuracaoConfiguracaoOperacao = new ProdutoAplicacao(identidade,
+            var produtoAplicacao = new ProdutoAplicacao(identidade,
                 new IdentidadeConfiguracaoOperacao(request.IdentidadeConfiguracao),
                 atributos.Nome);
 
             using (UnitOfWork unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await repositorioProdutoAplicacao.Adicionar(configuracaoConfiguracaoOperacao, unitOfWork.Context).NoSync();
+                await repositorioProdutoAplicacao.Adicionar(produtoAplicacao, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
-            return Resultado.Evento(new ProdutoAplicacaoCadastrado(configuracaoConfiguracaoOperacao.Identidade.Valor,
-                configuracaoConfiguracaoOperacao.ConfiguracaoOperacao.Valor,
-                configuracaoConfiguracaoOperacao.Nome.Valor));
+            return Resultado.Evento(new ProdutoAplicacaoCadastrado(produtoAplicacao.Identidade.Valor,
+                produtoAplicacao.ConfiguracaoOperacao.Valor,
+                produtoAplicacao.Nome.Valor));
         }
         private readonly struct Atributos
         {

@@ -27,15 +27,15 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
         public async Task<IEnumerable<EventMessage>> Handle(DescadastrarProdutoAplicacao request, CancellationToken cancellationToken)
         {
             var identidade = new IdentidadeProdutoAplicacao(request.Identidade);
-            var configuracaoOperacao = await repositorioProdutoAplicacao.Restaurar(identidade, cancellationToken).NoSync();
-            if (configuracaoOperacao == null) return Resultado.Evento(new ProdutoAplicacaoNaoEncontrado(request.Identidade));
+            var produtoAplicacao = await repositorioProdutoAplicacao.Restaurar(identidade, cancellationToken).NoSync();
+            if (produtoAplicacao == null) return Resultado.Evento(new ProdutoAplicacaoNaoEncontrado(request.Identidade));
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await repositorioProdutoAplicacao.Remover(configuracaoOperacao, unitOfWork.Context).NoSync();
+                await repositorioProdutoAplicacao.Remover(produtoAplicacao, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
-            return Resultado.Evento(new ProdutoAplicacaoDescadastrado(request.Identidade, configuracaoOperacao.Nome.Valor));
+            return Resultado.Evento(new ProdutoAplicacaoDescadastrado(request.Identidade, produtoAplicacao.Nome.Valor));
         }
     }
 }

@@ -56,22 +56,22 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
 
         private async Task<IEnumerable<EventMessage>> Handle(IdentidadeSecaoControlador identidade, CadastrarSecaoControlador request, Atributos atributos, CancellationToken cancellationToken)
         {
-            var configuracaoConfiguracaoOperacao = new SecaoControlador(identidade,
+            var secaoControlador = new SecaoControlador(identidade,
                 new IdentidadeControlador(request.IdentidadeControlador),
                 atributos.Nome, atributos.DeslocamentoX, atributos.DeslocamentoY, atributos.Largura);
 
             using (UnitOfWork unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await repositorioSecaoControlador.Adicionar(configuracaoConfiguracaoOperacao, unitOfWork.Context).NoSync();
+                await repositorioSecaoControlador.Adicionar(secaoControlador, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
-            return Resultado.Evento(new SecaoControladorCadastrada(configuracaoConfiguracaoOperacao.Identidade.Valor,
-                configuracaoConfiguracaoOperacao.Controlador.Valor,
-                configuracaoConfiguracaoOperacao.Nome.Valor,
-                configuracaoConfiguracaoOperacao.DeslocamentoX, 
-                configuracaoConfiguracaoOperacao.DeslocamentoY,
-                configuracaoConfiguracaoOperacao.Largura.Value));
+            return Resultado.Evento(new SecaoControladorCadastrada(secaoControlador.Identidade.Valor,
+                secaoControlador.Controlador.Valor,
+                secaoControlador.Nome.Valor,
+                secaoControlador.DeslocamentoX, 
+                secaoControlador.DeslocamentoY,
+                secaoControlador.Largura.Value));
         }
         private readonly struct Atributos
         {

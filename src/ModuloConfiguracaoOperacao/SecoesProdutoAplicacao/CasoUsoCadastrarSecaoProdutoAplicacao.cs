@@ -93,7 +93,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
                 CancellationToken cancellationToken
                 )
         {
-            var secaoConfiguracaoOperacao = new SecaoProdutoAplicacao(
+            var secaoProdutoAplicacao = new SecaoProdutoAplicacao(
                 identidade,
                 new IdentidadeProdutoAplicacao(request.IdentidadeProdutoAplicacao),
                 atributos.Nome,
@@ -106,18 +106,18 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
             {
                 await unitOfWork.Begin().NoSync();
 
-                await repositorioSecaoProdutoAplicacao.Adicionar(secaoConfiguracaoOperacao, unitOfWork.Context).NoSync();
+                await repositorioSecaoProdutoAplicacao.Adicionar(secaoProdutoAplicacao, unitOfWork.Context).NoSync();
 
                 unitOfWork.Commit();
             }
 
             return Resultado.Evento(new SecaoProdutoAplicacaoCadastrada(
-                    secaoConfiguracaoOperacao.Identidade.Valor,
-                    secaoConfiguracaoOperacao.ProdutoAplicacao.Valor,
-                    secaoConfiguracaoOperacao.Nome.Valor,
-                    secaoConfiguracaoOperacao.DeslocamentoX,
-                    secaoConfiguracaoOperacao.DeslocamentoY,
-                    secaoConfiguracaoOperacao.Largura.Value
+                    secaoProdutoAplicacao.Identidade.Valor,
+                    secaoProdutoAplicacao.ProdutoAplicacao.Valor,
+                    secaoProdutoAplicacao.Nome.Valor,
+                    secaoProdutoAplicacao.DeslocamentoX,
+                    secaoProdutoAplicacao.DeslocamentoY,
+                    secaoProdutoAplicacao.Largura.Value
                     ));
         }
 

@@ -39,14 +39,14 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
                 request.Identidade
                 );
 
-            var secaoConfiguracaoOperacao = await repositorioSecaoProdutoAplicacao
+            var secaoProdutoAplicacao = await repositorioSecaoProdutoAplicacao
                 .Restaurar(
                     identidade,
                     cancellationToken
                     )
                 .NoSync();
 
-            if (secaoConfiguracaoOperacao is null)
+            if (secaoProdutoAplicacao is null)
                 return Resultado.Evento(new SecaoProdutoAplicacaoNaoEncontrada(request.Identidade));
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
@@ -54,7 +54,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
                 await unitOfWork.Begin().NoSync();
 
                 await repositorioSecaoProdutoAplicacao.Remover(
-                    secaoConfiguracaoOperacao,
+                    secaoProdutoAplicacao,
                     unitOfWork.Context
                     ).NoSync();
 
@@ -63,11 +63,11 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
 
             return Resultado.Evento(new SecaoProdutoAplicacaoDescadastrada(
                     request.Identidade,
-                    secaoConfiguracaoOperacao.ProdutoAplicacao.Valor,
-                    secaoConfiguracaoOperacao.Nome.Valor,
-                    secaoConfiguracaoOperacao.DeslocamentoX,
-                    secaoConfiguracaoOperacao.DeslocamentoY,
-                    secaoConfiguracaoOperacao.Largura.Value
+                    secaoProdutoAplicacao.ProdutoAplicacao.Valor,
+                    secaoProdutoAplicacao.Nome.Valor,
+                    secaoProdutoAplicacao.DeslocamentoX,
+                    secaoProdutoAplicacao.DeslocamentoY,
+                    secaoProdutoAplicacao.Largura.Value
                     ));
         }
     }

@@ -30,18 +30,18 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
             var identidadeConfiguracaoOperacao = new IdentidadeConfiguracaoOperacao(request.IdentidadeConfiguracaoOperacao);
             var identidadeEventoSensor         = new Solribex.Capacidade.Dominio.Estrutura.Modelo.ModuloEvento.IdentidadeEventoSensor(request.IdentidadeEventoSensor);
 
-            var produtoAplicacao = await repositorioSensorConfiguracaoOperacao.Restaurar(new IdentidadeSensorConfiguracaoOperacao(identidadeConfiguracaoOperacao, 
+            var sensorConfiguracaoOperacao = await repositorioSensorConfiguracaoOperacao.Restaurar(new IdentidadeSensorConfiguracaoOperacao(identidadeConfiguracaoOperacao, 
                                                                                                                                   identidadeEventoSensor),
                                                                                          cancellationToken).NoSync();
 
-            if (produtoAplicacao == null)
+            if (sensorConfiguracaoOperacao == null)
             {
                 return Resultado.Evento(new SensorConfiguracaoOperacaoNaoEncontrado(request.IdentidadeConfiguracaoOperacao, request.IdentidadeEventoSensor));
             }
 
             var novoNome = new NomeEntidade(request.NovoNome);
 
-            var eventos = produtoAplicacao.AlterarNome(novoNome);
+            var eventos = sensorConfiguracaoOperacao.AlterarNome(novoNome);
 
             if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>()) return Resultado.NenhumEvento;
 
@@ -51,7 +51,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await repositorioSensorConfiguracaoOperacao.Salvar(produtoAplicacao, unitOfWork.Context).NoSync();
+                await repositorioSensorConfiguracaoOperacao.Salvar(sensorConfiguracaoOperacao, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 

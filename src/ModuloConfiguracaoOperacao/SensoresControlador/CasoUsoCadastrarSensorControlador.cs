@@ -79,22 +79,22 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
             Atributos atributos,
             CancellationToken cancellationToken)
         {
-            var configuracaoConfiguracaoOperacao =
+            var sensorControlador =
                 new SensorControlador(identidade, atributos.Nome, atributos.NumeroSensor);
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin();
-                await repositorioSensorControlador.Adicionar(configuracaoConfiguracaoOperacao, unitOfWork.Context);
+                await repositorioSensorControlador.Adicionar(sensorControlador, unitOfWork.Context);
                 unitOfWork.Commit();
             }
 
             return Resultado.Evento(
                 new SensorControladorCadastrado(
-                    configuracaoConfiguracaoOperacao.Identidade.Controlador.Valor,
-                    configuracaoConfiguracaoOperacao.Identidade.EventoSensor.Valor,
-                    configuracaoConfiguracaoOperacao.Nome.Valor,
-                    configuracaoConfiguracaoOperacao.NumeroSensor.Valor));
+                    sensorControlador.Identidade.Controlador.Valor,
+                    sensorControlador.Identidade.EventoSensor.Valor,
+                    sensorControlador.Nome.Valor,
+                    sensorControlador.NumeroSensor.Valor));
         }
 
         private readonly struct Atributos

@@ -49,10 +49,10 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
 
             var identidadeProdutoAplicacao = new IdentidadeProdutoAplicacao(request.IdentidadeProdutoAplicacao);
 
-            var configuracaoOperacaoFoiEncontrada =
+            var produtoAplicacaoFoiEncontrado =
                 await repositorioProdutoAplicacao.Existe(identidadeProdutoAplicacao, cancellationToken);
 
-            if (!configuracaoOperacaoFoiEncontrada)
+            if (!produtoAplicacaoFoiEncontrado)
                 return Resultado.Evento(
                     new ProdutoAplicacaoNaoEncontrado(
                         request.IdentidadeProdutoAplicacao));
@@ -89,22 +89,22 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
             Atributos atributos,
             CancellationToken cancellationToken)
         {
-            var sensorConfiguracao =
+            var sensorProdutoAplicacao =
                 new Solribex.Capacidade.Dominio.Campo.Modelo.ModuloConfiguracaoOperacao.AgregadoSensorProdutoAplicacao.SensorProdutoAplicacao(identidade, atributos.Nome, atributos.NumeroSensor);
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin();
-                await repositorioSensorProdutoAplicacao.Adicionar(sensorConfiguracao, unitOfWork.Context);
+                await repositorioSensorProdutoAplicacao.Adicionar(sensorProdutoAplicacao, unitOfWork.Context);
                 unitOfWork.Commit();
             }
 
             return Resultado.Evento(
                 new SensorProdutoAplicacaoCadastrado(
-                    sensorConfiguracao.Identidade.ProdutoAplicacao.Valor,
-                    sensorConfiguracao.Identidade.EventoSensor.Valor,
-                    sensorConfiguracao.Nome.Valor,
-                    sensorConfiguracao.NumeroSensor.Valor));
+                    sensorProdutoAplicacao.Identidade.ProdutoAplicacao.Valor,
+                    sensorProdutoAplicacao.Identidade.EventoSensor.Valor,
+                    sensorProdutoAplicacao.Nome.Valor,
+                    sensorProdutoAplicacao.NumeroSensor.Valor));
         }
 
         private readonly struct Atributos

@@ -38,10 +38,10 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
             var identidade =
                 new IdentidadeSensorProdutoAplicacao(identidadeProdutoAplicacao, identidadeEventoSensor);
 
-            var sensorConfiguracao =
+            var sensorProdutoAplicacao =
                 await repositorioSensorProdutoAplicacao.Restaurar(identidade, cancellationToken);
 
-            if (sensorConfiguracao is null)
+            if (sensorProdutoAplicacao is null)
             {
                 return Resultado.Evento(
                     new SensorProdutoAplicacaoNaoEncontrado(
@@ -52,7 +52,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin();
-                await repositorioSensorProdutoAplicacao.Remover(sensorConfiguracao, unitOfWork.Context);
+                await repositorioSensorProdutoAplicacao.Remover(sensorProdutoAplicacao, unitOfWork.Context);
                 unitOfWork.Commit();
             }
 
@@ -60,8 +60,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
                 new SensorProdutoAplicacaoDescadastrado(
                     request.IdentidadeProdutoAplicacao,
                     request.IdentidadeEventoSensor,
-                    sensorConfiguracao.Nome.Valor,
-                    sensorConfiguracao.NumeroSensor.Valor));
+                    sensorProdutoAplicacao.Nome.Valor,
+                    sensorProdutoAplicacao.NumeroSensor.Valor));
         }
     }
 }

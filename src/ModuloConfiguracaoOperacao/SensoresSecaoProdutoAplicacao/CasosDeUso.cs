@@ -89,18 +89,18 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
         private async Task<IEnumerable<EventMessage>> Handle(IdentidadeSensorSecaoProdutoAplicacao identidade, Atributos atributos, CancellationToken cancellationToken)
         {
 
-            var sensorConfiguracaoOperacao = new SensorSecaoProdutoAplicacao(identidade, atributos.Nome, atributos.NumeroSensor);
+            var sensorSecaoProdutoAplicacao = new SensorSecaoProdutoAplicacao(identidade, atributos.Nome, atributos.NumeroSensor);
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
 
-                await repositorioSensorSecaoProdutoAplicacao.Adicionar(sensorConfiguracaoOperacao, unitOfWork.Context).NoSync();
+                await repositorioSensorSecaoProdutoAplicacao.Adicionar(sensorSecaoProdutoAplicacao, unitOfWork.Context).NoSync();
 
                 unitOfWork.Commit();
             }
 
-            return Resultado.Evento(new SensorSecaoProdutoAplicacaoCadastrado(sensorConfiguracaoOperacao.Identidade.SecaoProdutoAplicacao.Valor, sensorConfiguracaoOperacao.Identidade.EventoSensor.Valor, sensorConfiguracaoOperacao.Nome.Valor, sensorConfiguracaoOperacao.NumeroSensor.Valor));
+            return Resultado.Evento(new SensorSecaoProdutoAplicacaoCadastrado(sensorSecaoProdutoAplicacao.Identidade.SecaoProdutoAplicacao.Valor, sensorSecaoProdutoAplicacao.Identidade.EventoSensor.Valor, sensorSecaoProdutoAplicacao.Nome.Valor, sensorSecaoProdutoAplicacao.NumeroSensor.Valor));
         }
 
         /// <summary>
@@ -161,8 +161,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
 
             var identidade = new IdentidadeSensorSecaoProdutoAplicacao(identidadeSecaoProdutoAplicacao, identidadeEventoSensor);
 
-            SensorSecaoProdutoAplicacao sensorConfiguracaoOperacao = await repositorioSensorSecaoProdutoAplicacao.Restaurar(identidade, cancellationToken).NoSync();
-            if (sensorConfiguracaoOperacao == null)
+            SensorSecaoProdutoAplicacao sensorSecaoProdutoAplicacao = await repositorioSensorSecaoProdutoAplicacao.Restaurar(identidade, cancellationToken).NoSync();
+            if (sensorSecaoProdutoAplicacao == null)
             {
                 return Resultado.Evento(new SensorSecaoProdutoAplicacaoNaoEncontrado(request.IdentidadeSecaoProdutoAplicacao, request.IdentidadeEventoSensor));
             }
@@ -171,12 +171,12 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloConfiguracaoOperaca
             {
                 await unitOfWork.Begin().NoSync();
 
-                await repositorioSensorSecaoProdutoAplicacao.Remover(sensorConfiguracaoOperacao, unitOfWork.Context).NoSync();
+                await repositorioSensorSecaoProdutoAplicacao.Remover(sensorSecaoProdutoAplicacao, unitOfWork.Context).NoSync();
 
                 unitOfWork.Commit();
             }
 
-            return Resultado.Evento(new SensorSecaoProdutoAplicacaoDescadastrado(request.IdentidadeSecaoProdutoAplicacao, request.IdentidadeEventoSensor, sensorConfiguracaoOperacao.Nome.Valor, sensorConfiguracaoOperacao.NumeroSensor.Valor));
+            return Resultado.Evento(new SensorSecaoProdutoAplicacaoDescadastrado(request.IdentidadeSecaoProdutoAplicacao, request.IdentidadeEventoSensor, sensorSecaoProdutoAplicacao.Nome.Valor, sensorSecaoProdutoAplicacao.NumeroSensor.Valor));
         }
     }
 }

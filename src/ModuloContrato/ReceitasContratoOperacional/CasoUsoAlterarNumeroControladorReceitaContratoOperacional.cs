@@ -40,8 +40,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloContrato.ReceitasCo
                 return Resultado.Evento(new ReceitaContratoOperacionalNaoEncontrada(request.IdentidadeReceita, request.IdentidadeOrdemServico, request.IdentidadeOperacao));
             }
 
-            var atuadorReceita = request.NovoNumeroControlador.HasValue ? new NumeroControladorConfiguracao(request.NovoNumeroControlador.Value) : null;
-            var eventos = receitaContratoOperacional.AlterarNumeroControlador(atuadorReceita);
+            var numeroControlador = request.NovoNumeroControlador.HasValue ? new NumeroControladorConfiguracao(request.NovoNumeroControlador.Value) : null;
+            var eventos = receitaContratoOperacional.AlterarNumeroControlador(numeroControlador);
 
             if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>()) return Resultado.NenhumEvento;
 

@@ -62,14 +62,14 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloContrato.ReceitasCo
             CadastrarReceitaContratoOperacional request,
             CancellationToken cancellationToken)
         {
-            var produtoFoiEncontrado = await repositorioReceita.Existe(atributos.Receita, cancellationToken).NoSync();
-            if (!produtoFoiEncontrado)
+            var receitaFoiEncontrada = await repositorioReceita.Existe(atributos.Receita, cancellationToken).NoSync();
+            if (!receitaFoiEncontrada)
             {
                 return Resultado.Evento(new ReceitaNaoEncontrada(atributos.Receita.Valor));
             }
 
-            var contratoOperacional0FoiEncontrada = await repositorioContratoOperacional.Existe(atributos.ContratoOperacional, cancellationToken).NoSync();
-            if (!contratoOperacional0FoiEncontrada)
+            var contratoOperacionalFoiEncontrado = await repositorioContratoOperacional.Existe(atributos.ContratoOperacional, cancellationToken).NoSync();
+            if (!contratoOperacionalFoiEncontrado)
             {
                 return Resultado.Evento(new ContratoOperacionalNaoEncontrado(request.IdentidadeOrdemServico, request.IdentidadeOperacao));
             }

@@ -28,10 +28,10 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloEmpresa.FrentesTrab
 
         public async Task<IEnumerable<EventMessage>> Handle(AlterarPermissaoPlanejamentoFrenteTrabalho request, CancellationToken cancellationToken)
         {
-            FrenteTrabalho pessoa = await repositorioFrenteTrabalho.Restaurar(new IdentidadeFrenteTrabalho(request.Identidade), cancellationToken).NoSync();
-            if (pessoa == null) return Resultado.Evento(new Eventos.FrenteTrabalhoNaoEncontrada(request.Identidade));
+            FrenteTrabalho frenteTrabalho = await repositorioFrenteTrabalho.Restaurar(new IdentidadeFrenteTrabalho(request.Identidade), cancellationToken).NoSync();
+            if (frenteTrabalho == null) return Resultado.Evento(new Eventos.FrenteTrabalhoNaoEncontrada(request.Identidade));
 
-            DomainEventCollection eventos = pessoa.AlterarPermissaoPlanejamento((PermissaoPlanejamento)Enum.Parse(typeof(PermissaoPlanejamento),
+            DomainEventCollection eventos = frenteTrabalho.AlterarPermissaoPlanejamento((PermissaoPlanejamento)Enum.Parse(typeof(PermissaoPlanejamento),
                                                                                                                    request.NovaPermissaoPlanejamento.ToString()));
             if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
                 return Resultado.NenhumEvento;
@@ -39,11 +39,11 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloEmpresa.FrentesTrab
             using (UnitOfWork unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await repositorioFrenteTrabalho.Salvar(pessoa, unitOfWork.Context).NoSync();
+                await repositorioFrenteTrabalho.Salvar(frenteTrabalho, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 
-            return Resultado.Evento(new Eventos.PermissaoPlanejamentoFrenteTrabalhoAlterada(pessoa.Identidade.Valor, request.NovaPermissaoPlanejamento));
+            return Resultado.Evento(new Eventos.PermissaoPlanejamentoFrenteTrabalhoAlterada(frenteTrabalho.Identidade.Valor, request.NovaPermissaoPlanejamento));
         }
     }
 }

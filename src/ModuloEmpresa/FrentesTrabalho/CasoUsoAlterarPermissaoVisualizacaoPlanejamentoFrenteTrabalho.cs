@@ -28,10 +28,10 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloEmpresa.FrentesTrab
 
         public async Task<IEnumerable<EventMessage>> Handle(AlterarPermissaoVisualizacaoPlanejamentoFrenteTrabalho request, CancellationToken cancellationToken)
         {
-            FrenteTrabalho pessoa = await repositorioFrenteTrabalho.Restaurar(new IdentidadeFrenteTrabalho(request.Identidade), cancellationToken).NoSync();
-            if (pessoa == null) return Resultado.Evento(new Eventos.FrenteTrabalhoNaoEncontrada(request.Identidade));
+            FrenteTrabalho frenteTrabalho = await repositorioFrenteTrabalho.Restaurar(new IdentidadeFrenteTrabalho(request.Identidade), cancellationToken).NoSync();
+            if (frenteTrabalho == null) return Resultado.Evento(new Eventos.FrenteTrabalhoNaoEncontrada(request.Identidade));
 
-            DomainEventCollection eventos = pessoa.AlterarPermissaoVisualizacaoPlanejamento((PermissaoVisualizacaoPlanejamento)Enum.Parse(typeof(PermissaoVisualizacaoPlanejamento), 
+            DomainEventCollection eventos = frenteTrabalho.AlterarPermissaoVisualizacaoPlanejamento((PermissaoVisualizacaoPlanejamento)Enum.Parse(typeof(PermissaoVisualizacaoPlanejamento), 
                                                                                                                                          request.NovaPermissaoVisualizacaoPlanejamento.ToString()));
             if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
                 return Resultado.NenhumEvento;
@@ -39,11 +39,11 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloEmpresa.FrentesTrab
             using (UnitOfWork unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await repositorioFrenteTrabalho.Salvar(pessoa, unitOfWork.Context).NoSync();
+                await repositorioFrenteTrabalho.Salvar(frenteTrabalho, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 
-            return Resultado.Evento(new Eventos.PermissaoVisualizacaoPlanejamentoFrenteTrabalhoAlterada(pessoa.Identidade.Valor, request.NovaPermissaoVisualizacaoPlanejamento));
+            return Resultado.Evento(new Eventos.PermissaoVisualizacaoPlanejamentoFrenteTrabalhoAlterada(frenteTrabalho.Identidade.Valor, request.NovaPermissaoVisualizacaoPlanejamento));
         }
     }
 }

@@ -29,13 +29,13 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloEvento.TiposEventoO
 
 		public async Task<IEnumerable<EventMessage>> Handle(AlterarClassificacaoTipoEventoOcupacao request, CancellationToken cancellationToken)
 		{
-			TipoEventoOcupacao tipoTipoEventoOcupacao = await repositorioTipoEventoOcupacao.Restaurar(new IdentidadeTipoEventoOcupacao(request.Identidade), cancellationToken).NoSync();
+			TipoEventoOcupacao tipoEventoOcupacao = await repositorioTipoEventoOcupacao.Restaurar(new IdentidadeTipoEventoOcupacao(request.Identidade), cancellationToken).NoSync();
 
-			if (tipoTipoEventoOcupacao == null)
+			if (tipoEventoOcupacao == null)
 				return Resultado.Evento(new TipoEventoOcupacaoNaoEncontrado(request.Identidade));
 
-			var statusAgregado = (ClassificacaoTipoEventoOcupacao)Enum.Parse(typeof(ClassificacaoTipoEventoOcupacao), request.NovaClassificacao.ToString());
-			DomainEventCollection eventos = tipoTipoEventoOcupacao.AlterarClassificacao(statusAgregado);
+			var novaClassificacao = (ClassificacaoTipoEventoOcupacao)Enum.Parse(typeof(ClassificacaoTipoEventoOcupacao), request.NovaClassificacao.ToString());
+			DomainEventCollection eventos = tipoEventoOcupacao.AlterarClassificacao(novaClassificacao);
 
 			if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
 				return Resultado.NenhumEvento;
@@ -44,7 +44,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloEvento.TiposEventoO
 			{
 				await unitOfWork.Begin().NoSync();
 
-				await repositorioTipoEventoOcupacao.Salvar(tipoTipoEventoOcupacao, unitOfWork.Context).NoSync();
+				await repositorioTipoEventoOcupacao.Salvar(tipoEventoOcupacao, unitOfWork.Context).NoSync();
 
 				unitOfWork.Commit();
 			}

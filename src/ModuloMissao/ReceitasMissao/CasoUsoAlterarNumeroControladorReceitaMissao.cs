@@ -42,8 +42,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloMissao.ReceitasMiss
                 return Resultado.Evento(new ReceitaMissaoNaoEncontrada(request.IdentidadeReceita, request.IdentidadeOrdemServico, request.IdentidadeOperacao, request.IdentidadeTalhao));
             }
 
-            var atuadorReceita = request.NovoNumeroControlador.HasValue ? new NumeroControladorConfiguracao(request.NovoNumeroControlador.Value) : null;
-            var eventos = receitaMissao.AlterarNumeroControlador(atuadorReceita);
+            var numeroControlador = request.NovoNumeroControlador.HasValue ? new NumeroControladorConfiguracao(request.NovoNumeroControlador.Value) : null;
+            var eventos = receitaMissao.AlterarNumeroControlador(numeroControlador);
             if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
                 return Resultado.NenhumEvento;
 

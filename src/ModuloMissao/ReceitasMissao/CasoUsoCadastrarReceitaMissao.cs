@@ -62,14 +62,14 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloMissao.ReceitasMiss
 
         private async Task<IEnumerable<EventMessage>> PreValidacao(Atributos atributos, CadastrarReceitaMissao request, CancellationToken cancellationToken)
         {
-            var produtoFoiEncontrado = await repositorioReceita.Existe(atributos.Receita, cancellationToken).NoSync();
-            if (!produtoFoiEncontrado)
+            var receitaFoiEncontrada = await repositorioReceita.Existe(atributos.Receita, cancellationToken).NoSync();
+            if (!receitaFoiEncontrada)
             {
                 return Resultado.Evento(new ReceitaNaoEncontrada(atributos.Receita.Valor));
             }
 
-            var contratoOperacional0FoiEncontrada = await repositorioMissao.Existe(atributos.Missao, cancellationToken).NoSync();
-            if (!contratoOperacional0FoiEncontrada)
+            var missaoFoiEncontrada = await repositorioMissao.Existe(atributos.Missao, cancellationToken).NoSync();
+            if (!missaoFoiEncontrada)
             {
                 return Resultado.Evento(new MissaoNaoEncontrada(request.IdentidadeOrdemServico, request.IdentidadeOperacao, request.IdentidadeTalhao));
             }

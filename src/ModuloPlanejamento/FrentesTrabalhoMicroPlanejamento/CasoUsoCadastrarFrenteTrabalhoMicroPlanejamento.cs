@@ -49,26 +49,26 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPlanejamento.Frente
             var frenteTrabalhoFoiEncontrado = await repositorioFrenteTrabalho.Existe(atributos.FrenteTrabalho, cancellationToken).NoSync();
             if (!frenteTrabalhoFoiEncontrado) return Resultado.Evento(new FrenteTrabalhoNaoEncontrada(atributos.FrenteTrabalho.Valor));
 
-            var operacaoFoiEncontrada = await repositorioMicroPlanejamento.Existe(atributos.MicroPlanejamento, cancellationToken).NoSync();
-            if (!operacaoFoiEncontrada) return Resultado.Evento(new MicroPlanejamentoNaoEncontrado(atributos.MicroPlanejamento.Valor));
+            var microPlanejamentoFoiEncontrado = await repositorioMicroPlanejamento.Existe(atributos.MicroPlanejamento, cancellationToken).NoSync();
+            if (!microPlanejamentoFoiEncontrado) return Resultado.Evento(new MicroPlanejamentoNaoEncontrado(atributos.MicroPlanejamento.Valor));
 
             return default;
         }
 
         private async Task<IEnumerable<EventMessage>> Handle(IdentidadeFrenteTrabalhoMicroPlanejamento identidade, CancellationToken cancellationToken)
         {
-            var operacaoFrenteTrabalho = new Modelo.ModuloPlanejamento.AgregadoFrenteTrabalhoMicroPlanejamento.FrenteTrabalhoMicroPlanejamento(identidade);
+            var frenteTrabalhoMicroPlanejamento = new Modelo.ModuloPlanejamento.AgregadoFrenteTrabalhoMicroPlanejamento.FrenteTrabalhoMicroPlanejamento(identidade);
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
 
-                await repositorioFrenteTrabalhoMicroPlanejamento.Adicionar(operacaoFrenteTrabalho, unitOfWork.Context).NoSync();
+                await repositorioFrenteTrabalhoMicroPlanejamento.Adicionar(frenteTrabalhoMicroPlanejamento, unitOfWork.Context).NoSync();
 
                 unitOfWork.Commit();
             }
 
-            return Resultado.Evento(new FrenteTrabalhoMicroPlanejamentoCadastrado(operacaoFrenteTrabalho.Identidade.FrenteTrabalho.Valor, operacaoFrenteTrabalho.Identidade.MicroPlanejamento.Valor));
+            return Resultado.Evento(new FrenteTrabalhoMicroPlanejamentoCadastrado(frenteTrabalhoMicroPlanejamento.Identidade.FrenteTrabalho.Valor, frenteTrabalhoMicroPlanejamento.Identidade.MicroPlanejamento.Valor));
         }
 
         private readonly struct Atributos
@@ -76,9 +76,9 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPlanejamento.Frente
             public readonly IdentidadeFrenteTrabalho FrenteTrabalho;
             public readonly IdentidadeMicroPlanejamento MicroPlanejamento;
 
-            public Atributos(int frota, int microPlanejamento)
+            public Atributos(int frenteTrabalho, int microPlanejamento)
             {
-                FrenteTrabalho = new IdentidadeFrenteTrabalho(frota);
+                FrenteTrabalho = new IdentidadeFrenteTrabalho(frenteTrabalho);
                 MicroPlanejamento = new IdentidadeMicroPlanejamento(microPlanejamento);
             }
         }

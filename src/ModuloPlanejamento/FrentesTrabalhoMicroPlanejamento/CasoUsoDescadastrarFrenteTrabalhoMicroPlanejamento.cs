@@ -29,15 +29,15 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPlanejamento.Frente
         {
             var identidade = new IdentidadeFrenteTrabalhoMicroPlanejamento(new IdentidadeFrenteTrabalho(request.IdentidadeFrenteTrabalho), new IdentidadeMicroPlanejamento(request.IdentidadeMicroPlanejamento));
 
-            var operacaoImplemento = await repositorioFrenteTrabalhoMicroPlanejamento.Restaurar(identidade, cancellationToken).NoSync();
+            var frenteTrabalhoMicroPlanejamento = await repositorioFrenteTrabalhoMicroPlanejamento.Restaurar(identidade, cancellationToken).NoSync();
 
-            if (operacaoImplemento == default) return Resultado.Evento(new FrenteTrabalhoMicroPlanejamentoNaoEncontrado(request.IdentidadeFrenteTrabalho, request.IdentidadeMicroPlanejamento));
+            if (frenteTrabalhoMicroPlanejamento == default) return Resultado.Evento(new FrenteTrabalhoMicroPlanejamentoNaoEncontrado(request.IdentidadeFrenteTrabalho, request.IdentidadeMicroPlanejamento));
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
 
-                await repositorioFrenteTrabalhoMicroPlanejamento.Remover(operacaoImplemento, unitOfWork.Context).NoSync();
+                await repositorioFrenteTrabalhoMicroPlanejamento.Remover(frenteTrabalhoMicroPlanejamento, unitOfWork.Context).NoSync();
 
                 unitOfWork.Commit();
             }

@@ -47,12 +47,12 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPlanejamento.Frente
 
         private async Task<IEnumerable<EventMessage>> PreValidacao(Atributos atributos, CancellationToken cancellationToken)
         {
-            var implementoFoiEncontrada = await repositorioFrenteTrabalho.Existe(atributos.FrenteTrabalho, cancellationToken).NoSync();
-            if (!implementoFoiEncontrada)
+            var frenteTrabalhoFoiEncontrada = await repositorioFrenteTrabalho.Existe(atributos.FrenteTrabalho, cancellationToken).NoSync();
+            if (!frenteTrabalhoFoiEncontrada)
                 return Resultado.Evento(new FrenteTrabalhoNaoEncontrada(atributos.FrenteTrabalho.Valor));
 
-            var operacaoFoiEncontrada = await repositorioOrdemServico.Existe(atributos.OrdemServico, cancellationToken).NoSync();
-            if (!operacaoFoiEncontrada)
+            var ordemServicoFoiEncontrada = await repositorioOrdemServico.Existe(atributos.OrdemServico, cancellationToken).NoSync();
+            if (!ordemServicoFoiEncontrada)
                 return Resultado.Evento(new OrdemServicoNaoEncontrada(atributos.OrdemServico.Valor));
 
             return null;
@@ -60,15 +60,15 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPlanejamento.Frente
 
         private async Task<IEnumerable<EventMessage>> Handle(IdentidadeFrenteTrabalhoOrdemServico identidade, CancellationToken cancellationToken)
         {
-            var operacaoFrenteTrabalho = new FrenteTrabalhoOrdemServico(identidade);
+            var frenteTrabalhoOrdemServico = new FrenteTrabalhoOrdemServico(identidade);
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await repositorioFrenteTrabalhoOrdemServico.Adicionar(operacaoFrenteTrabalho, unitOfWork.Context).NoSync();
+                await repositorioFrenteTrabalhoOrdemServico.Adicionar(frenteTrabalhoOrdemServico, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 
-            return Resultado.Evento(new FrenteTrabalhoOrdemServicoCadastrado(operacaoFrenteTrabalho.Identidade.FrenteTrabalho.Valor, operacaoFrenteTrabalho.Identidade.OrdemServico.Valor));
+            return Resultado.Evento(new FrenteTrabalhoOrdemServicoCadastrado(frenteTrabalhoOrdemServico.Identidade.FrenteTrabalho.Valor, frenteTrabalhoOrdemServico.Identidade.OrdemServico.Valor));
         }
 
         private readonly struct Atributos
@@ -76,9 +76,9 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPlanejamento.Frente
             public readonly IdentidadeFrenteTrabalho FrenteTrabalho;
             public readonly IdentidadeOrdemServico OrdemServico;
 
-            public Atributos(int frota, int ordemServico)
+            public Atributos(int frenteTrabalho, int ordemServico)
             {
-                FrenteTrabalho = new IdentidadeFrenteTrabalho(frota);
+                FrenteTrabalho = new IdentidadeFrenteTrabalho(frenteTrabalho);
                 OrdemServico = new IdentidadeOrdemServico(ordemServico);
             }
         }

@@ -30,14 +30,14 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPlanejamento.Frente
         public async Task<IEnumerable<EventMessage>> Handle(DescadastrarFrenteTrabalhoOrdemServico request, CancellationToken cancellationToken)
         {
             var identidade = new IdentidadeFrenteTrabalhoOrdemServico(new IdentidadeFrenteTrabalho(request.IdentidadeFrenteTrabalho), new IdentidadeOrdemServico(request.IdentidadeOrdemServico));
-            var operacaoImplemento = await repositorioFrenteTrabalhoOrdemServico.Restaurar(identidade, cancellationToken).NoSync();
-            if (operacaoImplemento == null)
+            var frenteTrabalhoOrdemServico = await repositorioFrenteTrabalhoOrdemServico.Restaurar(identidade, cancellationToken).NoSync();
+            if (frenteTrabalhoOrdemServico == null)
                 return Resultado.Evento(new FrenteTrabalhoOrdemServicoNaoEncontrado(request.IdentidadeFrenteTrabalho, request.IdentidadeOrdemServico));
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await repositorioFrenteTrabalhoOrdemServico.Remover(operacaoImplemento, unitOfWork.Context).NoSync();
+                await repositorioFrenteTrabalhoOrdemServico.Remover(frenteTrabalhoOrdemServico, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 

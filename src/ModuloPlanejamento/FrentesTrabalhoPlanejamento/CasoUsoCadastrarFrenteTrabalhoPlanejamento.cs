@@ -47,12 +47,12 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPlanejamento.Frente
 
         private async Task<IEnumerable<EventMessage>> PreValidacao(Atributos atributos, CancellationToken cancellationToken)
         {
-            var implementoFoiEncontrada = await repositorioFrenteTrabalho.Existe(atributos.FrenteTrabalho, cancellationToken).NoSync();
-            if (!implementoFoiEncontrada)
+            var frenteTrabalhoFoiEncontrada = await repositorioFrenteTrabalho.Existe(atributos.FrenteTrabalho, cancellationToken).NoSync();
+            if (!frenteTrabalhoFoiEncontrada)
                 return Resultado.Evento(new FrenteTrabalhoNaoEncontrada(atributos.FrenteTrabalho.Valor));
 
-            var operacaoFoiEncontrada = await repositorioPlanejamento.Existe(atributos.Planejamento, cancellationToken).NoSync();
-            if (!operacaoFoiEncontrada)
+            var planejamentoFoiEncontrado = await repositorioPlanejamento.Existe(atributos.Planejamento, cancellationToken).NoSync();
+            if (!planejamentoFoiEncontrado)
                 return Resultado.Evento(new PlanejamentoNaoEncontrado(atributos.Planejamento.Valor));
 
             return null;
@@ -60,15 +60,15 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPlanejamento.Frente
 
         private async Task<IEnumerable<EventMessage>> Handle(IdentidadeFrenteTrabalhoPlanejamento identidade, CancellationToken cancellationToken)
         {
-            var operacaoFrenteTrabalho = new FrenteTrabalhoPlanejamento(identidade);
+            var frenteTrabalhoPlanejamento = new FrenteTrabalhoPlanejamento(identidade);
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await repositorioFrenteTrabalhoPlanejamento.Adicionar(operacaoFrenteTrabalho, unitOfWork.Context).NoSync();
+                await repositorioFrenteTrabalhoPlanejamento.Adicionar(frenteTrabalhoPlanejamento, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 
-            return Resultado.Evento(new FrenteTrabalhoPlanejamentoCadastrado(operacaoFrenteTrabalho.Identidade.FrenteTrabalho.Valor, operacaoFrenteTrabalho.Identidade.Planejamento.Valor));
+            return Resultado.Evento(new FrenteTrabalhoPlanejamentoCadastrado(frenteTrabalhoPlanejamento.Identidade.FrenteTrabalho.Valor, frenteTrabalhoPlanejamento.Identidade.Planejamento.Valor));
         }
 
         private readonly struct Atributos
@@ -76,9 +76,9 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPlanejamento.Frente
             public readonly IdentidadeFrenteTrabalho FrenteTrabalho;
             public readonly IdentidadePlanejamento Planejamento;
 
-            public Atributos(int frota, int planejamento)
+            public Atributos(int frenteTrabalho, int planejamento)
             {
-                FrenteTrabalho = new IdentidadeFrenteTrabalho(frota);
+                FrenteTrabalho = new IdentidadeFrenteTrabalho(frenteTrabalho);
                 Planejamento = new IdentidadePlanejamento(planejamento);
             }
         }

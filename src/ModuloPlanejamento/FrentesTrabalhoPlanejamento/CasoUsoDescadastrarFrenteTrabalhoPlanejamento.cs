@@ -30,14 +30,14 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPlanejamento.Frente
         public async Task<IEnumerable<EventMessage>> Handle(DescadastrarFrenteTrabalhoPlanejamento request, CancellationToken cancellationToken)
         {
             var identidade = new IdentidadeFrenteTrabalhoPlanejamento(new IdentidadeFrenteTrabalho(request.IdentidadeFrenteTrabalho), new IdentidadePlanejamento(request.IdentidadePlanejamento));
-            var operacaoImplemento = await repositorioFrenteTrabalhoPlanejamento.Restaurar(identidade, cancellationToken).NoSync();
-            if (operacaoImplemento == null)
+            var frenteTrabalhoPlanejamento = await repositorioFrenteTrabalhoPlanejamento.Restaurar(identidade, cancellationToken).NoSync();
+            if (frenteTrabalhoPlanejamento == null)
                 return Resultado.Evento(new FrenteTrabalhoPlanejamentoNaoEncontrado(request.IdentidadeFrenteTrabalho, request.IdentidadePlanejamento));
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await repositorioFrenteTrabalhoPlanejamento.Remover(operacaoImplemento, unitOfWork.Context).NoSync();
+                await repositorioFrenteTrabalhoPlanejamento.Remover(frenteTrabalhoPlanejamento, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 

@@ -39,9 +39,9 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPlanejamento.Ordens
 
             if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>()) return Resultado.NenhumEvento;
 
-            var nomeFoiEncontrado = nomeCurtoEntidade is not null && await repositorioOrdemServico.NomeCurtoExiste(nomeCurtoEntidade, cancellationToken).NoSync();
+            var nomeCurtoFoiEncontrado = nomeCurtoEntidade is not null && await repositorioOrdemServico.NomeCurtoExiste(nomeCurtoEntidade, cancellationToken).NoSync();
 
-            if (nomeFoiEncontrado) return Resultado.Evento(new NomeCurtoOrdemServicoJaExiste(nomeCurtoEntidade.Valor));
+            if (nomeCurtoFoiEncontrado) return Resultado.Evento(new NomeCurtoOrdemServicoJaExiste(nomeCurtoEntidade.Valor));
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {

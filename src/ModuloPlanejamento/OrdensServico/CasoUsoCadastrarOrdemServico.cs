@@ -12,7 +12,7 @@ using Solribex.Domain.Application;
 using Solribex.Domain.Application.Messaging;
 using Solribex.Dominio.Aplicacao;
 using Solribex.Dominio.Modelo;
-using AliasMensagens = Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloPlanejamento.MicroPlanejamentos;
+using MensagensMicroPlanejamento = Solribex.Capacidade.Aplicacao.Campo.Mensagens.ModuloPlanejamento.MicroPlanejamentos;
 
 namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPlanejamento.OrdensServico
 {
@@ -55,7 +55,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloPlanejamento.Ordens
                 return Resultado.Evento(new NomeOrdemServicoJaExiste(atributos.Nome.Valor));
             bool microPlanejamentoFoiEncontrado = await repositorioMicroPlanejamento.Existe(atributos.MicroPlanejamento, cancellationToken).NoSync();
             if (!microPlanejamentoFoiEncontrado)
-                return Resultado.Evento(new AliasMensagens.Eventos.MicroPlanejamentoNaoEncontrado(atributos.MicroPlanejamento.Valor));
+                return Resultado.Evento(new MensagensMicroPlanejamento.Eventos.MicroPlanejamentoNaoEncontrado(atributos.MicroPlanejamento.Valor));
             if (atributos.NomeCurto is not null)
             {
                 bool nomeCurtoFoiEncontrado = await repositorioOrdemServico.NomeCurtoExiste(atributos.NomeCurto, cancellationToken).NoSync();

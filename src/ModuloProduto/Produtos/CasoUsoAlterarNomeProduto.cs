@@ -42,11 +42,11 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloProduto.Produtos
             if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
                 return Resultado.NenhumEvento;
 
-            bool valorEncontrado = await repositorioProduto
+            bool nomeEncontrado = await repositorioProduto
                 .NomeExiste(nomeEntidade, cancellationToken)
                 .NoSync();
 
-            if (valorEncontrado) return Resultado
+            if (nomeEncontrado) return Resultado
                 .Evento(new NomeProdutoJaExiste(nomeEntidade.Valor));
 
             using (UnitOfWork unitOfWork = unitOfWorkFactory.Create(cancellationToken))

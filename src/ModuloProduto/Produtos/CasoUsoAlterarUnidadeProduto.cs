@@ -27,14 +27,14 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloProduto.Produtos
 
         public async Task<IEnumerable<EventMessage>> Handle(AlterarUnidadeProduto request, CancellationToken cancellationToken)
         {
-            Produto tipoProduto = await repositorioProduto
+            Produto produto = await repositorioProduto
                 .Restaurar(new IdentidadeProduto(request.Identidade), cancellationToken)
                 .NoSync();
 
-            if (tipoProduto == null) return Resultado
+            if (produto == null) return Resultado
                 .Evento(new ProdutoNaoEncontrado(request.Identidade));
 
-            DomainEventCollection eventos = tipoProduto
+            DomainEventCollection eventos = produto
                 .AlterarUnidade(new UnidadeProduto(request.NovaUnidade));
 
             if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
@@ -45,7 +45,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloProduto.Produtos
                 await unitOfWork.Begin().NoSync();
 
                 await repositorioProduto
-                    .Salvar(tipoProduto, unitOfWork.Context)
+                    .Salvar(produto, unitOfWork.Context)
                     .NoSync();
 
                 unitOfWork.Commit();

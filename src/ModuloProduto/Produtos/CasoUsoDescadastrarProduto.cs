@@ -28,8 +28,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloProduto.Produtos
         public async Task<IEnumerable<EventMessage>> Handle(DescadastrarProduto request, CancellationToken cancellationToken)
         {
             var identidade = new IdentidadeProduto(request.Identidade);
-            var tipoProduto = await repositorioProduto.Restaurar(identidade, cancellationToken).NoSync();
-            if (tipoProduto == null)
+            var produto = await repositorioProduto.Restaurar(identidade, cancellationToken).NoSync();
+            if (produto == null)
                 return Resultado.Evento(new ProdutoNaoEncontrado(request.Identidade));
 
             var referenciasProduto = await CalcularReferenciasProduto(identidade, cancellationToken).NoSync();
@@ -39,7 +39,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloProduto.Produtos
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await repositorioProduto.Remover(tipoProduto, unitOfWork.Context).NoSync();
+                await repositorioProduto.Remover(produto, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 

@@ -32,13 +32,13 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloProduto.Receitas
             if (receita == null)
                 return Resultado.Evento(new ReceitaNaoEncontrada(request.Identidade));
 
-            var itemReceita = request
+            var itemsReceita = request
                 .NovosItems
                 .OrEmptyIfNull()
                 .Select(x => new ItemReceita(new IdentidadeProduto(x.Produto.Identidade), new Porcentagem(x.Concentracao)))
                 .ToArray();
 
-            var eventos = receita.AlterarItems(itemReceita);
+            var eventos = receita.AlterarItems(itemsReceita);
 
             if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
                 return Resultado.NenhumEvento;

@@ -15,11 +15,11 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloProduto.TiposProdut
 {
     using UnitOfWorkFactory = Solribex.Domain.Application.UnitOfWorkFactory;
     using CadastrarTipoProduto = Aplicacao.Campo.Mensagens.ModuloProduto.TiposProduto.CadastrarTipoProduto;
-    using CadastrarTipoProdutoComIdendidade = Aplicacao.Campo.Mensagens.ModuloProduto.TiposProduto.CadastrarTipoProdutoComIdentidade;
+    using CadastrarTipoProdutoComIdentidade = Aplicacao.Campo.Mensagens.ModuloProduto.TiposProduto.CadastrarTipoProdutoComIdentidade;
 
     internal sealed class CasoUsoCadastrarTipoProduto :
         CommandHandler<CadastrarTipoProduto>,
-        CommandHandler<CadastrarTipoProdutoComIdendidade>
+        CommandHandler<CadastrarTipoProdutoComIdentidade>
     {
         private readonly RepositorioTipoProduto repositorioTipoProduto;
         private readonly RepositorioPessoa repositorioPessoa;
@@ -55,7 +55,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloProduto.TiposProdut
             return await Handle(identidade, atributos, request, cancellationToken).NoSync();
         }
 
-        public async Task<IEnumerable<EventMessage>> Handle(CadastrarTipoProdutoComIdendidade request, CancellationToken cancellationToken)
+        public async Task<IEnumerable<EventMessage>> Handle(CadastrarTipoProdutoComIdentidade request, CancellationToken cancellationToken)
         {
             var atributos = new Atributos(request.Nome);
 

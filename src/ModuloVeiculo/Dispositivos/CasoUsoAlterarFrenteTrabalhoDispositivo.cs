@@ -32,9 +32,9 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloVeiculo.Dispositivo
 
         public async Task<IEnumerable<EventMessage>> Handle(AlterarFrenteTrabalhoDispositivo request, CancellationToken cancellationToken)
         {
-            var veiculo = await repositorioDispositivo.Restaurar(new IdentidadeDispositivo(request.Identidade), cancellationToken).NoSync();
+            var dispositivo = await repositorioDispositivo.Restaurar(new IdentidadeDispositivo(request.Identidade), cancellationToken).NoSync();
 
-            if (veiculo is null)
+            if (dispositivo is null)
                 return Resultado.Evento(new DispositivoNaoEncontrado(request.Identidade));
 
             IdentidadeFrenteTrabalho frenteTrabalho = request.NovaFrenteTrabalho.HasValue
@@ -49,7 +49,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloVeiculo.Dispositivo
                     return Resultado.Evento(new FrenteTrabalhoNaoEncontrada(frenteTrabalho.Valor));
             }
 
-            var eventos = veiculo.AlterarFrenteTrabalho(frenteTrabalho);
+            var eventos = dispositivo.AlterarFrenteTrabalho(frenteTrabalho);
 
             if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
                 return Resultado.NenhumEvento;
@@ -58,7 +58,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloVeiculo.Dispositivo
             {
                 await unitOfWork.Begin().NoSync();
 
-                await repositorioDispositivo.Salvar(veiculo, unitOfWork.Context).NoSync();
+                await repositorioDispositivo.Salvar(dispositivo, unitOfWork.Context).NoSync();
 
                 unitOfWork.Commit();
             }

@@ -70,17 +70,17 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloVeiculo.Dispositivo
 
         private async Task<IEnumerable<EventMessage>> Handle(IdentidadeDispositivo identidade, Atributos atributos, CadastrarDispositivo request, CancellationToken cancellationToken)
         {
-            var veiculo = new Dispositivo(identidade, atributos.Nome, atributos.Empresa);
-            if (atributos.FrenteTrabalho != null) veiculo.AlterarFrenteTrabalho(atributos.FrenteTrabalho);
+            var dispositivo = new Dispositivo(identidade, atributos.Nome, atributos.Empresa);
+            if (atributos.FrenteTrabalho != null) dispositivo.AlterarFrenteTrabalho(atributos.FrenteTrabalho);
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
                 await unitOfWork.Begin().NoSync();
-                await repositorioDispositivo.Adicionar(veiculo, unitOfWork.Context).NoSync();
+                await repositorioDispositivo.Adicionar(dispositivo, unitOfWork.Context).NoSync();
                 unitOfWork.Commit();
             }
 
-            return Resultado.Evento(new DispositivoCadastrado(veiculo.Identidade.Valor, veiculo.Nome.Valor, veiculo.Empresa.Valor, veiculo.FrenteTrabalho?.Valor));
+            return Resultado.Evento(new DispositivoCadastrado(dispositivo.Identidade.Valor, dispositivo.Nome.Valor, dispositivo.Empresa.Valor, dispositivo.FrenteTrabalho?.Valor));
         }
 
         private readonly struct Atributos

@@ -32,8 +32,8 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloVeiculo.Dispositivo
             var dispositivo = await repositorioDispositivo.Restaurar(identidade, cancellationToken).NoSync();
             if (dispositivo == null) return Resultado.Evento(new DispositivoNaoEncontrado(request.Identidade));
 
-            var referenciasVeiculo = await CalcularReferenciasVeiculo(identidade, cancellationToken).NoSync();
-            if (referenciasVeiculo.Total > 0) return Resultado.Evento(new NaoPermitidoDescadastrarDispositivoComSubordinados(identidade.Valor));
+            var referenciasDispositivo = await CalcularReferenciasDispositivo(identidade, cancellationToken).NoSync();
+            if (referenciasDispositivo.Total > 0) return Resultado.Evento(new NaoPermitidoDescadastrarDispositivoComSubordinados(identidade.Valor));
 
             using (var unitOfWork = unitOfWorkFactory.Create(cancellationToken))
             {
@@ -44,7 +44,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloVeiculo.Dispositivo
             return Resultado.Evento(new DispositivoDescadastrado(request.Identidade));
         }
 
-        private Task<SomaReferenciasDispositivo> CalcularReferenciasVeiculo(IdentidadeDispositivo identidade, CancellationToken cancellationToken)
+        private Task<SomaReferenciasDispositivo> CalcularReferenciasDispositivo(IdentidadeDispositivo identidade, CancellationToken cancellationToken)
         {
             return bus.Send(new ObterSomaReferenciasDispositivo(identidade.Valor), cancellationToken);
         }

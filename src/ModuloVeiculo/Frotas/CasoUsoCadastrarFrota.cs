@@ -87,10 +87,10 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloVeiculo.Frotas
             public readonly NomeEntidade Nome;
             public readonly IdentidadeChecklistVeiculo ChecklistVeiculo;
 
-            public Atributos(string nome, int? tipoChecklistVeiculo)
+            public Atributos(string nome, int? checklistVeiculo)
             {
                 Nome = new NomeEntidade(nome);
-                ChecklistVeiculo = tipoChecklistVeiculo.HasValue ? new IdentidadeChecklistVeiculo(tipoChecklistVeiculo.Value) : null;
+                ChecklistVeiculo = checklistVeiculo.HasValue ? new IdentidadeChecklistVeiculo(checklistVeiculo.Value) : null;
             }
         }
     }

@@ -47,9 +47,9 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloVeiculo.Frotas
             {
                 identidadeChecklistVeiculo = new IdentidadeChecklistVeiculo(request.NovoChecklistVeiculo.Value);
 
-                bool tipoChecklistVeiculoFoiEncontrado = await repositorioChecklistVeiculo.Existe(identidadeChecklistVeiculo, cancellationToken).NoSync();
+                bool checklistVeiculoFoiEncontrado = await repositorioChecklistVeiculo.Existe(identidadeChecklistVeiculo, cancellationToken).NoSync();
 
-                if (!tipoChecklistVeiculoFoiEncontrado)
+                if (!checklistVeiculoFoiEncontrado)
                     return Resultado.Evento(new ChecklistVeiculoNaoEncontrado(request.NovoChecklistVeiculo.Value));
             }
 

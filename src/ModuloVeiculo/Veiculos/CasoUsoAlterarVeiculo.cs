@@ -26,9 +26,9 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloVeiculo.Veiculos
             eventos.AddRange(await bus.Send(
                 new AlterarNomeVeiculo(request.Identidade, request.Nome), cancellationToken).NoSync());
 
-            var veiculoCadastrado = eventos.FirstOfTypeOrDefault<VeiculoNaoEncontrado>();
+            var veiculoNaoEncontrado = eventos.FirstOfTypeOrDefault<VeiculoNaoEncontrado>();
 
-            if (veiculoCadastrado is not null)
+            if (veiculoNaoEncontrado is not null)
                 return eventos;
 
             eventos.AddRange(await bus.Send(

@@ -13,7 +13,7 @@ namespace Solribex.Capacidade.Dominio.Campo.Modelo.ModuloAtividade.AgregadoTipoI
     {
         public string RecomendacaoTipoImplemento { get; private set; } = recomendacaoTipoImplemento;
 
-        public DomainEventCollection DefinirRecomencaoTipoImplemento(string recomendacao) =>
+        public DomainEventCollection DefinirRecomendacaoTipoImplemento(string recomendacao) =>
             Alteracao.Aplicar(RecomendacaoTipoImplemento, recomendacao, valor => RecomendacaoTipoImplemento = valor);
     }
 
