@@ -35,16 +35,16 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.Implement
       }
       float? rpmMinimoTranslado = request.RpmMinimoTranslado;
       float? rpmMaximoTranslado = request.RpmMaximoTranslado;
-      KilometrePerHour? velocidadeNula, velocidadeMinimaTranslado;
-      if (!request.VelocidadeMinimaTranslado.HasValue) { velocidadeNula = null; velocidadeMinimaTranslado = velocidadeNula; } else velocidadeMinimaTranslado = new KilometrePerHour(request.VelocidadeMinimaTranslado.Value);
+      KilometrePerHour? velocidadeMinimaTranslado;
+      if (!request.VelocidadeMinimaTranslado.HasValue) { velocidadeMinimaTranslado = null; } else velocidadeMinimaTranslado = new KilometrePerHour(request.VelocidadeMinimaTranslado.Value);
       KilometrePerHour? velocidadeMaximaTranslado;
-      if (!request.VelocidadeMaximaTranslado.HasValue) { velocidadeNula = null; velocidadeMaximaTranslado = velocidadeNula; } else velocidadeMaximaTranslado = new KilometrePerHour(request.VelocidadeMaximaTranslado.Value);
+      if (!request.VelocidadeMaximaTranslado.HasValue) { velocidadeMaximaTranslado = null; } else velocidadeMaximaTranslado = new KilometrePerHour(request.VelocidadeMaximaTranslado.Value);
       float? rpmMinimoTrabalho = request.RpmMinimoTrabalho;
       float? rpmMaximoTrabalho = request.RpmMaximoTrabalho;
       KilometrePerHour? velocidadeMinimaTrabalho;
-      if (!request.VelocidadeMinimaTrabalho.HasValue) { velocidadeNula = null; velocidadeMinimaTrabalho = velocidadeNula; } else velocidadeMinimaTrabalho = new KilometrePerHour(request.VelocidadeMinimaTrabalho.Value);
+      if (!request.VelocidadeMinimaTrabalho.HasValue) { velocidadeMinimaTrabalho = null; } else velocidadeMinimaTrabalho = new KilometrePerHour(request.VelocidadeMinimaTrabalho.Value);
       KilometrePerHour? velocidadeMaximaTrabalho;
-      if (!request.VelocidadeMaximaTrabalho.HasValue) { velocidadeNula = null; velocidadeMaximaTrabalho = velocidadeNula; } else velocidadeMaximaTrabalho = new KilometrePerHour(request.VelocidadeMaximaTrabalho.Value);
+      if (!request.VelocidadeMaximaTrabalho.HasValue) { velocidadeMaximaTrabalho = null; } else velocidadeMaximaTrabalho = new KilometrePerHour(request.VelocidadeMaximaTrabalho.Value);
       DomainEventCollection eventos = implementoOperacao.DefinirCaracteristicas(rpmMinimoTranslado, rpmMaximoTranslado, velocidadeMinimaTranslado, velocidadeMaximaTranslado, rpmMinimoTrabalho, rpmMaximoTrabalho, velocidadeMinimaTrabalho, velocidadeMaximaTrabalho);
       if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>())
         return Resultado.NenhumEvento;

@@ -38,17 +38,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloAtividade.Implement
 
                 unitOfWork.Commit();
             }
-            var implemento = request.Implemento;
-            var operacao = request.Operacao;
-            var rpmMinimoTranslado = implementoOperacao.RpmMinimoTranslado;
-            var rpmMaximoTranslado = implementoOperacao.RpmMaximoTranslado;
-            var velocidadeMinimaTranslado = implementoOperacao.VelocidadeMinimaTranslado?.Value;
-            var velocidadeMaximaTranslado = implementoOperacao.VelocidadeMaximaTranslado?.Value;
-            var rpmMinimoTrabalho = implementoOperacao.RpmMinimoTrabalho;
-            var rpmMaximoTrabalho = implementoOperacao.RpmMaximoTrabalho;
-            var velocidadeMinimaTrabalho = implementoOperacao.VelocidadeMinimaTrabalho?.Value;
-            var velocidadeMaximaTrabalho = implementoOperacao.VelocidadeMaximaTrabalho?.Value;
-            return Resultado.Evento(new ImplementoOperacaoDescadastrado(implemento, operacao,rpmMinimoTranslado,rpmMaximoTranslado,velocidadeMinimaTranslado, velocidadeMaximaTranslado, rpmMinimoTrabalho, rpmMaximoTrabalho, velocidadeMinimaTrabalho, velocidadeMaximaTrabalho, implementoOperacao.RecomendacaoImplemento));
+            return Resultado.Evento(new ImplementoOperacaoDescadastrado(request.Implemento, request.Operacao,implementoOperacao.RpmMinimoTranslado,implementoOperacao.RpmMaximoTranslado,implementoOperacao.VelocidadeMinimaTranslado?.Value, implementoOperacao.VelocidadeMaximaTranslado?.Value, implementoOperacao.RpmMinimoTrabalho, implementoOperacao.RpmMaximoTrabalho, implementoOperacao.VelocidadeMinimaTrabalho?.Value, implementoOperacao.VelocidadeMaximaTrabalho?.Value, implementoOperacao.RecomendacaoImplemento));
         }
     }
 }

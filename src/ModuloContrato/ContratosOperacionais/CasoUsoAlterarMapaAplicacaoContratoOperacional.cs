@@ -44,8 +44,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloContrato.ContratosO
                     new ContratoOperacionalNaoEncontrado(request.IdentidadeOrdemServico, request.IdentidadeOperacao));
             }
 
-            object mapaAplicacao = request.NovoMapaAplicacao;
-            var eventos = contratoOperacional.AlterarMapaAplicacao(mapaAplicacao);
+            var eventos = contratoOperacional.AlterarMapaAplicacao(request.NovoMapaAplicacao);
 
             if (eventos.ContainsAnyOfType<NenhumaAlteracaoFoiRealizada>()) return Resultado.NenhumEvento;
 

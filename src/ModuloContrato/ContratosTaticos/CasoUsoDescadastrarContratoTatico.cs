@@ -57,8 +57,7 @@ namespace Solribex.Capacidade.Dominio.Campo.CasosDeUso.ModuloContrato.ContratosT
 		}
 		private Task<SomaReferenciasContratoTatico> CalcularReferenciasContratoTatico(IdentidadeContratoTatico identidade, CancellationToken cancellationToken)
 		{
-			var message = new ObterSomaReferenciasContratoTatico(identidade.MicroPlanejamento.Valor, identidade.Atividade.Valor);
-			return bus.Send(message, cancellationToken);
+			return bus.Send(new ObterSomaReferenciasContratoTatico(identidade.MicroPlanejamento.Valor, identidade.Atividade.Valor), cancellationToken);
 		}
 	}
 }
